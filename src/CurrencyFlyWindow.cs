@@ -1,0 +1,154 @@
+using AlbeRex;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using FennoDor;
+using FennoDor.cc;
+using FennoDor.Window;
+
+/// <summary>
+/// Sends 30 coin or diamond icons from a start point to the counter and fires the callback and
+/// notification once all 30 have landed.
+/// </summary>
+public class CurrencyFlyWindow : Window
+{
+    public Transform ui_DiamondPrefab;
+    public Transform ui_CoinPrefab;
+    System.Action _callBack;
+    int _callBackCount = 0;
+
+    public CurrencyFlyWindow(GameObject obj, string windowName) : base(obj, windowName)
+    {
+
+    }
+
+    public override void AddUIEventListener()
+    {
+        base.AddUIEventListener();
+    }
+
+    public override void Destroy()
+    {
+        base.Destroy();
+    }
+
+    public override void HandleMessage(int msgId, params object[] paras)
+    {
+        base.HandleMessage(msgId, paras);
+        switch (msgId)
+        {
+            case 1:
+                // Message 1 expects type (1 coin, 2 diamond), a local start position, then
+                // optionally a callback, an amount, and an end position; with no end position the
+                // counter on MainWindow is used.
+                int type = (int)paras[0];
+                Vector3 startPos = (Vector3)paras[1];
+                Vector3 endPos = Vector3.zero;
+                if (paras.Length > 2)
+                    _callBack = (System.Action)paras[2];
+
+                int amount = 0;
+                if (paras.Length >= 4)
+                    amount = (int)paras[3];
+                if (paras.Length >= 5)
+                    endPos = (Vector3)paras[4];
+                else if (type == 1)
+                    endPos = ((MainWindow)WindowManager.Instance.GetWindow(WindowNames.MainWindow)).GetCoinIconUIRootPos();
+                else if (type == 2)
+                    endPos = ((MainWindow)WindowManager.Instance.GetWindow(WindowNames.MainWindow)).GetDiamondIconUIRootPos();
+
+                showCurrencyFly(type, startPos, endPos, amount);
+                break;
+        }
+    }
+
+    void showCurrencyFly(int t, Vector3 startPos, Vector3 endPos, int amount = 0)
+    {
+        for (int i = 0; i < 30; i++)
+        {
+
+            GameObject go = null;
+
+            if (t == 1) //显示coin
+            {
+                go = GameObject.Instantiate(ui_CoinPrefab.gameObject);
+            }
+            else if (t == 2) //显示diamond
+            {
+                go = GameObject.Instantiate(ui_DiamondPrefab.gameObject);
+            }
+
+            // Diamonds are parented under the coin template's parent too, so both types share one
+            // space.
+            go.transform.SetParent(ui_CoinPrefab.parent);
+            go.transform.localScale = Vector3.one;
+
+            int randomX = RandomExt.GenerateValue(-118, 118);
+            int randomY = RandomExt.GenerateValue(-118, 118);
+
+            // The offset adds up across the loop, so each icon starts from the position of the one
+            // before it and the spread wanders up to 30×118 units.
+            startPos += new Vector3(randomX, randomY, 0);
+            go.transform.localPosition = startPos;
+            go.SetActive(true);
+            Vector3 tempPos = startPos + new Vector3(RandomExt.GenerateValue(-350, 350), RandomExt.GenerateValue(100, 200), 0);
+
+
+            go.RunTween(new BezierTo(1f, new Vector3[] { tempPos }, endPos, Space.Self).Easing(FennoDor.Ease.Linear).
+                IgnoreTimeScale(true)
+                .OnComplete(args =>
+                {
+                    _callBackCount++;
+                    // The shared counter fires once every 30 landings; flights that overlap share
+                    // it, so one completion event can cover icons from two different bursts.
+                    if (_callBackCount % 30 == 0)
+                    {
+                        _callBackCount = 0;
+                        _callBack?.Invoke();
+
+                        if(t == 1) //显示coin
+                        {
+                            // args[0] and args[1] are the t and amount passed after OnComplete.
+                            EventManager.instance.PostNotification(NotificationKey.OnGetCoinAnimationEnd, new System.Collections.Generic.Dictionary<string, object>{ { "type", args[0] },{ "amount", args[1]} } );
+
+                        }
+                        else if (t == 2) //显示diamond
+                        {
+                            EventManager.instance.PostNotification(NotificationKey.OnGetDiamondAnimationEnd, new System.Collections.Generic.Dictionary<string, object>{ { "type", args[0] },{ "amount", args[1]} });
+                        }
+                    }
+                    GameObject.Destroy(go);
+                }, t, amount)
+                );
+
+        }
+    }
+
+    public override void Hide()
+    {
+        base.Hide();
+    }
+
+    public override void Init(string windowName)
+    {
+        base.Init(windowName);
+    }
+
+    public override void RemoveUIEventListener()
+    {
+        base.RemoveUIEventListener();
+    }
+
+    public override void Show(string layerName, params object[] datas)
+    {
+        base.Show(layerName, datas);
+
+        ui_CoinPrefab.gameObject.SetActive(false);
+        ui_DiamondPrefab.gameObject.SetActive(false);
+    }
+
+    public override void Update()
+    {
+        base.Update();
+    }
+}

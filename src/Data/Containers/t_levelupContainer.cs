@@ -1,0 +1,49 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Data.Beans;
+namespace Data.Containers
+{
+    /// <summary>
+    /// Rows of one table in file order, plus a lookup by t_id.
+    /// </summary>
+    public class t_levelupContainer {
+        
+        private List<t_levelupBean> list = new List<t_levelupBean>();
+        private Dictionary<int, t_levelupBean> map = new Dictionary<int, t_levelupBean>();
+        bool isLoad;
+        public List<t_levelupBean> getList(){
+            return list;
+        }
+        public Dictionary<int, t_levelupBean> getMap(){
+            return map;
+        }
+        public t_levelupBean GetBean(int id){
+            if (map.ContainsKey(id)) return map[id];
+            return null;
+        }
+
+        public void loadDataFromBin(DataInputStream dis, int rowCount){
+            isLoad = true;
+            // Clearing first makes a reload replace the table instead of appending.
+            list.Clear();
+            map.Clear();
+            try{
+                while(rowCount-- > 0){
+                    t_levelupBean bean = new t_levelupBean();
+                    bean.LoadData(dis);
+                    list.Add(bean);
+                    if(map.ContainsKey(bean.t_id)){
+                        Debug.LogError("t_levelupContainer same key:" + bean.t_id);
+                    }
+                    // Add throws on a repeated t_id, so the catch ends the load with that row in
+                    // list but not in map.
+                    map.Add(bean.t_id, bean);
+                }
+            }catch(Exception e){
+                Debug.LogError("import data error: " + e + "t_levelupBean.bytes");
+            }
+        }
+
+    }
+}
