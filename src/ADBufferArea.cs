@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using FennoDor;
-using FennoDor.Config;
 using FennoDor.Window;
 using FennoDor.cc;
 using FennoDor.TimerTween;

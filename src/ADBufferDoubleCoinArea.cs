@@ -2,7 +2,6 @@ using System;
 using System.Runtime.InteropServices.ComTypes;
 using System.Threading.Tasks;
 using Data.Beans;
-using FennoDor.Config;
 using FennoDor.Window;
 using FennoDor.TimerTween;
 using Spine.Unity;

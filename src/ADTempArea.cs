@@ -3,8 +3,6 @@ using UnityEngine.UI;
 using FennoDor.Window;
 using FennoDor.TimerTween;
 using System;
-using ObbeRex;
-using MITETOR.SDK;
 using AlbeRex;
 using Data.Beans;
 using FennoDor.cc;

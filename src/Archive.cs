@@ -14,7 +14,7 @@ public class Archive : Singleton<Archive> {
 	public void Save() {
         // Only the current city is written; other cities keep their last saved file.
         saveCommonData();
-        var curCityData = Data.GameData.Instance.curCityData;
+        var curCityData = GameData.Instance.curCityData;
         saveCityData(curCityData);
     }
 

@@ -97,7 +97,7 @@ public class CityWindow : Window
         // Message 1 to CurrencyFlyWindow with type 2 (diamond), the start point in this window's
         // local space, no callback, and the amount.
         WindowManager.Instance.SendWindowMessage(WindowNames.CurrencyFlyWindow, 1, 2, rootObj.transform.InverseTransformPoint(ui_DiamondAmount.transform.position), null, CurrentDiamond);
-        CityBuildRewardManager.instance.OnWithoutCityWindowDiamondChange?.Invoke();
+        CityBuildRewardManager.Instance.OnWithoutCityWindowDiamondChange?.Invoke();
         WindowManager.Instance.CloseWindow(name);
 
     }

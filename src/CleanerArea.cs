@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using FennoDor.Window;
 using System;
-using ObbeRex;
+using Data.Beans;
 using AlbeRex;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using Data.Beans;
-using FennoDor.EventManager;
 using FennoDor.FSM;
 using AlbeRex;
 using UnityEngine;

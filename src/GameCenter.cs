@@ -37,7 +37,7 @@ public class GameCenter : SingletonMonoBehaviour<GameCenter>
                 Archive.Instance.Save();
                 if (b)
                 {
-                    CityBuildRewardManager.instance.CalculateOffLineGoldReward();
+                    CityBuildRewardManager.Instance.CalculateOffLineGoldReward();
                 }
             });
               
@@ -47,7 +47,7 @@ public class GameCenter : SingletonMonoBehaviour<GameCenter>
         //根据eventManager机制通知
         Singleton<EventDispatcher>.Instance.AddListener("500", onCurCityCollectGarbageFinished);
         Singleton<GameData>.Instance.Init();
-        CityBuildRewardManager.instance.Start();
+        CityBuildRewardManager.Instance.Start();
         Singleton<GameData>.Instance.commonData.onCarIdChanged += CommonData_onCarIdChanged;
         bool garbageDealPending = false;
         // The previous city is the one just finished. If its garbage processing was never
@@ -72,7 +72,7 @@ public class GameCenter : SingletonMonoBehaviour<GameCenter>
                     // Offline gold is only granted once PromptSteps reaches 14, on both paths.
                     if (Singleton<GameData>.Instance.commonData.PromptSteps >= 14)
                     {
-                        CityBuildRewardManager.instance.CalculateOffLineGoldReward();
+                        CityBuildRewardManager.Instance.CalculateOffLineGoldReward();
                     }
                 });
                 SingletonMonoBehaviour<WindowManager>.Instance.CloseWindow(WindowNames.BuffAskWindow, false);
@@ -84,7 +84,7 @@ public class GameCenter : SingletonMonoBehaviour<GameCenter>
             this.loadGame();
             if (Singleton<GameData>.Instance.commonData.PromptSteps >= 14)
             {
-                CityBuildRewardManager.instance.CalculateOffLineGoldReward();
+                CityBuildRewardManager.Instance.CalculateOffLineGoldReward();
             }
         }
         SingleBehaviour<SoundsManger>.Instance.PlayMusic(AudioSourceType.bgm_garbage1);
@@ -520,7 +520,7 @@ public class GameCenter : SingletonMonoBehaviour<GameCenter>
         cf.isEnable = false;
         //当城市  走到 最后时 缩放镜头
         this.mainCamera.gameObject.RunTween(
-            new RotateTo(5f, this.cameraFinishTrans.eulerAngles)); 
+            new RotateTo(5f, this.cameraFinishTrans.eulerAngles, Space.World)); 
         //镜头放大
         TimerTween.Value(mainCamera.fieldOfView,mainCamera.fieldOfView+10,5,(f=>mainCamera.fieldOfView=f), () => { }).Start();
         this.mainCamera.gameObject.RunTween(new MoveTo(5,this.cameraFinishTrans.position).OnComplete(args =>

@@ -17,25 +17,25 @@ public class GarbageCandidateState : FennoDor.FSM.FSMState
     public GarbageCandidateState(Garbage garbage)
     {
         this.garbage = garbage;
-        this.StateType = (int)global::StateType.GarbageCandidate;
+        this.StateType = global::StateType.GarbageCandidate;
     }
 
     public override void InitTransitions()
     {
-        this.AddTransition((int)TransitionType.GarbageToHidden, ((int)global::StateType.GarbageHidden));
-        this.AddTransition((int)TransitionType.GarbageToTarget, ((int)global::StateType.GarbageTarget));
+        this.AddTransition(TransitionType.GarbageToHidden, (global::StateType.GarbageHidden));
+        this.AddTransition(TransitionType.GarbageToTarget, (global::StateType.GarbageTarget));
     }
 
     public override void Act(float dt, params object[] paras)
     {
         if (this.triggerTarget)
         {
-            this.garbage.fsm.PerformTransition((int)TransitionType.GarbageToTarget);
+            this.garbage.fsm.PerformTransition(TransitionType.GarbageToTarget);
         }
         else if (this.triggerHidden)
         {
             // The true argument tells the hidden state to update GarbageManager's lists.
-            this.garbage.fsm.PerformTransition((int)TransitionType.GarbageToHidden, true);
+            this.garbage.fsm.PerformTransition(TransitionType.GarbageToHidden, true);
         }
     }
 

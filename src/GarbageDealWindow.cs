@@ -7,6 +7,7 @@ using System;
 using UnityEngine;
 using AlbeRex;
 using UnityEngine.UI;
+using Ease = DG.Tweening.Ease;
 
 public class GarbageDealWindow : Window
 {

@@ -12,7 +12,7 @@ public class GarbageDropState : FennoDor.FSM.FSMState
     {
         this.garbage = garbage;
 
-        this.StateType = (int)global::StateType.GarbageDrop;
+        this.StateType = global::StateType.GarbageDrop;
     }
 
     public override void DoAfterEntering(params object[] paras)

@@ -11,12 +11,12 @@ public class GarbageHiddenState : FennoDor.FSM.FSMState
     {
         this.garbage = garbage;
 
-        this.StateType = (int)global::StateType.GarbageHidden;
+        this.StateType = global::StateType.GarbageHidden;
     }
 
     public override void InitTransitions()
     {
-        this.AddTransition((int)TransitionType.GarbageToCandidate, ((int)global::StateType.GarbageCandidate));
+        this.AddTransition(TransitionType.GarbageToCandidate, (global::StateType.GarbageCandidate));
     }
 
     public override void DoAfterEntering(params object[] paras)
@@ -49,7 +49,7 @@ public class GarbageHiddenState : FennoDor.FSM.FSMState
     {
         if (this.triggerCandidate)
         {
-            this.garbage.fsm.PerformTransition((int)TransitionType.GarbageToCandidate);
+            this.garbage.fsm.PerformTransition(TransitionType.GarbageToCandidate);
         }
     }
 

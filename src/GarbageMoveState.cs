@@ -1,4 +1,3 @@
-using TaoTie;
 using UnityEngine;
 using UnityEngine.AI;
 using FennoDor.FSM;

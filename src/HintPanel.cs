@@ -47,7 +47,7 @@ public class HintPanel : MonoBehaviour
     {
         // Below step 12 the ad boost objects are forced off every frame, so they stay hidden until
         // the starter reward moves the step to 12.
-        if (Data.GameData.Instance.commonData.PromptSteps < 12)
+        if (GameData.Instance.commonData.PromptSteps < 12)
         {
             ADBuffDouble.SetActive(false);
             ADBufferAre.SetActive(false);
@@ -56,7 +56,7 @@ public class HintPanel : MonoBehaviour
         }
         // Runs only at step 13 or later until the hand is done; ClickCount counts every left mouse
         // press anywhere on screen.
-        if (Data.GameData.Instance.commonData.PromptSteps>= 13&&isHandDone==false)
+        if (GameData.Instance.commonData.PromptSteps>= 13&&isHandDone==false)
         {
             if (Input.GetMouseButtonDown(0))
             {
@@ -68,7 +68,7 @@ public class HintPanel : MonoBehaviour
                 // presses then move the step to 14.
                 CancelInvoke();
                 Hint();
-                Data.GameData.Instance.commonData.PromptSteps = 14;
+                GameData.Instance.commonData.PromptSteps = 14;
                 isHandDone = true;
             }
             // Without this guard Invoke would queue another ShowHand on every frame.
@@ -144,7 +144,7 @@ public class HintPanel : MonoBehaviour
     {
         Instance = this;
         // Above 13 the hand stage is already finished; at exactly 13 clicks are still counted.
-        if (Data.GameData.Instance.commonData.PromptSteps > 13)
+        if (GameData.Instance.commonData.PromptSteps > 13)
         {
             isHandDone = true;
         }
@@ -177,50 +177,50 @@ public class HintPanel : MonoBehaviour
         // Resumes at the saved step. Steps 1 or below and 4, 6 and 8 reopen the reward window,
         // steps 3, 5, 7 and 9 re-highlight a button, and 11 resends "Upgrade". Steps 2, 10 and 12
         // show nothing here.
-        if (Data.GameData.Instance.commonData.PromptSteps <= 1)
+        if (GameData.Instance.commonData.PromptSteps <= 1)
         {
             ShowPanel(0);
 
 
         }
-        else if (Data.GameData.Instance.commonData.PromptSteps == 3)
+        else if (GameData.Instance.commonData.PromptSteps == 3)
         {
             Panel.SetActive(true);
             EarningBtn.gameObject.SetActive(true);
         }
-        else if (Data.GameData.Instance.commonData.PromptSteps == 4)
+        else if (GameData.Instance.commonData.PromptSteps == 4)
         {
                 ShowPanel(0);
         }
-        else if (Data.GameData.Instance.commonData.PromptSteps == 5)
+        else if (GameData.Instance.commonData.PromptSteps == 5)
         {
             Panel.SetActive(true);
             SpeedBtn.gameObject.SetActive(true);
         }
-        else if (Data.GameData.Instance.commonData.PromptSteps == 6)
+        else if (GameData.Instance.commonData.PromptSteps == 6)
         {
             ShowPanel(0);
         }
-        else if (Data.GameData.Instance.commonData.PromptSteps == 7)
+        else if (GameData.Instance.commonData.PromptSteps == 7)
         {
             Panel.SetActive(true);
             CleanerBtn.gameObject.SetActive(true);
         }
-        else if (Data.GameData.Instance.commonData.PromptSteps == 8)
+        else if (GameData.Instance.commonData.PromptSteps == 8)
         {
             ShowPanel(0);
         }
-        else if (Data.GameData.Instance.commonData.PromptSteps == 9)
+        else if (GameData.Instance.commonData.PromptSteps == 9)
         {
             Panel.SetActive(true);
             EarningBtn2.gameObject.SetActive(true);
         }
-        else if (Data.GameData.Instance.commonData.PromptSteps == 11)
+        else if (GameData.Instance.commonData.PromptSteps == 11)
         {
             EventDispatcher.Instance.DispatchEvent("Upgrade");
         }
 
-        if (Data.GameData.Instance.commonData.PromptSteps > 9)
+        if (GameData.Instance.commonData.PromptSteps > 9)
         {
             LucePanel.SetActive(false);
         }
@@ -229,7 +229,7 @@ public class HintPanel : MonoBehaviour
         EarningBtn.onClick.AddListener(() =>
         {
             EventDispatcher.Instance.DispatchEvent("earning");
-            Data.GameData.Instance.commonData.PromptSteps = 4;
+            GameData.Instance.commonData.PromptSteps = 4;
             EarningBtn.gameObject.SetActive(false);
             ShowPanel(0);
         });
@@ -237,7 +237,7 @@ public class HintPanel : MonoBehaviour
         SpeedBtn.onClick.AddListener(() =>
         {
             EventDispatcher.Instance.DispatchEvent("speed");
-            Data.GameData.Instance.commonData.PromptSteps = 6;
+            GameData.Instance.commonData.PromptSteps = 6;
             SpeedBtn.gameObject.SetActive(false);
             ShowPanel(0);
         });
@@ -245,7 +245,7 @@ public class HintPanel : MonoBehaviour
         CleanerBtn.onClick.AddListener(() =>
         {
             EventDispatcher.Instance.DispatchEvent("cleaner");
-            Data.GameData.Instance.commonData.PromptSteps = 8;
+            GameData.Instance.commonData.PromptSteps = 8;
             CleanerBtn.gameObject.SetActive(false);
             ShowPanel(0);
         });
@@ -253,7 +253,7 @@ public class HintPanel : MonoBehaviour
         EarningBtn2.onClick.AddListener(() =>
         {
             EventDispatcher.Instance.DispatchEvent("earning2");
-            Data.GameData.Instance.commonData.PromptSteps = 10;
+            GameData.Instance.commonData.PromptSteps = 10;
             EarningBtn2.gameObject.SetActive(false);
             Panel.SetActive(false);
             EventDispatcher.Instance.DispatchEvent("Click");
@@ -264,17 +264,17 @@ public class HintPanel : MonoBehaviour
         {
             UpgradeBtn.gameObject.SetActive(false);
             Panel.SetActive(false);
-            Data.GameData.Instance.commonData.PromptSteps = 11;
+            GameData.Instance.commonData.PromptSteps = 11;
             EventDispatcher.Instance.DispatchEvent("Upgrade");
         });
     }
     /// <summary>
     /// coin is passed on as the reward amount; every call in this class passes 0.
     /// </summary>
-    public void ShowPanel(int coin)
+    public void ShowPanel(int coin = 0)
     {
-        SingletonMonoBehaviour<FennoDor.Window.WindowManager>.Instance.ShowWindow(Data.WindowNames.OfflineRewardsWindow, false, FennoDor.Window.WindowLayer.Hud, null,
-                        Data.OffLineRewardType.NovicesReward, coin, null);
+        SingletonMonoBehaviour<FennoDor.Window.WindowManager>.Instance.ShowWindow(WindowNames.OfflineRewardsWindow, false, FennoDor.Window.WindowLayer.Hud, null,
+                        OffLineRewardType.NovicesReward, coin, null);
     }
    
 }

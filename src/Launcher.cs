@@ -1,9 +1,6 @@
 using System;
-using TaoTie;
 using UnityEngine;
-using cfg;
 using AnyThinkAds.Api;
-using AnyThinkAds.Unity;
 using AlbeRex;
 using FennoDor;
 using Data;

@@ -96,7 +96,7 @@ public class MainWindow : Window
         ui_ClothBtn.onClick.AddListener(OnSkinButtonTapped);
         ui_MapBtn.onClick.AddListener(OnMapButtonTapped);
         ui_ShopBtn.onClick.AddListener(OnShopButtonEvent);
-        CityBuildRewardManager.instance.OnWithoutCityWindowDiamondChange += OnCityBuildingRewardRefresh;
+        CityBuildRewardManager.Instance.OnWithoutCityWindowDiamondChange += OnCityBuildingRewardRefresh;
         Singleton<GameData>.Instance.commonData.OnSlotsPiecesCountChange += OnPiecesChange;
         Singleton<EventDispatcher>.Instance.AddListener("200", onBannerAdShowed);
     }
@@ -230,7 +230,7 @@ public class MainWindow : Window
     public override void RemoveUIEventListener()
     {
         base.RemoveUIEventListener();
-        CityBuildRewardManager.instance.OnWithoutCityWindowDiamondChange -= OnCityBuildingRewardRefresh;
+        CityBuildRewardManager.Instance.OnWithoutCityWindowDiamondChange -= OnCityBuildingRewardRefresh;
         Singleton<GameData>.Instance.commonData.OnSlotsPiecesCountChange -= OnPiecesChange;
     }
 
@@ -243,7 +243,7 @@ public class MainWindow : Window
         OnPiecesChange(Singleton<GameData>.Instance.commonData.SlotsPiecesCount);
         ui_ShopBtn.gameObject.SetActive(false);
 
-        CityBuildRewardManager.instance.CalculateIOSFreeDiamonds();
+        CityBuildRewardManager.Instance.CalculateIOSFreeDiamonds();
         
         slotsArea.rootObj.gameObject.SetActive(false);
 

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 using UnityEngine.UI;
 
 public class OfflinePanel : MonoBehaviour
@@ -23,15 +22,15 @@ public class OfflinePanel : MonoBehaviour
             try
             {
                 EventDispatcher.Instance.DispatchEvent("watchadbtn");
-                Data.GameData.Instance.curCityData.CoinCount += 1900;
-                Data.GameData.Instance.commonData.PromptSteps = 12;
+                GameData.Instance.curCityData.CoinCount += 1900;
+                GameData.Instance.commonData.PromptSteps = 12;
             }
             catch (Exception)
             {
 
-                SingletonMonoBehaviour<FennoDor.Window.WindowManager>.Instance.CloseWindow(Data.WindowNames.OfflineRewardsWindow, false);
-                Data.GameData.Instance.curCityData.CoinCount += 1900;
-                Data.GameData.Instance.commonData.PromptSteps = 12;
+                SingletonMonoBehaviour<FennoDor.Window.WindowManager>.Instance.CloseWindow(WindowNames.OfflineRewardsWindow, false);
+                GameData.Instance.curCityData.CoinCount += 1900;
+                GameData.Instance.commonData.PromptSteps = 12;
             }
         });
     }

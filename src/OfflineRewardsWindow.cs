@@ -5,7 +5,6 @@ using FennoDor.TimerTween;
 using FennoDor.Window;
 using UnityEngine;
 using UnityEngine.UI;
-using ZGeneric;
 using Ease = DG.Tweening.Ease;
 
 /// <summary>

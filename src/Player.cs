@@ -3,11 +3,9 @@ using UnityEngine;
 using FennoDor;
 using FennoDor.TimerTween;
 using FennoDor.SkillSystem.Buffer;
-using FennoDor.Utils;
 using FennoDor.FSM;
 using FennoDor.Window;
 using Data.Beans;
-using Utility;
 
 /// <summary>
 /// The player's cleaning truck. Child objects are looked up by name on first access and cached, so

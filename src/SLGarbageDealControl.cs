@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using UnityEngine.SceneManagement;
 
 /// <summary>
 /// 垃圾处理场景主控

@@ -2,7 +2,6 @@ using AlbeRex;
 using FennoDor.Window;
 using UnityEngine;
 using UnityEngine.UI;
-using ZGeneric;
 
 /// <summary>
 /// Settings popup: toggles sound, vibration and music on the shared sound manager and opens the

@@ -8,7 +8,6 @@ using FennoDor.Window;
 using System;
 using AlbeRex;
 using FennoDor;
-using FennoDor.Windows;
 using Data.Beans;
 
 /// <summary>
@@ -181,7 +180,7 @@ public class SkinWindow : Window
             await Task.Delay(TimeSpan.FromSeconds(0.1f));
             int piece = 0;
             ui_GetBtn.gameObject.SetActive(false);
-            if (_currentType == SkinItemType.Cleaner)
+            if (_currentType == SkinItemType.Man)
             {
                 t_cleanerBean bean = Singleton<BeanManager>.Instance.GetCleanerBean(_currentId);
                 piece = bean.fragments;
@@ -257,7 +256,7 @@ public class SkinWindow : Window
 
         bool getActive = false;
 
-        if (_currentType == SkinItemType.Cleaner)
+        if (_currentType == SkinItemType.Man)
         {
             _currentId = id;
             t_cleanerBean bean = Singleton<BeanManager>.Instance.GetCleanerBean(_currentId);

@@ -32,29 +32,29 @@ public class SlotsEffectsManager : MonoBehaviour
         switch ((RewardItemType)dt._type.type)
         {
             case RewardItemType.Diamond:
-                eff = Singleton<SLEffictManager>.instance.GetEffectByName("effect_win_zuanshi", transform);
+                eff = AlbeRex.Singleton<SLEffictManager>.instance.GetEffectByName("effect_win_zuanshi", transform);
                 eff.transform.localScale = Vector3.one;
                 eff.transform.localPosition = new Vector3(0, -600, 0);
-                Singleton<SLEffictManager>.instance.PlayEff(eff);
+                AlbeRex.Singleton<SLEffictManager>.instance.PlayEff(eff);
                 break;
             case RewardItemType.Gold:
-                eff = Singleton<SLEffictManager>.instance.GetEffectByName("effect_win_jinbi_Gbi", transform);
+                eff = AlbeRex.Singleton<SLEffictManager>.instance.GetEffectByName("effect_win_jinbi_Gbi", transform);
                 eff.transform.localScale = Vector3.one;
                 eff.transform.localPosition = new Vector3(0, -600, 0f);
-                Singleton<SLEffictManager>.instance.PlayEff(eff);
+                AlbeRex.Singleton<SLEffictManager>.instance.PlayEff(eff);
                 break;
             case RewardItemType.ManSkin:
-                eff = Singleton<SLEffictManager>.instance.GetEffectByName("effect_laohuji_openbox_01", transform);
+                eff = AlbeRex.Singleton<SLEffictManager>.instance.GetEffectByName("effect_laohuji_openbox_01", transform);
                 eff.transform.localScale = Vector3.one;
                 eff.transform.localPosition = new Vector3(0f, -50, 0f);
-                Singleton<SLEffictManager>.instance.PlayEff(eff);
+                AlbeRex.Singleton<SLEffictManager>.instance.PlayEff(eff);
                 endCallBak?.Invoke();
                 return;
             case RewardItemType.SkinPart:
-                eff = Singleton<SLEffictManager>.instance.GetEffectByName("effect_win_pintu", transform);
+                eff = AlbeRex.Singleton<SLEffictManager>.instance.GetEffectByName("effect_win_pintu", transform);
                 eff.transform.localScale = Vector3.one;
                 eff.transform.localPosition = new Vector3(0, -600, 0f);
-                Singleton<SLEffictManager>.instance.PlayEff(eff);
+                AlbeRex.Singleton<SLEffictManager>.instance.PlayEff(eff);
                 break;
             case RewardItemType.CarSkin1:
             // Car skins play no effect here but still wait the four-second delay.

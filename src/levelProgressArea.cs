@@ -6,6 +6,7 @@ using FennoDor;
 using FennoDor.Window;
 using Window = FennoDor.Window;
 using TimerTween = FennoDor.TimerTween;
+using Ease = DG.Tweening.Ease;
 
 /// <summary>
 /// Bar that fills over the time left to the next level, then turns into a level-up button with a
