@@ -137,6 +137,7 @@ public class Launcher : MonoBehaviour
         {
             WindowManager.Instance.ShowWindow(WindowNames.TipWindow, false, WindowLayer.Msg);
             WindowManager.Instance.ShowWindow(WindowNames.CurrencyFlyWindow, false, WindowLayer.Msg);
+            WindowManager.Instance.ShowWindow(WindowNames.GMWindow, false, WindowLayer.Msg);
             GameCenter.Instance.StartGame();            
         };
 

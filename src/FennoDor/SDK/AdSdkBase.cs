@@ -1,0 +1,7 @@
+namespace FennoDor.SDK
+{
+    // Base of the ad SDK managers; the game calls none of its members.
+    public class AdSdkBase
+    {
+    }
+}

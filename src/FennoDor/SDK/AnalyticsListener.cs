@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace FennoDor.SDK
+{
+    public class AnalyticsListener
+    {
+        public void Init()
+        {
+            Debug.Log("AnalyticsListener Init");
+        }
+    }
+}
