@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -20,7 +22,7 @@ public sealed class TestGame
     public TestGame(string saveDir = null)
     {
         EngineHost.Reset();
-        ResetStatics(typeof(GameCenter).Assembly);
+        ResetStatics();
         SaveDir = saveDir ?? Directory.CreateTempSubdirectory("game").FullName;
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", SaveDir);
         Shell = new Shell(Output);
@@ -51,9 +53,14 @@ public sealed class TestGame
         return Start(SaveDir, beforeStart);
     }
 
-    static void ResetStatics(Assembly assembly)
+    /// <summary>Each static field of the game with its first value (and a collection's first contents).</summary>
+    static readonly List<(FieldInfo field, object value, object[] contents)> firstValues = new List<(FieldInfo, object, object[])>();
+
+    [ModuleInitializer]
+    internal static void RecordFirstValues()
     {
-        var types = assembly.GetTypes().Where(t => !t.IsDefined(typeof(CompilerGeneratedAttribute)) && !t.ContainsGenericParameters).ToList();
+        var assembly = typeof(GameCenter).Assembly;
+        var types = assembly.GetTypes().Where(t => !t.ContainsGenericParameters).ToList();
         foreach (var type in assembly.GetTypes())
         {
             for (var b = type.BaseType; b != null; b = b.BaseType)
@@ -63,11 +70,24 @@ public sealed class TestGame
         }
         foreach (var type in types)
         {
+            RuntimeHelpers.RunClassConstructor(type.TypeHandle);
             foreach (var field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
-                if (!field.IsLiteral && !field.IsInitOnly) field.SetValue(null, null);
+                if (field.IsLiteral) continue;
+                var value = field.GetValue(null);
+                firstValues.Add((field, value, value is IEnumerable items && value is not string ? items.Cast<object>().ToArray() : null));
             }
-            type.TypeInitializer?.Invoke(null, null);
+        }
+    }
+
+    static void ResetStatics()
+    {
+        foreach (var (field, value, contents) in firstValues)
+        {
+            if (!field.IsInitOnly) field.SetValue(null, value);
+            if (contents == null) continue;
+            if (value is IList list && !list.IsFixedSize) { list.Clear(); foreach (var item in contents) list.Add(item); }
+            else if (value is IDictionary map) { map.Clear(); foreach (DictionaryEntry item in contents) map.Add(item.Key, item.Value); }
         }
     }
 }

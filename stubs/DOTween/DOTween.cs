@@ -170,7 +170,7 @@ namespace DG.Tweening
             }
             int w = Array.FindLastIndex(wpd, x => x <= d + 1e-4f);
             if (w < lastWp) lastWp = w;
-            while (lastWp < w) onWaypointChange?.Invoke(++lastWp);
+            while (lastWp < w) { lastWp++; onWaypointChange?.Invoke(lastWp); }
         }
     }
 

@@ -167,13 +167,27 @@ namespace UnityEngine
             if (served.TryGetValue(path, out var g) && g != null) return Pick(g, type);
             if (s_cache.TryGetValue((path, type), out var o) && o != null) return o;
             var dir = Path.Combine(AppContext.BaseDirectory, "Resources", Path.GetDirectoryName(path) ?? "");
-            var file = Directory.Exists(dir) ? Directory.GetFiles(dir, Path.GetFileName(path) + ".*").FirstOrDefault(f => !f.EndsWith(".meta")) : null;
+            var file = Directory.Exists(dir) ? Directory.GetFiles(dir, Path.GetFileName(path) + ".*").FirstOrDefault(f => !f.EndsWith(".meta") && !f.EndsWith(".prefab")) : null;
             if (file != null && (type == typeof(Object) || type == typeof(TextAsset))) o = new TextAsset(File.ReadAllBytes(file));
             else if (type == typeof(TextAsset)) return null;
             else if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
                 if (!s_cache.TryGetValue((path, typeof(GameObject)), out var p) || p == null)
-                    s_cache[(path, typeof(GameObject))] = p = new GameObject(Path.GetFileName(path), true, true) { isAsset = true };
+                {
+                    var prefab = new GameObject(Path.GetFileName(path), true, true) { isAsset = true };
+                    s_cache[(path, typeof(GameObject))] = p = prefab;
+                    // A prefab's plainest form: "child/path: Component, Component" lines naming the game's
+                    // components that live in it; the rest of it stays a placeholder.
+                    var plain = Path.Combine(dir, Path.GetFileName(path) + ".prefab");
+                    if (File.Exists(plain))
+                        foreach (var line in File.ReadAllLines(plain).Where(l => l.Contains(':')))
+                        {
+                            var parts = line.Split(':');
+                            var go = parts[0].Trim() == "" ? prefab : prefab.transform.Find(parts[0].Trim()).gameObject;
+                            foreach (var name in parts[1].Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries))
+                                go.AddComponent(AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).First(t => t != null));
+                        }
+                }
                 return Pick((GameObject)p, type);
             }
             else o = (Object)Activator.CreateInstance(type, true);
