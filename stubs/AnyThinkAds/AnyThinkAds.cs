@@ -20,9 +20,3 @@ namespace AnyThinkAds.Api
         }
     }
 }
-
-namespace AnyThinkAds.Unity
-{
-    // Imported by the game but none of its types are used; a type makes the namespace exist.
-    class Placeholder { }
-}

@@ -59,9 +59,3 @@ namespace Spine.Unity
         void Update() => AnimationState.Update(Time.deltaTime);
     }
 }
-
-namespace Spine.Unity.Examples
-{
-    // Imported by the game but none of its types are used; a type makes the namespace exist.
-    class Placeholder { }
-}

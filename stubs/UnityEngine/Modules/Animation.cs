@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine's Animator, audio and particle systems: no clips exist, so every state, clip or emission is a blank placeholder 1 s long.
+// Stand-in for the Unity engine's Animator, audio and particle systems: no clips exist, so every state, clip or emission is a blank placeholder 1 s long (a clip the host hands an Animator's controller fires its events).
 using System;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -35,7 +36,18 @@ namespace UnityEngine
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { name = m_State, time = m_Time };
 
-        void Update() => m_Time += Time.deltaTime * speed;
+        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+
+        // Animation events of the playing state's clip fire as its time passes them.
+        void Update()
+        {
+            float from = m_Time;
+            m_Time += Time.deltaTime * speed;
+            var clip = runtimeAnimatorController?.animationClips.FirstOrDefault(c => c.name == m_State);
+            if (clip != null)
+                foreach (var e in clip.events)
+                    if (e.time >= from && e.time < m_Time) SendMessage(e.functionName, e.stringParameter, SendMessageOptions.DontRequireReceiver);
+        }
 
         // Disabling returns the controller to its (unknown, blank) default state.
         void OnDisable()
@@ -43,6 +55,25 @@ namespace UnityEngine
             m_State = "";
             m_Time = 0;
         }
+    }
+
+    public sealed class AnimationEvent
+    {
+        public string functionName { get; set; }
+        public string stringParameter { get; set; }
+        public float time { get; set; }
+    }
+
+    public sealed class AnimationClip : Object
+    {
+        public float length => 1f;
+        public AnimationEvent[] events { get; set; } = new AnimationEvent[0];
+        public void AddEvent(AnimationEvent evt) => events = events.Append(evt).ToArray();
+    }
+
+    public class RuntimeAnimatorController : Object
+    {
+        public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
     }
 
     public sealed class AudioClip : Object
