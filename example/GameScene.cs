@@ -8,7 +8,7 @@ using UnityEngine.EventSystems;
 /// <summary>
 /// The host's part of the scene: the root objects Unity would load, with the game's own components.
 /// The scene's content (models, window prefabs, the mini-game rig's children) is missing art, so
-/// those parts are placeholders that the engine stand-in fills in.
+/// those parts are placeholders that the engine stand-in fills in (GarbageDealRig adds what the mini-games need).
 /// </summary>
 public static class GameScene
 {
@@ -55,7 +55,7 @@ public static class GameScene
             clips.Add(clip);
         }
         Root(new GameObject("ResourceManager"), typeof(ResourceManager));
-        Root(Placeholder("SLGarbageDealControl"), typeof(SLGarbageDealControl));
+        GarbageDealRig.Complete(Root(Placeholder("SLGarbageDealControl"), typeof(SLGarbageDealControl)).GetComponent<SLGarbageDealControl>());
         Root(new GameObject("EventSystem"), typeof(EventSystem));
 
         foreach (var go in roots) go.SetActive(true);

@@ -8,7 +8,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The start: builds the scene, runs frames of 1/60 s of game time and, between them, the commands
-/// read from standard input (click PATH, type PATH TEXT, tap, wait SECONDS, screen, focus false|true, quit).
+/// read from standard input (click PATH, hold PATH SECONDS, type PATH TEXT, tap, wait SECONDS, screen, focus false|true, quit).
 /// </summary>
 public class Shell
 {
@@ -69,6 +69,13 @@ public class Shell
                 var field = element == null ? null : Get<InputField>(element.transform);
                 if (field == null) output.WriteLine(arg + " is no input field");
                 else field.text = parts.Length > 2 ? parts[2] : "";
+                break;
+            case "hold":
+                var held = Target(arg);
+                if (held == null) return true;
+                EngineHost.PointerDown(held);
+                Wait(parts.Length > 2 && float.TryParse(parts[2], NumberStyles.Float, CultureInfo.InvariantCulture, out float hold) ? hold : 1f);
+                EngineHost.PointerUp(held);
                 break;
             case "tap":
                 EngineHost.Tap(new Vector2(Screen.width / 2f, Screen.height / 2f));

@@ -85,9 +85,7 @@ public class CityBuildRewardManager : Singleton<CityBuildRewardManager>
         }
         //datetime2 - datatime1
         TimeSpan timeSpan = now - lastTime;
-        // Hours is the hour component (0-23), not TotalHours. A gap of 30 minutes, or of exactly 1
-        // day, pays nothing.
-        if (timeSpan.Hours > 0)
+        if (timeSpan.TotalHours > 0)
         {
             //每小时的钻石产出
             int diamondOutputPerHour = GameData.Instance.bufferData.GetBuildBufferDiamondOutput();
@@ -162,7 +160,7 @@ public class CityBuildRewardManager : Singleton<CityBuildRewardManager>
                 // Capped at 60 minutes: 3 hours away pays 60 × the per-minute reward.
                 min = 60;
             }
-            int coin = min * BeanManager.Instance.GetOffLineCoinReward().reward;
+            int coin = (int)(min * BeanManager.Instance.GetOffLineCoinReward().reward * GameData.Instance.bufferData.GetBuildBufferOfflineReward());
             UnityEngine.Debug.Log(coin);
             WindowManager.Instance.ShowWindow(WindowNames.OfflineRewardsWindow, false, WindowLayer.Hud, null, new object[]{OffLineRewardType.Offline, coin, new Action<bool>(OnAimationCompleted)});
         }

@@ -20,6 +20,7 @@ public class CleanerArea : Area
     private int upgradePrice;
     private int cityId;
     private int cleanerMaxLv;
+    private Action<string, object[]> onCleaner;
 
     public CleanerArea(GameObject obj, Window window) : base(obj, window)
     {
@@ -41,6 +42,7 @@ public class CleanerArea : Area
 
     private void onUpgradeBtnClicked()
     {
+        if (GameData.Instance.curCityData.CleanerLv >= cleanerMaxLv) return;
         // upgradePrice comes from the last refresh. Clicking with too few coins opens the type 5
         // video dialog and marks cleaner as the pending upgrade for BuffAskWindow.ChangeBuffer.
         if (GameData.Instance.curCityData.CoinCount < upgradePrice)
@@ -66,8 +68,6 @@ public class CleanerArea : Area
 
         CoinPickedManager.Instance.UseCoin(upgradePrice, () =>
         {
-            // Coins are spent before this check, so if the cap is already reached the price is
-            // paid but no level is added.
             if(GameData.Instance.curCityData.CleanerLv < cleanerMaxLv)
             {
                 GameData.Instance.curCityData.CleanerLv++;
@@ -85,6 +85,7 @@ public class CleanerArea : Area
     {
         base.Destroy();
         GameData.Instance.curCityData.onCleanerLvChanged -= CityData_onCleanerLvChanged;
+        EventDispatcher.Instance.RemoveListener("cleaner", onCleaner);
     }
 
     public override void Hide()
@@ -97,7 +98,7 @@ public class CleanerArea : Area
         base.Init();
         cityId = GameData.Instance.curCityData.CityId;
         cleanerMaxLv = BeanManager.Instance.GetCityBean(cityId).CleanerMaxLv;
-        EventDispatcher.Instance.AddListener("cleaner", (string evtId, object[] paras) => {
+        EventDispatcher.Instance.AddListener("cleaner", onCleaner = (string evtId, object[] paras) => {
             onUpgradeBtnClicked();
         });
     }

@@ -97,8 +97,9 @@ public class CleanerManager : SingletonMonoBehaviour<CleanerManager>
     /// </summary>
     public void RegisterCleanerLvChangedEvent()
     {
-        // Handlers are added with +=, so a second call would spawn two cleaners per level-up or
-        // building.
+        // Removed first, so a second load does not spawn two cleaners per level-up or building.
+        Singleton<GameData>.Instance.curCityData.onCleanerLvChanged -= onCleanerLvChanged;
+        Singleton<GameData>.Instance.commonData.OnWonBuildingsChanged -= OnBuildIngEnded;
         Singleton<GameData>.Instance.curCityData.onCleanerLvChanged += onCleanerLvChanged;
         Singleton<GameData>.Instance.commonData.OnWonBuildingsChanged += OnBuildIngEnded;
     }

@@ -4,8 +4,7 @@ using FennoDor.Window;
 public class CoinPickedManager : Singleton<CoinPickedManager>
 {
     /// <summary>
-    /// isInit guards only the listener and the window. Every Init call still adds its own timer
-    /// task.
+    /// isInit makes the listener, the window and the repeating timer task start once.
     /// </summary>
     private bool isInit;
 
@@ -18,7 +17,6 @@ public class CoinPickedManager : Singleton<CoinPickedManager>
             isInit = true;
             Singleton<EventDispatcher>.Instance.AddListener("300", onGarbageDestroy);
             SingletonMonoBehaviour<WindowManager>.Instance.ShowWindowAsync(WindowNames.CoinPickedWindow, false, WindowLayer.Hud3D);
-        }
 
         // Coins earned in a 5 s window are scaled by 12 to a per-minute rate; for example, 40
         // coins gives 480. A window with no coins leaves CointPM unchanged.
@@ -30,7 +28,8 @@ public class CoinPickedManager : Singleton<CoinPickedManager>
                 Singleton<EventDispatcher>.Instance.DispatchEvent("refPECoin", coinPM * 12);
                 coinPM = 0;
             }
-        }, 5000, PETimeUnit.Millisecond);
+        }, 5000, PETimeUnit.Millisecond, 0);
+        }
     }
 
     private void onGarbageDestroy(string evtId, object[] paras)

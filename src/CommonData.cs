@@ -114,13 +114,11 @@ public class CommonData
         get => carId;
         set
         {
-            // The handler runs before carId changes. GameCenter reloads the city from it, and
-            // loadCar would still read the old id.
             if (carId != value)
             {
+                carId = value;
                 onCarIdChanged?.Invoke(value);
             }
-            carId = value;
         }
     }
     /// <summary>

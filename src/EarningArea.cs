@@ -18,6 +18,7 @@ public class EarningArea : Area
     private int upgradePrice;
     private int cityId;
     private int earnMaxLv;
+    private Action<string, object[]> onEarning, onEarning2;
 
     public EarningArea(GameObject obj, Window.Window window) : base(obj, window)
     {
@@ -42,6 +43,7 @@ public class EarningArea : Area
 
     private void onUpgradeBtnClicked()
     {
+        if (Singleton<GameData>.Instance.curCityData.EarningLv >= earnMaxLv) return;
         // Too few coins switches the button to the video path; the coin path below is never
         // reached in that case.
         if (Singleton<GameData>.Instance.curCityData.CoinCount < upgradePrice)
@@ -60,8 +62,6 @@ public class EarningArea : Area
                             // The tiny delay moves the level change and tip out of the ad callback
                             // before touching game data and windows.
                             await Task.Delay(TimeSpan.FromSeconds(0.01f));
-                            // This path does not check earnMaxLv; Update shows the video icon only
-                            // while below the cap.
                             Singleton<GameData>.Instance.curCityData.EarningLv++;
                             SingletonMonoBehaviour<Window.WindowManager>.Instance.SendWindowMessage(WindowNames.TipWindow,1,"升级成功");
                         });
@@ -92,6 +92,8 @@ public class EarningArea : Area
     {
         base.Destroy();
         Singleton<GameData>.Instance.curCityData.onEarningLvChanged -= CityData_onEarningLvChanged;
+        Singleton<EventDispatcher>.Instance.RemoveListener("earning", onEarning);
+        Singleton<EventDispatcher>.Instance.RemoveListener("earning2", onEarning2);
     }
 
     public override void Hide()
@@ -106,12 +108,12 @@ public class EarningArea : Area
         var citybean= Singleton<BeanManager>.Instance.GetCityBean(cityId);
         earnMaxLv = citybean.EarnMaxLv;
         
-        Singleton<EventDispatcher>.Instance.AddListener("earning", (string evtId, object[] paras) =>
+        Singleton<EventDispatcher>.Instance.AddListener("earning", onEarning = (string evtId, object[] paras) =>
         {
             onUpgradeBtnClicked();
         });
         
-        Singleton<EventDispatcher>.Instance.AddListener("earning2", (string evtId, object[] paras) =>
+        Singleton<EventDispatcher>.Instance.AddListener("earning2", onEarning2 = (string evtId, object[] paras) =>
         {
             // Grants 1000 coins first so the click that follows can take the coin path when the
             // price is at most that.

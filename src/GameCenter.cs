@@ -39,6 +39,10 @@ public class GameCenter : SingletonMonoBehaviour<GameCenter>
                 {
                     CityBuildRewardManager.Instance.CalculateOffLineGoldReward();
                 }
+                else
+                {
+                    GameData.Instance.commonData.LastGamesOnDisFocusTime = DateTime.Now.ToString();
+                }
             });
               
              AppManager.Instance.RegisterAppExitAct(() => { Archive.Instance.Save(); });
@@ -230,8 +234,9 @@ public class GameCenter : SingletonMonoBehaviour<GameCenter>
         //关闭主界面
         SingletonMonoBehaviour<WindowManager>.Instance.CloseWindow(WindowNames.MainWindow, true);
         // The car is held in place while the camera moves to the finish view; after that
-        // GameFinishWindow is shown.
+        // GameFinishWindow is shown. Update no longer runs the car, so its speed is zeroed here.
         player.AddBuffer(BufferID.TemporaryStop);
+        player.obj.GetComponent<FollowPath>().SetSpeed(0);
         SwitchCameraToFinish(
             () =>
             {

@@ -37,6 +37,7 @@ public class GameFinishWindow : Window
             Singleton<BeanManager>.Instance.GetCityBean(Singleton<GameData>.Instance.commonData.CurCityId);
         //发放奖励
         Singleton<GameData>.Instance.commonData.DiamondCount+= cityBean.finishReward;
+        preCityData.CoinRewardedAfterFinish = true;
         var gDealType = (SLGarbageDealType) cityBean.garbageDealType;
         // Runs only when the garbage-deal window's next button is pressed; city progress advances
         // then, not when this window closes.

@@ -59,6 +59,8 @@ public class GarbageManager : SingletonMonoBehaviour<GarbageManager>
 
             }
         }
+        // Removed first, so a city loaded again plays the effect once.
+        Singleton<EventDispatcher>.Instance.RemoveListener("300", onGarbageDestroy);
         Singleton<EventDispatcher>.Instance.AddListener("300", onGarbageDestroy);
     }
 

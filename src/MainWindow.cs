@@ -349,6 +349,7 @@ public class MainWindow : Window
             if (shareTime == 90)
             {
                 AdTool.EndRecord();
+                shareButton.gameObject.SetActive(true);
                 DoScalAniamtion();
             }
 
@@ -513,6 +514,7 @@ public class SpeedArea : Area
 
     private int cityId;
     private int speedMaxLv;
+    private Action<string, object[]> onSpeed;
 
     public SpeedArea(GameObject obj, Window window) : base(obj, window)
     {
@@ -536,6 +538,7 @@ public class SpeedArea : Area
     /// </summary>
     private void onUpgradeBtnClicked()
     {
+        if (Singleton<GameData>.Instance.curCityData.SpeedLv >= speedMaxLv) return;
         if (Singleton<GameData>.Instance.curCityData.CoinCount < upgradePrice)
         {
             WindowManager.Instance.ShowWindow(WindowNames.BuffAskWindow, true, WindowLayer.Hud, null, new Action<bool>(r =>
@@ -577,6 +580,7 @@ public class SpeedArea : Area
     {
         base.Destroy();
         Singleton<GameData>.Instance.curCityData.onSpeedLvChanged -= CityData_onSpeedLvChanged;
+        Singleton<EventDispatcher>.Instance.RemoveListener("speed", onSpeed);
     }
 
     public override void Hide()
@@ -593,7 +597,7 @@ public class SpeedArea : Area
         this.cityId = Singleton<GameData>.Instance.curCityData.CityId;
         this.speedMaxLv = Singleton<BeanManager>.Instance.GetCityBean(this.cityId).SpeedMaxLv;
         // The "speed" event runs the same logic as tapping the upgrade button.
-        Singleton<EventDispatcher>.Instance.AddListener("speed", (evtId, paras) =>
+        Singleton<EventDispatcher>.Instance.AddListener("speed", onSpeed = (evtId, paras) =>
         {
             this.onUpgradeBtnClicked();
         });

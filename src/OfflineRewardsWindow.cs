@@ -103,6 +103,7 @@ public class OfflineRewardsWindow : Window
     public override void Show(string layerName, params object[] datas)
     {
         base.Show(layerName, datas);
+        isWatchAd = false;
         if (datas.Length != 3)
         {
             UtilsLog.LogError("OffLineWindow DataSource Error");

@@ -65,6 +65,10 @@ public class SLGarBageBuriedController : MonoBehaviour
 
     public void OnPressEnded()
     {
+        if (_currentStep == BuriedStep.StartBridge)
+        {
+            mSlGarbageBuriedBridge.OnPressEnd();
+        }
     }
     public void ResetInfo()
     {

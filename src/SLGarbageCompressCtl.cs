@@ -56,6 +56,7 @@ public class SLGarbageCompressCtl : MonoBehaviour
         if (_currentStep == CompressStep.None)
         {
             ResetInfo();
+            _currentStep = CompressStep.Dupming;
             mDumping.Begin();
         }
     }

@@ -148,8 +148,8 @@ public class SlotsRewardImg : MonoBehaviour
         }
         else
         {
-            // The key always holds an int, -1 when no prize was saved.
-            last_id = (int)Singleton<GameData>.Instance.commonData.SlotsCloseInfo[mInfoKey];
+            // The key holds the prize id (a long once read back from the save), -1 when none was saved.
+            last_id = Convert.ToInt32(Singleton<GameData>.Instance.commonData.SlotsCloseInfo[mInfoKey]);
         }
         mBestReward = null;
         foreach (Data.Beans.t_cleanerBean bean in beanList)

@@ -5,8 +5,8 @@ using UnityEngine;
 namespace AlbeRex
 {
     /// <summary>
-    /// Sends animation start and end notices and, while a clip plays, reports its progress every
-    /// 0.05 seconds.
+    /// Sends animation end notices and, from a clip's start, reports its progress every 0.05
+    /// seconds.
     /// </summary>
     public class SLAnimationExtension : MonoBehaviour
     {
@@ -24,9 +24,7 @@ namespace AlbeRex
         }
          public  virtual void OnAnimationStart(string name)
         {
-            // The start notice is posted under the end key.
-            EventManager.instance.PostNotification(NotificationKey.OnAnimationEndedKey, name);
-            // These two clips post the notice but start no progress reporting.
+            // These two clips start no progress reporting.
             if (name.Equals("GarbageMove")||name.Equals("GarBageFllowCarAni"))
             {
                 return;

@@ -49,7 +49,8 @@ namespace Spine.Unity
     {
         AnimationState state;
         public AnimationState AnimationState => state ??= new AnimationState();
-        void Update() => AnimationState.Update(Time.deltaTime);
+        public bool unscaledTime;
+        void Update() => AnimationState.Update(unscaledTime ? Time.unscaledDeltaTime : Time.deltaTime);
     }
 
     public class SkeletonAnimation : MonoBehaviour

@@ -409,7 +409,8 @@ namespace UnityEngine
         // ---- placeholders and serialized defaults ----
         static readonly List<Type> s_filling = new List<Type>();
         // As Unity's serializer: null serialized strings, arrays, lists and serializable classes start blank; under a
-        // placeholder, null GameObject/Transform/component fields get placeholder children named after the field.
+        // placeholder, null GameObject/Transform/component fields get the descendant named after the field (a plain
+        // prefab may have made one) or a new placeholder child of that name.
         internal static void InitFields(Component c)
         {
             var go = c.m_go;
@@ -425,7 +426,7 @@ namespace UnityEngine
                         if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
                         {
                             if (!go.isPlaceholder || s_filling.Exists(ft.IsAssignableFrom)) continue;
-                            var child = c.transform.Find(f.Name);
+                            var child = Below(c.transform, f.Name) ?? c.transform.Find(f.Name);
                             v = ft == typeof(GameObject) ? child.m_go : (object)child.GetComponent(ft);
                         }
                         else if (ft == typeof(string)) v = "";
@@ -435,6 +436,11 @@ namespace UnityEngine
                     }
             }
             finally { s_filling.RemoveAt(s_filling.Count - 1); }
+        }
+        static Transform Below(Transform t, string name)
+        {
+            foreach (var c in t.m_children) { var found = c.m_go.m_name == name ? c : Below(c, name); if (found != null) return found; }
+            return null;
         }
         internal static Component AutoAdd(GameObject go, Type type) =>
             go.isPlaceholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface && !type.ContainsGenericParameters

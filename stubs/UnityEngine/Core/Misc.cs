@@ -177,7 +177,7 @@ namespace UnityEngine
                     var prefab = new GameObject(Path.GetFileName(path), true, true) { isAsset = true };
                     s_cache[(path, typeof(GameObject))] = p = prefab;
                     // A prefab's plainest form: "child/path: Component, Component" lines naming the game's
-                    // components that live in it; the rest of it stays a placeholder.
+                    // components that live in it ("inactive" for a child saved inactive); the rest stays a placeholder.
                     var plain = Path.Combine(dir, Path.GetFileName(path) + ".prefab");
                     if (File.Exists(plain))
                         foreach (var line in File.ReadAllLines(plain).Where(l => l.Contains(':')))
@@ -185,7 +185,7 @@ namespace UnityEngine
                             var parts = line.Split(':');
                             var go = parts[0].Trim() == "" ? prefab : prefab.transform.Find(parts[0].Trim()).gameObject;
                             foreach (var name in parts[1].Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries))
-                                go.AddComponent(AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).First(t => t != null));
+                                if (name == "inactive") go.SetActive(false); else go.AddComponent(AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).First(t => t != null));
                         }
                 }
                 return Pick((GameObject)p, type);

@@ -13,11 +13,14 @@ namespace UnityEngine
         public bool IsName(string name) => name == this.name || name == "Base Layer." + this.name;
     }
 
+    public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
+
     public class Animator : Behaviour
     {
         string m_State = "";
         float m_Time;
         public float speed { get; set; } = 1f;
+        public AnimatorUpdateMode updateMode { get; set; }
 
         // Without a normalizedTime the state starts at 0 unless it is already playing.
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
@@ -42,7 +45,7 @@ namespace UnityEngine
         void Update()
         {
             float from = m_Time;
-            m_Time += Time.deltaTime * speed;
+            m_Time += (updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime) * speed;
             var clip = runtimeAnimatorController?.animationClips.FirstOrDefault(c => c.name == m_State);
             if (clip != null)
                 foreach (var e in clip.events)
