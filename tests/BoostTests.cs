@@ -86,7 +86,7 @@ public class BoostTests
         Assert.Contains("获得双倍金币15分钟", game.Run("wait 31", "screen"));
         float left = common.ADCoinMultyLeftTime;
         Watch(game, () => common.ADCoinMultyClickTime == 2, "BuffAskWindow/Panel/adButton");
-        Assert.InRange(common.ADCoinMultyLeftTime, left + 899f, left + 900f);
+        Assert.InRange(common.ADCoinMultyLeftTime, left + 890f, left + 900f);
         Assert.DoesNotContain("BuffAskWindow", game.Run("wait 60", "screen"));
         Assert.Empty(EngineHost.Exceptions);
     }

@@ -136,8 +136,8 @@ public class RewardTests
     public void AWindowThatHidItselfDoesNotStopOfflineGold()
     {
         var game = BoostTests.Played();
-        WindowManager.Instance.ShowWindow(WindowNames.ShopWindow, false, WindowLayer.Hud);
-        game.Run("click ShopWindow/CloseBtn", "wait 1", "focus false");
+        WindowManager.Instance.ShowWindow(WindowNames.SlotsWindow, false, WindowLayer.Hud);
+        Assert.DoesNotContain("[Hud] SlotsWindow", game.Run("click SlotsWindow/CloseBtn", "wait 1", "focus false", "screen"));
         var common = GameData.Instance.commonData;
         common.LastGamesOnDisFocusTime = DateTime.Parse(common.LastGamesOnDisFocusTime).AddMinutes(-30).ToString();
         Assert.Contains("RewardText: 600", game.Run("focus true", "screen"));
