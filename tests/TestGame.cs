@@ -22,6 +22,7 @@ public sealed class TestGame
     public TestGame(string saveDir = null)
     {
         EngineHost.Reset();
+        UnityEngine.Random.InitState(1);
         ResetStatics();
         SaveDir = saveDir ?? Directory.CreateTempSubdirectory("game").FullName;
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", SaveDir);
