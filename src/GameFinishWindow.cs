@@ -27,17 +27,21 @@ public class GameFinishWindow : Window
     
     private void onNextBtnClicked()
     {
-        // The reward is paid here on tap, before the garbage-deal window opens, so tapping twice
-        // before the window closes would pay it twice.
+        // The reward is paid here on tap, before the garbage-deal window opens, and its flag is
+        // saved with it, so a quit during the mini-game does not pay it again.
         SingletonMonoBehaviour<WindowManager>.Instance.CloseWindow(name);
         Singleton<EventDispatcher>.Instance.DispatchEvent("Finish_Area", Singleton<GameData>.Instance.commonData.CurCityId,System.DateTime.Now.ToString());
         //打开垃圾处理窗口
-        var preCityData = Singleton<Archive>.Instance.GetCityData(Singleton<GameData>.Instance.commonData.CurCityId);
+        var preCityData = Singleton<GameData>.Instance.curCityData;
         var cityBean =
             Singleton<BeanManager>.Instance.GetCityBean(Singleton<GameData>.Instance.commonData.CurCityId);
         //发放奖励
-        Singleton<GameData>.Instance.commonData.DiamondCount+= cityBean.finishReward;
-        preCityData.CoinRewardedAfterFinish = true;
+        if (!preCityData.CoinRewardedAfterFinish)
+        {
+            Singleton<GameData>.Instance.commonData.DiamondCount+= cityBean.finishReward;
+            preCityData.CoinRewardedAfterFinish = true;
+            Singleton<Archive>.Instance.Save();
+        }
         var gDealType = (SLGarbageDealType) cityBean.garbageDealType;
         // Runs only when the garbage-deal window's next button is pressed; city progress advances
         // then, not when this window closes.

@@ -31,6 +31,26 @@ public class CityFinishTests
     }
 
     [Fact]
+    public void AQuitDuringTheMiniGameDoesNotPayTheFinishRewardAgain()
+    {
+        var first = TestGame.Start(beforeStart: g => TestWorld.ServeCity(1));
+        WaitFor(first, WindowNames.BuildWindow, 60);
+        first.Run("click BuildWindow/CloseBtn");
+        WaitFor(first, WindowNames.GameFinishWindow, 10);
+        int diamonds = GameData.Instance.commonData.DiamondCount;
+        first.Run("click GameFinishWindow/NextBtn", "wait 2");
+
+        var game = first.Restart(g => { TestWorld.ServeCity(1); TestWorld.ServeCity(2); });
+        WaitFor(game, WindowNames.GameFinishWindow, 60);
+        game.Run("click GameFinishWindow/NextBtn", "wait 5", "click GarbageDealWindow/NoramlTapBtn", "wait 16", "click GarbageDealWindow/Next");
+        WaitFor(game, WindowNames.MainWindow, 10);
+
+        Assert.Equal(2, GameData.Instance.commonData.CurCityId);
+        Assert.Equal(diamonds + 50, GameData.Instance.commonData.DiamondCount);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
     public void FinishingCity5StartsTheProgressAgainAtCity1()
     {
         var first = TestGame.Start();
