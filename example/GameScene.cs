@@ -8,7 +8,8 @@ using UnityEngine.EventSystems;
 /// <summary>
 /// The host's part of the scene: the root objects Unity would load, with the game's own components.
 /// The scene's content (models, window prefabs, the mini-game rig's children) is missing art, so
-/// those parts are placeholders that the engine stand-in fills in (GarbageDealRig adds what the mini-games need).
+/// those parts are placeholders that the engine stand-in fills in (GarbageDealRig adds what the mini-games need,
+/// WindowPrefabs the windows' inspector wiring).
 /// </summary>
 public static class GameScene
 {
@@ -55,6 +56,7 @@ public static class GameScene
             clips.Add(clip);
         }
         Root(new GameObject("ResourceManager"), typeof(ResourceManager));
+        WindowPrefabs.Complete();
         GarbageDealRig.Complete(Root(Placeholder("SLGarbageDealControl"), typeof(SLGarbageDealControl)).GetComponent<SLGarbageDealControl>());
         Root(new GameObject("EventSystem"), typeof(EventSystem));
 

@@ -10,10 +10,9 @@ public static class GarbageDealRig
     /// <summary>Completes the scene's rig (still inactive) and serves the prefabs it loads.</summary>
     public static void Complete(SLGarbageDealControl rig)
     {
-        var window = Prefab("GarbageDealWindow");
+        var window = Resources.Load<GameObject>("GarbageDealWindow");
         var progress = EngineHost.Placeholder("Progress", window.transform).AddComponent<SLGarbageDealUIProgress>();
         for (int i = 1; i <= 3; i++) progress.steps.Add(EngineHost.Placeholder("Step" + i, progress.transform).AddComponent<SLGarbageDealUIProgressStep>());
-        Serve("GarbageDealWindow", window);
         for (int i = 2; i <= 11; i++)
         {
             var garbage = Prefab("Garbage" + i);

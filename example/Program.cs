@@ -9,6 +9,7 @@ using UnityEngine.UI;
 /// <summary>
 /// The start: builds the scene, runs frames of 1/60 s of game time and, between them, the commands
 /// read from standard input (click PATH, hold PATH SECONDS, type PATH TEXT, tap, wait SECONDS, screen, focus false|true, quit).
+/// A name in PATH may end in #N for the N-th active element of that name, as screen numbers repeated names.
 /// </summary>
 public class Shell
 {
@@ -55,6 +56,8 @@ public class Shell
         var parts = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
         if (parts.Length == 0) return true;
         string arg = parts.Length > 1 ? parts[1] : null;
+        // Frames run while a player reads the screen: what fell due meanwhile (the game's real-time delays) runs before a touch.
+        if (parts[0] is "click" or "hold" or "type" or "tap") Frame();
         switch (parts[0])
         {
             case "click":
@@ -135,9 +138,11 @@ public class Shell
 
     static string Name(Transform t) => t.name.Replace("(Clone)", "");
 
-    /// <summary>The nearest descendant with that name, an active one first.</summary>
+    /// <summary>The nearest descendant with that name, an active one first; "name#N" is the N-th active one (1 first).</summary>
     static Transform Descendant(Transform root, string name)
     {
+        int hash = name.LastIndexOf('#'), n = 0;
+        if (hash > 0 && int.TryParse(name.Substring(hash + 1), out n)) name = name.Substring(0, hash);
         Transform inactive = null;
         var queue = new Queue<Transform>();
         foreach (Transform child in root) queue.Enqueue(child);
@@ -146,8 +151,8 @@ public class Shell
             var t = queue.Dequeue();
             if (Name(t) == name)
             {
-                if (t.gameObject.activeInHierarchy) return t;
-                inactive ??= t;
+                if (t.gameObject.activeInHierarchy && --n <= 0) return t;
+                if (hash < 0) inactive ??= t;
             }
             foreach (Transform child in t) queue.Enqueue(child);
         }
@@ -174,9 +179,19 @@ public class Shell
         if (text != null && !string.IsNullOrEmpty(text.text)) output.WriteLine($"  text {path}: {text.text.Replace("\n", " ")}");
         var button = Get<Button>(t);
         if (button != null) output.WriteLine($"  button {path}{(button.interactable ? "" : " (not interactable)")}");
+        // Repeated names among the active children are numbered as a PATH names them (name#N).
+        var total = new Dictionary<string, int>();
         foreach (Transform child in t)
         {
-            if (child.gameObject.activeSelf) Describe(child, path + "/" + Name(child));
+            if (child.gameObject.activeSelf) total[Name(child)] = total.GetValueOrDefault(Name(child)) + 1;
+        }
+        var seen = new Dictionary<string, int>();
+        foreach (Transform child in t)
+        {
+            if (!child.gameObject.activeSelf) continue;
+            string name = Name(child);
+            seen[name] = seen.GetValueOrDefault(name) + 1;
+            Describe(child, path + "/" + name + (total[name] > 1 ? "#" + seen[name] : ""));
         }
     }
 }

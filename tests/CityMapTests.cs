@@ -30,6 +30,12 @@ public class CityMapTests
 
         var screen = game.Run("click OfflineRewardsWindow/AniBg/BottomArea/noAdButton", "click MainWindow/MapBtn", "screen");
         Assert.Contains("CityWindow/DiamondAmount: 11", screen);
+        // Each row shows its own state's texts only: city 1 is being cleaned, city 2 is locked.
+        Assert.Contains("mDefaultItem#1/mUnlockArea/mCurrentArea/mCurrentText: Cleaning", screen);
+        Assert.DoesNotContain("mDefaultItem#1/mLockArea", screen);
+        Assert.DoesNotContain("Completed", screen);
+        Assert.Contains("mDefaultItem#2/mLockArea/mLockedText: Locked", screen);
+        Assert.DoesNotContain("mDefaultItem#2/mUnlockArea", screen);
         int diamonds = common.DiamondCount;
         game.Run("click CityWindow/GetReardBtn", "wait 3");
         Assert.Equal(diamonds + 11, common.DiamondCount);

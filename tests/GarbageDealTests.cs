@@ -60,7 +60,7 @@ public class GarbageDealTests
 
         game = Deal(2);
         game.Run("wait 5", "hold GarbageDealWindow/NoramlTapBtn 0.7", "wait 3");
-        Assert.Contains("HandNoticeText: Hold the button", game.Run("screen"));
+        Assert.DoesNotContain("button GarbageDealWindow/Next", game.Run("screen"));
         game.Run("hold GarbageDealWindow/NoramlTapBtn 2", "wait 7");
         Assert.Contains("button GarbageDealWindow/Next", game.Run("screen"));
     }

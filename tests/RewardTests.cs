@@ -6,7 +6,6 @@ using System.Threading;
 using FennoDor.Window;
 using MiniJSON;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class RewardTests
@@ -63,13 +62,6 @@ public class RewardTests
     public void AChestComesEveryMinuteAndPaysOnlyByVideo()
     {
         var game = BoostTests.Played();
-        var chests = ((MainWindow)WindowManager.Instance.GetWindow(WindowNames.MainWindow)).ui_LimitedRewardArea;
-        // What the chests' prefab holds: their kind and their tap.
-        foreach (var (chest, type) in new[] { (chests.mGold, RewardItemType.Gold), (chests.mDiamond, RewardItemType.Diamond) })
-        {
-            chest.type = type;
-            chest.gameObject.AddComponent<Button>().onClick.AddListener(chest.OnButtonEvent);
-        }
         Assert.DoesNotContain("LimitedRewardArea/mGold", game.Run("wait 58", "screen"));
         var screen = game.Run("wait 4", "click MainWindow/LimitedRewardArea/mGold", "screen");
         Assert.Contains("TitleText: GIFT", screen);

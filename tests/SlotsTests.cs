@@ -1,43 +1,10 @@
 using System.Linq;
 using FennoDor.Window;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class SlotsTests
 {
-    // The least of the missing SlotsWindow prefab a spin needs: three reels of four images whose
-    // bounce clip tells SLAnimationExtension its end ("SlotsSlefAni", in unscaled time as the
-    // window stops the game's time), the featured-skin panel shared by the reels' panel, and
-    // the reveal of cleaner skin 2.
-    static void CompleteSlotsPrefab()
-    {
-        var prefab = Resources.Load<GameObject>(WindowNames.SlotsWindow).transform;
-        var panl = prefab.Find("Slots").GetComponent<SlotsPanl>();
-        panl.mRewardInfo = prefab.Find("RewardImg").GetComponent<SlotsRewardImg>();
-        EngineHost.Placeholder("Skin2", panl.mAnimationControl.transform).AddComponent<Spine.Unity.SkeletonGraphic>().unscaledTime = true;
-        for (int r = 0; r < 3; r++)
-        {
-            var reel = EngineHost.Placeholder("Reel" + r, panl.transform);
-            var item = reel.AddComponent<SlotsItem>();
-            item.mParent = panl;
-            for (int i = 0; i < 4; i++)
-            {
-                var image = EngineHost.Placeholder("Image" + i, reel.transform);
-                image.transform.position = new Vector3(r * 100, i * 100, 0);
-                item.mItems.Add(image.AddComponent<Image>());
-            }
-            item.mDestination.position = new Vector3(r * 100, -100, 0);
-            reel.AddComponent<AlbeRex.SLAnimationExtension>();
-            var animator = reel.GetComponent<Animator>();
-            animator.updateMode = AnimatorUpdateMode.UnscaledTime;
-            var clip = new AnimationClip { name = "SlotsItemAni" };
-            clip.AddEvent(new AnimationEvent { functionName = "OnAnimationEnded", stringParameter = "SlotsSlefAni", time = clip.length });
-            animator.runtimeAnimatorController = new RuntimeAnimatorController { animationClips = new[] { clip } };
-            panl.items.Add(item);
-        }
-    }
-
     // Only the row with this id can be drawn.
     static void OnlyRow(int id) => Weights(b => b.t_id == id ? 1f : 0f);
 
@@ -51,7 +18,7 @@ public class SlotsTests
     {
         first ??= TestGame.Start();
         GameData.Instance.commonData.DiamondCount = diamonds;
-        var game = first.Restart(g => CompleteSlotsPrefab());
+        var game = first.Restart();
         game.Run("click OfflineRewardsWindow/AniBg/BottomArea/noAdButton");
         // The slots area comes back with the main window's UI after a building (message 101).
         WindowManager.Instance.SendWindowMessage(WindowNames.MainWindow, 101);

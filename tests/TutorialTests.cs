@@ -63,20 +63,29 @@ public class TutorialTests
     public void TheLevelBarTheLevelUpAdAndTheFreeBoostFinishIt()
     {
         var game = SavedAt(10);
-        Assert.DoesNotContain("HintPanel/UpgradeBtn", game.Run("wait 25", "screen"));
+        var screen = game.Run("wait 25", "screen");
+        Assert.DoesNotContain("HintPanel/UpgradeBtn", screen);
+        // The boost offers stay hidden until the tutorial's free boost.
+        Assert.DoesNotContain("ADTempArea", screen);
+        Assert.DoesNotContain("ADBufferDoubleCoinArea", screen);
         Assert.Contains("button MainWindow/HintPanel/UpgradeBtn", game.Run("wait 6", "screen"));
 
-        var screen = game.Run("click MainWindow/HintPanel/UpgradeBtn", "screen");
+        screen = game.Run("click MainWindow/HintPanel/UpgradeBtn", "screen");
         Assert.Contains("TitleText: LEVEL UP", screen);
         Assert.Contains("button OfflineRewardsWindow/OfflinePanel/panel/WatchAdBtn", screen);
         game.Run("click OfflineRewardsWindow/OfflinePanel/panel/WatchAdBtn", "wait 2");
         Assert.Equal((12, 1), (Common.PromptSteps, City.CurrentLevel));
         Assert.Equal(1900 + 100, City.CoinCount);
 
-        Assert.Contains("(本次免费)", game.Run("click MainWindow/ADTempArea/ADBufferBtn", "screen"));
+        // From step 12 the first boost offer opens by itself, free.
+        PlayUntil(game, () => WindowManager.Instance.IsWindowOpen(WindowNames.BuffAskWindow));
+        Assert.Contains("(本次免费)", game.Run("screen"));
         game.Run("click BuffAskWindow/ShadePanel/adButton");
         Assert.Equal(13, Common.PromptSteps);
-        Assert.True(City.ADTempCleanerLeftTime > 170);
+        Assert.True(City.ADTempCleanerLeftTime + City.ADPowerCleanerLeftTime + City.ADSpeedingLeftTime > 170);
+        screen = game.Run("screen");
+        Assert.Contains("button MainWindow/ADTempArea/ADBufferBtn", screen);
+        Assert.Contains("button MainWindow/ADSpeedArea/ADBufferBtn", screen);
 
         game.Wait(6);
         Assert.True(HintPanel.Instance.hand.activeSelf);

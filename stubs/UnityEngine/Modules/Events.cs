@@ -1,6 +1,9 @@
-// Stand-in for the Unity engine's UnityEngine.Events: runtime listeners only (no persistent, inspector-wired calls exist); Instantiate gives a clone fresh events.
+// Stand-in for the Unity engine's UnityEngine.Events: runtime listeners, and the persistent (inspector-wired) calls of a
+// UnityEvent, which Instantiate copies with their targets pointed at the clone; runtime listeners are not copied.
+// UnityEditor.Events.UnityEventTools stands in for the editor's wiring of a persistent call.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine.Events
 {
@@ -8,14 +11,25 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0>(T0 arg0);
 
     [Serializable]
+    public class PersistentCall
+    {
+        public Object m_Target;
+        public string m_MethodName;
+    }
+
+    [Serializable]
     public class UnityEvent
     {
         readonly List<UnityAction> m_Calls = new List<UnityAction>();
+        [SerializeField] internal List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
         public void AddListener(UnityAction call) => m_Calls.Add(call);
         public void RemoveListener(UnityAction call) => m_Calls.RemoveAll(c => c.Equals(call));
         public void RemoveAllListeners() => m_Calls.Clear();
         public void Invoke()
         {
+            foreach (var p in m_PersistentCalls.ToArray())
+                if (p.m_Target != null)
+                    p.m_Target.GetType().GetMethod(p.m_MethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes).Invoke(p.m_Target, null);
             foreach (var c in m_Calls.ToArray()) c();
         }
     }
@@ -31,5 +45,14 @@ namespace UnityEngine.Events
         {
             foreach (var c in m_Calls.ToArray()) c(arg0);
         }
+    }
+}
+
+namespace UnityEditor.Events
+{
+    public static class UnityEventTools
+    {
+        public static void AddPersistentListener(UnityEngine.Events.UnityEvent unityEvent, UnityEngine.Events.UnityAction call) =>
+            unityEvent.m_PersistentCalls.Add(new UnityEngine.Events.PersistentCall { m_Target = (UnityEngine.Object)call.Target, m_MethodName = call.Method.Name });
     }
 }
