@@ -3,7 +3,6 @@
 // UnityEditor.Events.UnityEventTools stands in for the editor's wiring of a persistent call.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine.Events
 {
@@ -11,7 +10,7 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0>(T0 arg0);
 
     [Serializable]
-    public class PersistentCall
+    internal class PersistentCall
     {
         public Object m_Target;
         public string m_MethodName;
@@ -29,7 +28,7 @@ namespace UnityEngine.Events
         {
             foreach (var p in m_PersistentCalls.ToArray())
                 if (p.m_Target != null)
-                    p.m_Target.GetType().GetMethod(p.m_MethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes).Invoke(p.m_Target, null);
+                    ((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), p.m_Target, p.m_MethodName))();
             foreach (var c in m_Calls.ToArray()) c();
         }
     }
