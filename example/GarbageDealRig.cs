@@ -56,7 +56,7 @@ public static class GarbageDealRig
     }
 
     /// <summary>One clip a state; each tells SLAnimationExtension its start (if named) and its end.</summary>
-    static void Clips(Animator animator, params (string state, string start, string end)[] clips)
+    internal static void Clips(Animator animator, params (string state, string start, string end)[] clips)
     {
         animator.gameObject.AddComponent<AlbeRex.SLAnimationExtension>();
         var controller = animator.runtimeAnimatorController = new RuntimeAnimatorController();

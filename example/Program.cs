@@ -142,7 +142,8 @@ public class Shell
     static Transform Descendant(Transform root, string name)
     {
         int hash = name.LastIndexOf('#'), n = 0;
-        if (hash > 0 && int.TryParse(name.Substring(hash + 1), out n)) name = name.Substring(0, hash);
+        bool numbered = hash > 0 && int.TryParse(name.Substring(hash + 1), out n);
+        if (numbered) name = name.Substring(0, hash);
         Transform inactive = null;
         var queue = new Queue<Transform>();
         foreach (Transform child in root) queue.Enqueue(child);
@@ -152,7 +153,7 @@ public class Shell
             if (Name(t) == name)
             {
                 if (t.gameObject.activeInHierarchy && --n <= 0) return t;
-                if (hash < 0) inactive ??= t;
+                if (!numbered) inactive ??= t;
             }
             foreach (Transform child in t) queue.Enqueue(child);
         }

@@ -58,12 +58,9 @@ public static class WindowPrefabs
             item.mItems.Add(image.AddComponent<Image>());
         }
         item.mDestination.position = new Vector3(r * 100, -100, 0);
-        reel.AddComponent<AlbeRex.SLAnimationExtension>();
         var animator = reel.GetComponent<Animator>();
         animator.updateMode = AnimatorUpdateMode.UnscaledTime;
-        var clip = new AnimationClip { name = "SlotsItemAni" };
-        clip.AddEvent(new AnimationEvent { functionName = "OnAnimationEnded", stringParameter = "SlotsSlefAni", time = clip.length });
-        animator.runtimeAnimatorController = new RuntimeAnimatorController { animationClips = new[] { clip } };
+        GarbageDealRig.Clips(animator, ("SlotsItemAni", null, "SlotsSlefAni"));
         panl.items.Add(item);
     }
 }
