@@ -43,6 +43,7 @@ public class ADBufferArea : Area
     /// paused and resumed, never rebuilt.
     /// </summary>
     private int _ScaleAnimationId = -1; //加速倍速效果动画
+    private Action<string, object[]> onShowBuffer;
     public ADBufferArea(GameObject obj, Window window) : base(obj, window)
     {
     }
@@ -105,6 +106,7 @@ public class ADBufferArea : Area
         {
             countDownTimer.Cancel();
         }
+        Singleton<EventDispatcher>.Instance.RemoveListener(EventConst.ShowBuffer, onShowBuffer);
     }
 
     public override void Hide()
@@ -118,7 +120,7 @@ public class ADBufferArea : Area
         // Another panel's ShowBuffer event stops this offer's countdown and pulse so only one
         // offer is animating at a time.
         Singleton<EventDispatcher>.Instance.AddListener(EventConst.ShowBuffer,
-            (_, paras) =>
+            onShowBuffer = (_, paras) =>
             {
                 if (countDownTimer!=null)
                 {

@@ -37,6 +37,8 @@ public class ADSpeedArea : Area
 
     private int _ScaleAnimationId = -1;
 
+    private Action<string, object[]> onClickSpeedBuffer;
+
     public ADSpeedArea(GameObject obj, Window window) : base(obj, window)
     {
     }
@@ -99,6 +101,7 @@ public class ADSpeedArea : Area
         {
             countDownTimer.Cancel();
         }
+        Singleton<EventDispatcher>.Instance.RemoveListener(EventConst.ClickSpeedBuffer, onClickSpeedBuffer);
     }
 
     public override void Hide()
@@ -111,7 +114,7 @@ public class ADSpeedArea : Area
         base.Init();
         // A ClickSpeedBuffer event stops the offer's countdown and pulse without hiding the panel.
         Singleton<EventDispatcher>.Instance.AddListener(EventConst.ClickSpeedBuffer,
-            (_, paras) =>
+            onClickSpeedBuffer = (_, paras) =>
             {
                 if (countDownTimer != null)
                 {

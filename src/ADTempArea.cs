@@ -29,6 +29,7 @@ public class ADTempArea : Area
                            //是否正在展示道具
     bool isShow = false;
     int _ScaleAnimationId = -1;
+    Action<string, object[]> onClickTempBuffer;
 
     public ADTempArea(GameObject obj, Window window) : base(obj, window)
     {
@@ -88,6 +89,7 @@ public class ADTempArea : Area
         {
             countDownTimer.Cancel();
         }
+        EventDispatcher.Instance.RemoveListener("ClickTempBuffer", onClickTempBuffer);
     }
 
     public override void Hide()
@@ -100,7 +102,7 @@ public class ADTempArea : Area
         base.Init();
         // Another part of the UI can dismiss the offer through this event. Unlike the reward path,
         // this does not move the area back on screen.
-        EventDispatcher.Instance.AddListener("ClickTempBuffer", (string evtId, object[] paras) =>
+        EventDispatcher.Instance.AddListener("ClickTempBuffer", onClickTempBuffer = (string evtId, object[] paras) =>
         {
             if (countDownTimer != null)
             {
