@@ -142,9 +142,9 @@ public class ADBufferArea : Area
     public override void Show()
     {
         base.Show();
-        // The position is captured on every Show, so the panel must be at its visible spot when
-        // Show runs or hidePos drifts further each time.
-        initPos = rootObj.transform.localPosition;
+        // The position is captured on each Show that finds the panel away from its hidden spot, so
+        // a Show while it is hidden keeps the visible spot it had.
+        if (rootObj.transform.localPosition != hidePos) initPos = rootObj.transform.localPosition;
         // Hiding moves the panel 3000 units left instead of deactivating it, so Update keeps
         // running.
         hidePos = new Vector3(initPos.x - 3000, initPos.y, initPos.z);

@@ -175,12 +175,12 @@ public class ADBufferDoubleCoinArea : Area
     public override void Show()
     {
         base.Show();
-        initPos = ui_ADBuffTopArea.transform.localPosition;
-        // Offers are hidden by moving them 3000 units right; positions are read on each Show, so
-        // they must be visible at that moment.
+        if (ui_ADBuffTopArea.transform.localPosition != hidePos) initPos = ui_ADBuffTopArea.transform.localPosition;
+        // Offers are hidden by moving them 3000 units right; positions are read on each Show that
+        // finds an offer away from its hidden spot, so a Show while it is hidden keeps its spot.
         hidePos = new Vector3(initPos.x + 3000, initPos.y, initPos.z);
 
-        initPos15min = ui_ADBuffTopArea15min.transform.localPosition;
+        if (ui_ADBuffTopArea15min.transform.localPosition != hidePos15min) initPos15min = ui_ADBuffTopArea15min.transform.localPosition;
         hidePos15min = new Vector3(initPos15min.x + 3000, initPos15min.y, initPos15min.z);
         ui_TopText.text = "金币x2" ;
        

@@ -137,9 +137,9 @@ public class ADSpeedArea : Area
     public override void Show()
     {
         base.Show();
-        initPos = rootObj.transform.localPosition;
-        // Positions are read on every Show, so the panel must be at its visible spot at that
-        // moment.
+        if (rootObj.transform.localPosition != hidePos) initPos = rootObj.transform.localPosition;
+        // Positions are read on each Show that finds the panel away from its hidden spot, so a Show
+        // while it is hidden keeps the visible spot.
         hidePos = new Vector3(initPos.x - 3000, initPos.y, initPos.z);
         if (GameData.Instance.curCityData.ADSpeedingLeftTime <= 0)
         {

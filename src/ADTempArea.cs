@@ -123,10 +123,9 @@ public class ADTempArea : Area
     public override void Show()
     {
         base.Show();
-        // initPos is recorded every time the area is shown, so it must be read before the area is
-        // moved off screen below. Reading it afterwards would make the off-screen spot the new
-        // home.
-        initPos = rootObj.transform.localPosition;
+        // initPos is recorded when the area is shown away from its hidden spot, so it must be read
+        // before the area is moved off screen below; a Show while it is hidden keeps the old home.
+        if (rootObj.transform.localPosition != hidePos) initPos = rootObj.transform.localPosition;
         // The hidden spot is 3000 units to the left, which keeps the area off screen without
         // deactivating it.
         hidePos = new Vector3(initPos.x - 3000f, initPos.y, initPos.z);
