@@ -73,7 +73,7 @@ public class ADBufferDoubleCoinArea : Area
                         GameData.Instance.commonData.ADCoinMultyClickTime++;
                         // The offer slides off whether the ad finishes or is closed, and the wait
                         // to offer again restarts.
-                        ui_ADBuffTopArea15min.transform.localPosition = hidePos;
+                        ui_ADBuffTopArea15min.transform.localPosition = hidePos15min;
                         float time = 0;
                         // The count is raised before this check, so 1 gives the 5-minute time and
                         // 2 gives the 15-minute time; time adds onto any time still left.
@@ -97,7 +97,7 @@ public class ADBufferDoubleCoinArea : Area
                     },
                     () =>
                     {
-                        ui_ADBuffTopArea15min.transform.localPosition = hidePos;
+                        ui_ADBuffTopArea15min.transform.localPosition = hidePos15min;
                         CountDownToShowTopArea();
                     });
             }), 4);
@@ -204,12 +204,12 @@ public class ADBufferDoubleCoinArea : Area
         if (GameData.Instance.commonData.ADCoinMultyLeftTime <= 0)
         {
             ui_ADBuffTopArea.transform.localPosition = hidePos;
-            ui_ADBuffTopArea15min.transform.localPosition = hidePos;
+            ui_ADBuffTopArea15min.transform.localPosition = hidePos15min;
             //开始倒计时
             CountDownToShowTopArea();
         }
         else
-            ui_ADBuffTopArea15min.transform.localPosition = hidePos;
+            ui_ADBuffTopArea15min.transform.localPosition = hidePos15min;
         ui_ADBuffCounDownArea.gameObject.SetActive(false);
     }
 
