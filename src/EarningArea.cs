@@ -138,7 +138,6 @@ public class EarningArea : Area
     public override void Update()
     {
         base.Update();
-        base.Update();
         // Runs every frame: below the cap with too few coins shows the video icon; at the cap the
         // button is greyed; otherwise the coin icon shows and grey is cleared.
         if (Singleton<GameData>.Instance.curCityData.EarningLv >= earnMaxLv
