@@ -160,6 +160,26 @@ public class CoreLoopTests
     }
 
     [Fact]
+    public void ALoopingVanishEffectGoesBackToThePoolWhenItEnds()
+    {
+        var game = TestGame.Start(beforeStart: g =>
+        {
+            TestWorld.ServeCity(1);
+            var prefab = new GameObject("effect_qjgxiaoshi");
+            prefab.AddComponent<ParticleSystem>();
+            EngineHost.ServeAsset("Prefabs/Effects/effect_qjgxiaoshi", prefab);
+            prefab.SetActive(true);
+        });
+        GameObject effect = null;
+        EventDispatcher.Instance.AddListener("300", (e, p) => effect ??= GameCenter.Instance.player.garbageDropTran.Find("effect_qjgxiaoshi").gameObject);
+        WaitUntil(game, () => effect != null, 20);
+
+        WaitUntil(game, () => !effect.activeSelf, 3);
+        Assert.Same(effect, AlbeRex.SLEffictManager.instance.GetEffectByName("effect_qjgxiaoshi"));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
     public void TheTruckStopsWhenTheCityIsCleared()
     {
         var game = TestGame.Start(beforeStart: g =>

@@ -14,12 +14,12 @@ namespace AlbeRex
         private float _duration;
         void Start()
         {
-            // A negative length means some enabled emitter loops, so no end time can be computed
-            // and no end callback is attached.
+            // A negative length means some enabled emitter loops, so no end time can be computed:
+            // every emitter then gets an end hook, which also turns its looping off.
             float len = ParticleSystemLength();
             if (len<0)
             {
-                UtilsLog.LogError("this Effect contains loop, can not auto destory, ");
+                addScripts();
             }
         }
         void OnDisable()
