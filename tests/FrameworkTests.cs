@@ -119,6 +119,24 @@ public class FrameworkTests
     }
 
     [Fact]
+    public void ARotationEndsOnItsTargetAndARunAfterAPingPongStartsForward()
+    {
+        var game = TestGame.Start(beforeStart: g => TestWorld.ServeCity(1).transform.Find("cityCamera").rotation = Quaternion.Euler(0, 100, 0));
+        GameCenter.Instance.SwitchCameraToFinish(null);
+        game.Wait(5.5f);
+        Assert.InRange(GameCenter.Instance.mainCamera.transform.eulerAngles.y, 99.99f, 100.01f);
+
+        var box = new GameObject("box");
+        var turn = new FennoDor.cc.RotateTo(1, new Vector3(0, 90, 0), Space.World).SetRepeatTimes(2).SetRepeatType(FennoDor.RepeatType.PingPong);
+        FennoDor.cc.TweenExt.RunTween(box, turn);
+        game.Wait(2.5f);
+        FennoDor.cc.TweenExt.RunTween(box, turn);
+        game.Wait(0.25f);
+        Assert.InRange(box.transform.eulerAngles.y, 20f, 25f);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
     public void ATimeTaskRunsEveryDelayForItsCount()
     {
         var game = TestGame.Start();

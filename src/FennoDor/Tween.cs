@@ -85,7 +85,7 @@ namespace FennoDor
     /// <summary>
     /// A tween over its duration: each frame it hands Apply the eased progress from the start
     /// (0) to the target (1), read backwards on backward passes. OnStart captures the start on
-    /// the first pass.
+    /// the first pass, which plays forward.
     /// </summary>
     public abstract class TweenInterval : Tween
     {
@@ -144,7 +144,7 @@ namespace FennoDor
         public override void Run()
         {
             isDone = false;
-            if (repeatedTimes == 0) OnStart();
+            if (repeatedTimes == 0) { tweenDiretion = 1; OnStart(); }
             else tweenDiretion = repeatType == RepeatType.Restart ? 1 : -tweenDiretion;
             startTime = GetTime() - totalPausedTime;
             truePartialRunTime = 0;

@@ -83,6 +83,8 @@ namespace FennoDor.cc
             // repeat covers the same arc.
             if (repeatedTimes == 0)
             {
+                // A new run plays forward first, even after one that ended on a backward pass.
+                tweenDiretion = 1;
                 if (this.relativeSpace == Space.Self)
                 {
                     startAngle = holder.transform.localEulerAngles;
@@ -122,15 +124,15 @@ namespace FennoDor.cc
             if (IsPause()) return false;
             truePartialRunTime = GetTime() - startTime - GetTotalPausedTime();
 
-            // Past the duration, the pass either ends the tween or starts the next one before the
-            // pose is applied.
+            doRotateTo();
+            doUpdateCallback();
+
+            // Past the duration, the pass's end pose has been applied above; the pass then either
+            // ends the tween or starts the next one.
             if (truePartialRunTime > duration)
             {
                 OnPartialTweenFinished();
             }
-
-            doRotateTo();
-            doUpdateCallback();
 
             return IsDone();
         }
