@@ -155,6 +155,20 @@ public class FrameworkTests
     }
 
     [Fact]
+    public void ALoadWithoutACallbackLeavesTheNextLoadOfItsKeyToCallBack()
+    {
+        var game = TestGame.Start();
+        var resources = AlbeRex.ResourceManager.Instance;
+        resources.Load("Prefabs/Garbages/Garbage2", AlbeRex.ResType.Garbage, 2);
+        game.Wait(0.1f);
+        Object loaded = null;
+        resources.Load("Prefabs/Garbages/Garbage2", AlbeRex.ResType.Garbage, 2, null, (id, go, data) => loaded = go);
+        game.Wait(0.1f);
+        Assert.Equal("Garbage2(Clone)", loaded?.name);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
     public void AListenerRemovedDuringADispatchIsSkipped()
     {
         var log = new List<string>();

@@ -75,8 +75,8 @@ namespace AlbeRex
 				}
 				else
 				{
-					// If this coroutine throws before the group is removed, later loads of this
-					// key only queue and never call back.
+					// The group is removed when its callbacks have run, or when the load fails, so
+					// later loads of this key start a load of their own.
 					ResLoadGroupCall.Add(resKey, new List<ResLoadAsyn> { info });
 				}
 
@@ -100,6 +100,7 @@ namespace AlbeRex
 
 			if (go == null)
 			{
+				ResLoadGroupCall.Remove(resKey);
 				throw new System.Exception("加载资源失败，请检查路径" + path);
 			}
 
@@ -111,12 +112,13 @@ namespace AlbeRex
 			{
 				foreach (var item in ResLoadGroupCall[resKey])
 				{
+					// A request without a callBack (a preload) only fills the cache.
+					if (item.callBack == null) continue;
 					// Textures are passed as the shared cached asset, and anything else is
 					// instantiated once per waiting callback.
 					if (go is Texture)
 					{
-						// Invoke calls callBack directly, so every queued request needs a non-null
-						// callBack.
+						// Invoke calls callBack directly; requests without one were skipped above.
 						item.Invoke(go);
 					}
 					else
