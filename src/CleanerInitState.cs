@@ -2,6 +2,7 @@ using Data.Beans;
 using FennoDor.FSM;
 using AlbeRex;
 using UnityEngine;
+using UnityEngine.AI;
 
 
 /// <summary>
@@ -58,24 +59,24 @@ public class CleanerInitState : FSMState
     //隐藏混泥土
     public override void DoAfterEntering(params object[] paras)
     {
+        if (this.cleaner.onCleanerIdChange)
+        {
+            // A queued outfit change is applied first, so the new model is the one parked below.
+            SingletonMonoBehaviour<CleanerManager>.Instance.ChangeCloth(this.cleaner, GameData.Instance.commonData.NormalCleanerId);
+            cleaner.onCleanerIdChange = false;
+        }
         checkDuration = RandomExt.GenerateValue(0.5f, 2.5f);
         this.cleaner.HideConcrete();
         this.cleaner.HideSpeedUpEff();
         // Parked far out of view with the agent off, so navigation doesn't snap it back onto the
-        // mesh.
+        // mesh. The model's own agent and body are used: after an outfit change the cleaner's
+        // cached ones still belong to the old model until it is destroyed at the frame's end.
         this.cleaner.obj.transform.position = new Vector3(10000,10000,10000);
-        cleaner.agent.enabled = false;
+        cleaner.obj.GetComponent<NavMeshAgent>().enabled = false;
         cleaner.obj.transform.rotation = Quaternion.identity;
-        cleaner.rigidbody.isKinematic = true;
+        cleaner.obj.GetComponent<Rigidbody>().isKinematic = true;
         // Overrides the 0.5-2.5 s value set above, so the first poll comes after 0.5-2 s.
         checkDuration = RandomExt.GenerateValue(0.5f, 2f);
-
-        if (this.cleaner.onCleanerIdChange)
-        {
-            // A queued outfit change is applied here, while the cleaner is hidden.
-            SingletonMonoBehaviour<CleanerManager>.Instance.ChangeCloth(this.cleaner, GameData.Instance.commonData.NormalCleanerId);
-            cleaner.onCleanerIdChange = false;
-        }
     }
     
     public override void DoBeforeLeaving()

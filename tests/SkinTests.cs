@@ -1,5 +1,7 @@
+using System.Linq;
 using FennoDor.Window;
 using UnityEngine;
+using UnityEngine.AI;
 using Xunit;
 
 public class SkinTests
@@ -34,6 +36,22 @@ public class SkinTests
         Assert.Equal(2, common.CarId);
         Assert.Equal("Car_002(Clone)", GameCenter.Instance.player.obj.name);
         Assert.Contains("\"CarId\":2", System.IO.File.ReadAllText(game.SaveDir + "/Archive/CommonData.txt"));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void ACleanerPutInANewOutfitWaitsOutOfSightWithItsAgentOff()
+    {
+        var game = TestGame.Start(beforeStart: g => TestWorld.ServeCity(1));
+        GameData.Instance.commonData.CharacterUnlockInfo["cleaner_002"] = "1";
+        game.Run("click OfflineRewardsWindow/AniBg/BottomArea/noAdButton", "click MainWindow/ClothBtn",
+            "click SkinWindow/CleanerScrollView/defaultItem#2", "click SkinWindow/CloseBtn");
+        var cleaner = CleanerManager.Instance.GetAllCleaners().First(c => c.id == 1);
+        for (int i = 0; i < 300 && !cleaner.obj.name.EndsWith("id=2"); i++) game.Wait(0.1f);
+
+        Assert.Equal(StateType.CleanerInit, cleaner.fsm.CurStateType);
+        Assert.Equal(new Vector3(10000, 10000, 10000), cleaner.obj.transform.position);
+        Assert.False(cleaner.obj.GetComponent<NavMeshAgent>().enabled);
         Assert.Empty(EngineHost.Exceptions);
     }
 }
