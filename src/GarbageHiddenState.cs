@@ -33,7 +33,7 @@ public class GarbageHiddenState : FennoDor.FSM.FSMState
         }
 
         // Only an explicit true updates the manager; entering with no parameters skips it.
-        if (paras != null)
+        if (paras != null && paras.Length > 0)
         {
             if ((bool)paras[0])
                 SingletonMonoBehaviour<GarbageManager>.Instance.CandidateToHidden(garbage.index);
