@@ -107,7 +107,7 @@ public class GarbageMoveState : FSMState
     /// </summary>
     public override void Reason(float dt, params object[] paras)
     {
-        if (!triggerDrop && Vector3.Distance(garbage.obj.transform.position, targetDropTran.position) < 1)
+        if (triggerDrop || Vector3.Distance(garbage.obj.transform.position, targetDropTran.position) < 1)
         {
             triggerDrop = true;
             return;
