@@ -82,30 +82,30 @@ public class Launcher : MonoBehaviour
         try
         {
             // Groups already in ResCache are skipped, so a retry only requests the ones still
-            // missing.
+            // missing. Each download is awaited, so its failure reaches the catch below.
             if (!ResCache.Has<UnityEngine.Object>("custom_scenes"))
             {
-                ResLoader.PreDownloadAsync("custom_scenes");
+                await ResLoader.PreDownloadAsync("custom_scenes").Task;
             }
             if (!ResCache.Has<UnityEngine.Object>("custom_building"))
             {
-                ResLoader.PreDownloadAsync("custom_building");
+                await ResLoader.PreDownloadAsync("custom_building").Task;
             }
             if (!ResCache.Has<UnityEngine.Object>("custom_cars"))
             {
-                ResLoader.PreDownloadAsync("custom_cars");
+                await ResLoader.PreDownloadAsync("custom_cars").Task;
             }
             if (!ResCache.Has<UnityEngine.Object>("custom_garbage"))
             {
-                ResLoader.PreDownloadAsync("custom_garbage");
+                await ResLoader.PreDownloadAsync("custom_garbage").Task;
             }
             if (!ResCache.Has<UnityEngine.Object>("custom_garbage2"))
             {
-                ResLoader.PreDownloadAsync("custom_garbage2");
+                await ResLoader.PreDownloadAsync("custom_garbage2").Task;
             }
             if (!ResCache.Has<UnityEngine.Object>("custom_effect"))
             {
-                ResLoader.PreDownloadAsync("custom_effect");
+                await ResLoader.PreDownloadAsync("custom_effect").Task;
             }
         }
         catch (Exception ex)
