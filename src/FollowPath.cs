@@ -21,6 +21,8 @@ public class FollowPath : MonoBehaviour
     /// </summary>
     public void Init(PathCreator creator, float dis = 0)
     {
+        // A path followed before stops notifying this follower.
+        if (pathCreator != null) pathCreator.pathUpdated -= OnPathChanged;
         pathCreator = creator;
 
         if (pathCreator != null)
@@ -52,6 +54,11 @@ public class FollowPath : MonoBehaviour
             // length; endOfPathInstruction decides how the position wraps or stops.
             Singleton<EventDispatcher>.Instance.DispatchEvent("310", distanceTravelled);
         }
+    }
+
+    void OnDestroy()
+    {
+        if (pathCreator != null) pathCreator.pathUpdated -= OnPathChanged;
     }
 
     // If the path changes during the game, update the distance travelled so that the follower's position on the new path

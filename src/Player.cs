@@ -205,6 +205,7 @@ public class Player : Entity
     public override void Destroy()
     {
         base.Destroy();
+        Singleton<GameData>.Instance.curCityData.onSpeedLvChanged -= CurCityData_onSpeedLvChanged;
         Singleton<EventDispatcher>.Instance.RemoveListener("320", onADSpeedingUpTrigger);
         Singleton<EventDispatcher>.Instance.RemoveListener("321", onADSpeedingUpEnd);
     }

@@ -16,6 +16,12 @@ namespace PathCreation.Examples {
             }
         }
 
+        void OnDestroy () {
+            if (pathCreator != null) {
+                pathCreator.pathUpdated -= OnPathChanged;
+            }
+        }
+
         void Update () {
             if (pathCreator != null) {
                 // distanceTravelled only grows; endOfPathInstruction maps values past the path's
