@@ -56,6 +56,8 @@ namespace AlbeRex
                  if (item.Value.observers.Contains(_observer)) //如果存在观察者，就整改下，否则就要原样存起
                  {
                      var evT = RemoveObserver(item.Key, _observer);
+                     // An observer added more than once under this name loses each entry.
+                     while (evT.observers.Contains(_observer)) RemoveObserver(item.Key, _observer);
                      dic.Add(item.Key, evT);
                  }
                  else
