@@ -166,6 +166,8 @@ public class Cleaner : Entity
         this.leftShoulder = obj.transform.Find("posLeftShoulder");
         this.rightShoulder = obj.transform.Find("posRightShoulder");
         this.speedUpEff = obj.transform.Find("effect_speedup").gameObject;
+        // The agent and body are read again from this model, not the one it replaces.
+        _agent = null; _rigidbody = null;
     }
 
     private void CommonData_onNormalCleanerIdChanged(int newId)

@@ -2,7 +2,6 @@ using Data.Beans;
 using FennoDor.FSM;
 using AlbeRex;
 using UnityEngine;
-using UnityEngine.AI;
 
 
 /// <summary>
@@ -69,12 +68,11 @@ public class CleanerInitState : FSMState
         this.cleaner.HideConcrete();
         this.cleaner.HideSpeedUpEff();
         // Parked far out of view with the agent off, so navigation doesn't snap it back onto the
-        // mesh. The model's own agent and body are used: after an outfit change the cleaner's
-        // cached ones still belong to the old model until it is destroyed at the frame's end.
+        // mesh.
         this.cleaner.obj.transform.position = new Vector3(10000,10000,10000);
-        cleaner.obj.GetComponent<NavMeshAgent>().enabled = false;
+        cleaner.agent.enabled = false;
         cleaner.obj.transform.rotation = Quaternion.identity;
-        cleaner.obj.GetComponent<Rigidbody>().isKinematic = true;
+        cleaner.rigidbody.isKinematic = true;
         // Overrides the 0.5-2.5 s value set above, so the first poll comes after 0.5-2 s.
         checkDuration = RandomExt.GenerateValue(0.5f, 2f);
     }
