@@ -58,6 +58,12 @@ public class CleanerInitState : FSMState
     //隐藏混泥土
     public override void DoAfterEntering(params object[] paras)
     {
+        if (this.cleaner.onCleanerIdChange)
+        {
+            // A queued outfit change is applied first, so the new model is the one parked below.
+            SingletonMonoBehaviour<CleanerManager>.Instance.ChangeCloth(this.cleaner, GameData.Instance.commonData.NormalCleanerId);
+            cleaner.onCleanerIdChange = false;
+        }
         checkDuration = RandomExt.GenerateValue(0.5f, 2.5f);
         this.cleaner.HideConcrete();
         this.cleaner.HideSpeedUpEff();
@@ -69,13 +75,6 @@ public class CleanerInitState : FSMState
         cleaner.rigidbody.isKinematic = true;
         // Overrides the 0.5-2.5 s value set above, so the first poll comes after 0.5-2 s.
         checkDuration = RandomExt.GenerateValue(0.5f, 2f);
-
-        if (this.cleaner.onCleanerIdChange)
-        {
-            // A queued outfit change is applied here, while the cleaner is hidden.
-            SingletonMonoBehaviour<CleanerManager>.Instance.ChangeCloth(this.cleaner, GameData.Instance.commonData.NormalCleanerId);
-            cleaner.onCleanerIdChange = false;
-        }
     }
     
     public override void DoBeforeLeaving()

@@ -119,6 +119,24 @@ public class FrameworkTests
     }
 
     [Fact]
+    public void ARotationEndsOnItsTargetAndARunAfterAPingPongStartsForward()
+    {
+        var game = TestGame.Start(beforeStart: g => TestWorld.ServeCity(1).transform.Find("cityCamera").rotation = Quaternion.Euler(0, 100, 0));
+        GameCenter.Instance.SwitchCameraToFinish(null);
+        game.Wait(5.5f);
+        Assert.InRange(GameCenter.Instance.mainCamera.transform.eulerAngles.y, 99.99f, 100.01f);
+
+        var box = new GameObject("box");
+        var turn = new FennoDor.cc.RotateTo(1, new Vector3(0, 90, 0), Space.World).SetRepeatTimes(2).SetRepeatType(FennoDor.RepeatType.PingPong);
+        FennoDor.cc.TweenExt.RunTween(box, turn);
+        game.Wait(2.5f);
+        FennoDor.cc.TweenExt.RunTween(box, turn);
+        game.Wait(0.25f);
+        Assert.InRange(box.transform.eulerAngles.y, 20f, 25f);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
     public void ATimeTaskRunsEveryDelayForItsCount()
     {
         var game = TestGame.Start();
@@ -134,6 +152,20 @@ public class FrameworkTests
         Assert.Equal(3, runs);
         game.Wait(3);
         Assert.Equal(3, runs);
+    }
+
+    [Fact]
+    public void ALoadWithoutACallbackLeavesTheNextLoadOfItsKeyToCallBack()
+    {
+        var game = TestGame.Start();
+        var resources = AlbeRex.ResourceManager.Instance;
+        resources.Load("Prefabs/Garbages/Garbage2", AlbeRex.ResType.Garbage, 2);
+        game.Wait(0.1f);
+        Object loaded = null;
+        resources.Load("Prefabs/Garbages/Garbage2", AlbeRex.ResType.Garbage, 2, null, (id, go, data) => loaded = go);
+        game.Wait(0.1f);
+        Assert.Equal("Garbage2(Clone)", loaded?.name);
+        Assert.Empty(EngineHost.Exceptions);
     }
 
     [Fact]
