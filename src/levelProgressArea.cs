@@ -20,6 +20,7 @@ public class LevelProgressArea : Area
     private Tweener _tweener;
     private TimerTween.Timer animTimer;
     private Tweener _ScaleAnimation;
+    private Action<string, object[]> onUpgrade, onClick;
 
     void Start()
     {
@@ -40,6 +41,10 @@ public class LevelProgressArea : Area
     {
         base.Destroy();
         animTimer?.Cancel();
+        _tweener?.Kill();
+        _ScaleAnimation?.Kill();
+        Singleton<EventDispatcher>.Instance.RemoveListener("Upgrade", onUpgrade);
+        Singleton<EventDispatcher>.Instance.RemoveListener("Click", onClick);
     }
 
     public override void Hide()
@@ -53,11 +58,11 @@ public class LevelProgressArea : Area
 
         ui_LevelProgress.value = 0;
         ui_Btn.enabled = false;
-        Singleton<EventDispatcher>.Instance.AddListener("Upgrade", (string evtId, object[] paras) =>
+        Singleton<EventDispatcher>.Instance.AddListener("Upgrade", onUpgrade = (string evtId, object[] paras) =>
         {
             OnLevelUpButtonClick();
         });
-        Singleton<EventDispatcher>.Instance.AddListener("Click", (string evtId, object[] paras) =>
+        Singleton<EventDispatcher>.Instance.AddListener("Click", onClick = (string evtId, object[] paras) =>
         {
             StartCountDown();
         });
@@ -104,6 +109,7 @@ public class LevelProgressArea : Area
     private void FillAnimation()
     {
         _tweener?.Kill();
+        animTimer?.Cancel();
         // Time left is kept in game data, so the bar resumes from saved progress across shows.
         float time = Singleton<GameData>.Instance.curCityData.CurrentLevelLeftTime;
         if (time == 0)
@@ -147,8 +153,9 @@ public class LevelProgressArea : Area
         animTimer = TimerTween.TimerTween.Value(start, 1, time, (float value) =>
         {
             ui_LevelProgress.value = value;
-            // Saves remaining seconds as the fill goes, e.g. value 0.5 over 120 s stores 60.
-            Singleton<GameData>.Instance.curCityData.CurrentLevelLeftTime = (int)((1 - value) * time);
+            // Saves remaining seconds as the fill goes, e.g. value 0.5 from 0 over 120 s stores 60,
+            // and value 0.875 from 0.75 over 30 s stores 15.
+            Singleton<GameData>.Instance.curCityData.CurrentLevelLeftTime = (int)((1 - value) / (1 - start) * time);
 
         }, () =>
         {

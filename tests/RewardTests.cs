@@ -59,6 +59,19 @@ public class RewardTests
     }
 
     [Fact]
+    public void TheLevelBarResumedTwiceKeepsItsTimeLeft()
+    {
+        // 30 s to level 1: 10 s played, then 5 s after a restart, leave about 13 s after the next.
+        var game = BoostTests.Played();
+        game.Run("wait 10");
+        game = game.Restart();
+        game.Run("wait 5");
+        game = game.Restart();
+        Assert.DoesNotContain("LEVEL UP", game.Run("wait 10", "screen"));
+        Assert.Contains("LevelProgress/LevelUp: <size=36>LEVEL UP</size>", game.Run("wait 4", "screen"));
+    }
+
+    [Fact]
     public void AChestComesEveryMinuteAndPaysOnlyByVideo()
     {
         var game = BoostTests.Played();

@@ -106,6 +106,11 @@ public class TutorialTests
         game.Run("click MainWindow/HintPanel/EarningBtn2");
 
         Assert.Equal((2, 1000 - 30), (City.EarningLv, City.CoinCount));
+        // The level bar, started by that click, reports its level-up tap once.
+        int reported = 0;
+        EventDispatcher.Instance.AddListener("Main_BtnClick_Levelup", (evtId, paras) => reported++);
+        game.Run("wait 31", "click MainWindow/HintPanel/UpgradeBtn");
+        Assert.Equal(1, reported);
         Assert.Empty(EngineHost.Exceptions);
     }
 
