@@ -132,6 +132,8 @@ public class MainWindow : Window
         unlockSliderArea.Destroy();
         slotsArea.Destroy();
         levelProgressArea.Destroy();
+        // A recording still running is ended, since the share loop stops with this window.
+        if (shareTime > 0 && shareTime < 90) AdTool.EndRecord();
     }
 
     /// <summary>
@@ -219,7 +221,8 @@ public class MainWindow : Window
     {
         shareButton.gameObject.SetActive(false);
         // Resetting the counter restarts the recording cycle one second later, and the button
-        // stays hidden until then.
+        // stays hidden until then. A recording still running is ended first.
+        if (shareTime > 0 && shareTime < 90) AdTool.EndRecord();
         shareTime = 0;
         AdTool.Share(() =>
         {
@@ -232,6 +235,7 @@ public class MainWindow : Window
         base.RemoveUIEventListener();
         CityBuildRewardManager.Instance.OnWithoutCityWindowDiamondChange -= OnCityBuildingRewardRefresh;
         Singleton<GameData>.Instance.commonData.OnSlotsPiecesCountChange -= OnPiecesChange;
+        Singleton<EventDispatcher>.Instance.RemoveListener("200", onBannerAdShowed);
     }
 
     public override void Show(string layerName, params object[] datas)
@@ -335,11 +339,12 @@ public class MainWindow : Window
     {
         while (true)
         {
-            // Ticks once per second and never stops, so shareTime counts seconds since the last
-            // reset. At 1 a recording starts, at 90 it ends and the share button starts pulsing,
-            // and at 240 the count goes back to 0, so the next tick starts a new recording and the
-            // cycle repeats.
+            // Ticks once per second until the window is destroyed, so shareTime counts seconds
+            // since the last reset. At 1 a recording starts, at 90 it ends and the share button
+            // starts pulsing, and at 240 the count goes back to 0, so the next tick starts a new
+            // recording and the cycle repeats.
             await Task.Delay(TimeSpan.FromSeconds(1));
+            if (shareButton == null) return;
             shareTime += 1;
             if (shareTime == 1)
             {
