@@ -17,6 +17,7 @@ public class CoinArea : Area
     private Tweener _tweener;
     private Vector3 defaultScale;
     private int oldCoinCount;
+    private System.Action<string, object[]> onRefPECoin;
 
     public CoinArea(GameObject obj, Window window) : base(obj, window)
     {
@@ -33,6 +34,7 @@ public class CoinArea : Area
         base.Destroy();
         GameData.Instance.curCityData.onCoinCountChanged -= CityData_onCoinCountChanged;
         EventManager.instance.RemoveAllObserver(this);
+        EventDispatcher.Instance.RemoveListener("refPECoin", onRefPECoin);
 
     }
 
@@ -45,7 +47,7 @@ public class CoinArea : Area
     {
         base.Init();
 
-        EventDispatcher.Instance.AddListener("refPECoin", (string evtId, object[] paras) => {
+        EventDispatcher.Instance.AddListener("refPECoin", onRefPECoin = (string evtId, object[] paras) => {
 
             refreshPMCoin((int)paras[0]);
 
@@ -61,8 +63,9 @@ public class CoinArea : Area
     {
         base.Show();
         defaultScale = ui_CoinImage.transform.localScale;
-        // Subscribing happens on every Show but is only removed in Destroy, so each extra Show
-        // adds another handler.
+        // Subscribing happens on every Show, after dropping an earlier subscription, so an extra
+        // Show adds no second handler.
+        GameData.Instance.curCityData.onCoinCountChanged -= CityData_onCoinCountChanged;
         GameData.Instance.curCityData.onCoinCountChanged += CityData_onCoinCountChanged;
         refreshCoin(GameData.Instance.curCityData.CoinCount);
         refreshPMCoin((int)GameData.Instance.curCityData.CointPM);

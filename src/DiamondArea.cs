@@ -61,6 +61,7 @@ public class DiamondArea : Area
         base.Show();
         refreshDiamond(GameData.Instance.commonData.DiamondCount);
         defaultScale = ui_DiamondImage.transform.localScale;
+        GameData.Instance.commonData.onDiamondCountChanged -= CommonData_onDiamondCountChanged;
         GameData.Instance.commonData.onDiamondCountChanged += CommonData_onDiamondCountChanged;
         ui_DiamondAddBtn.gameObject.SetActive(true);
         

@@ -179,4 +179,18 @@ public class RewardTests
         Assert.Equal(100f, main.ui_BottomArea.GetComponent<RectTransform>().anchoredPosition.y);
         Assert.Empty(EngineHost.Exceptions);
     }
+
+    [Fact]
+    public void TheSlotsWindowShownAgainListensOnceForDiamonds()
+    {
+        var game = BoostTests.Played();
+        var handlers = typeof(CommonData).GetField("onDiamondCountChanged", BindingFlags.NonPublic | BindingFlags.Instance);
+        int before = ((Delegate)handlers.GetValue(GameData.Instance.commonData)).GetInvocationList().Length;
+        for (int i = 0; i < 2; i++)
+        {
+            WindowManager.Instance.ShowWindow(WindowNames.SlotsWindow, false, WindowLayer.Hud);
+            game.Run("click SlotsWindow/CloseBtn", "wait 1");
+        }
+        Assert.Equal(before + 1, ((Delegate)handlers.GetValue(GameData.Instance.commonData)).GetInvocationList().Length);
+    }
 }
