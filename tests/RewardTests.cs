@@ -59,6 +59,19 @@ public class RewardTests
     }
 
     [Fact]
+    public void TheLevelBarResumedTwiceKeepsItsTimeLeft()
+    {
+        // 30 s to level 1: 10 s played, then 5 s after a restart, leave about 13 s after the next.
+        var game = BoostTests.Played();
+        game.Run("wait 10");
+        game = game.Restart();
+        game.Run("wait 5");
+        game = game.Restart();
+        Assert.DoesNotContain("LEVEL UP", game.Run("wait 10", "screen"));
+        Assert.Contains("LevelProgress/LevelUp: <size=36>LEVEL UP</size>", game.Run("wait 4", "screen"));
+    }
+
+    [Fact]
     public void AChestComesEveryMinuteAndPaysOnlyByVideo()
     {
         var game = BoostTests.Played();
@@ -165,5 +178,19 @@ public class RewardTests
         Singleton<EventDispatcher>.Instance.DispatchEvent("200");
         Assert.Equal(100f, main.ui_BottomArea.GetComponent<RectTransform>().anchoredPosition.y);
         Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void TheSlotsWindowShownAgainListensOnceForDiamonds()
+    {
+        var game = BoostTests.Played();
+        var handlers = typeof(CommonData).GetField("onDiamondCountChanged", BindingFlags.NonPublic | BindingFlags.Instance);
+        int before = ((Delegate)handlers.GetValue(GameData.Instance.commonData)).GetInvocationList().Length;
+        for (int i = 0; i < 2; i++)
+        {
+            WindowManager.Instance.ShowWindow(WindowNames.SlotsWindow, false, WindowLayer.Hud);
+            game.Run("click SlotsWindow/CloseBtn", "wait 1");
+        }
+        Assert.Equal(before + 1, ((Delegate)handlers.GetValue(GameData.Instance.commonData)).GetInvocationList().Length);
     }
 }
