@@ -98,10 +98,12 @@ public class GarbageDealHandControl : MonoBehaviour
 
     void KillAnimations()
     {
-        mHand.DOKill();
+        // The hand's and the circles' scale tweens run on their transforms, the fades on the images.
+        mHand.transform.DOKill();
         foreach (var image in mUseCircles)
         {
             image.DOKill();
+            image.transform.DOKill();
             image.transform.localScale = Vector3.zero;
             // Interrupted circles go back to the pool so later plays reuse them instead of
             // instantiating new ones.

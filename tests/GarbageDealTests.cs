@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using AlbeRex;
 using FennoDor.Window;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class GarbageDealTests
@@ -83,6 +84,25 @@ public class GarbageDealTests
         EventManager.instance.AddObserver(NotificationKey.OnGarbageDealStepEndKey, order, _ => order.Add("step end"));
         game.Wait(12);
         Assert.Equal(new[] { "all thrown", "step end" }, order);
+    }
+
+    [Fact]
+    public void TheHandHintStopsWhenHiddenAndRunsOneLoopWhenShownAgain()
+    {
+        var game = Deal(1);
+        var hand = ((GarbageDealWindow)WindowManager.Instance.GetWindow(WindowNames.GarbageDealWindow)).ui_Hand;
+        for (int i = 0; i < 200 && !hand.gameObject.activeSelf; i++) game.Wait(0.1f);
+        // Hidden by a tap while its last circle grows: that circle does not restart the hand.
+        game.Run("wait 1.6", "click GarbageDealWindow/FireBtnl", "wait 2");
+        Assert.Equal(Vector3.one, hand.mHand.transform.localScale);
+
+        // Hidden and shown again during the hand's 0.75 s shrink: one loop, so two circles are made.
+        hand.SetViewActive(true);
+        game.Wait(0.3f);
+        hand.SetViewActive(false);
+        hand.SetViewActive(true);
+        game.Wait(6);
+        Assert.Equal(4, hand.GetComponentsInChildren<Image>(true).Length);
     }
 
     [Fact]
