@@ -15,7 +15,6 @@ public class CurrencyFlyWindow : Window
     public Transform ui_DiamondPrefab;
     public Transform ui_CoinPrefab;
     System.Action _callBack;
-    int _callBackCount = 0;
 
     public CurrencyFlyWindow(GameObject obj, string windowName) : base(obj, windowName)
     {
@@ -46,6 +45,8 @@ public class CurrencyFlyWindow : Window
                 Vector3 endPos = Vector3.zero;
                 if (paras.Length > 2)
                     _callBack = (System.Action)paras[2];
+                else
+                    _callBack = null;
 
                 int amount = 0;
                 if (paras.Length >= 4)
@@ -64,6 +65,9 @@ public class CurrencyFlyWindow : Window
 
     void showCurrencyFly(int t, Vector3 startPos, Vector3 endPos, int amount = 0)
     {
+        // Each burst counts its own landings and keeps its own callback.
+        int callBackCount = 0;
+        System.Action callBack = _callBack;
         for (int i = 0; i < 30; i++)
         {
 
@@ -86,25 +90,23 @@ public class CurrencyFlyWindow : Window
             int randomX = RandomExt.GenerateValue(-118, 118);
             int randomY = RandomExt.GenerateValue(-118, 118);
 
-            // The offset adds up across the loop, so each icon starts from the position of the one
-            // before it and the spread wanders up to 30×118 units.
-            startPos += new Vector3(randomX, randomY, 0);
-            go.transform.localPosition = startPos;
+            // Each icon starts up to 118 units from the start point.
+            Vector3 iconPos = startPos + new Vector3(randomX, randomY, 0);
+            go.transform.localPosition = iconPos;
             go.SetActive(true);
-            Vector3 tempPos = startPos + new Vector3(RandomExt.GenerateValue(-350, 350), RandomExt.GenerateValue(100, 200), 0);
+            Vector3 tempPos = iconPos + new Vector3(RandomExt.GenerateValue(-350, 350), RandomExt.GenerateValue(100, 200), 0);
 
 
             go.RunTween(new BezierTo(1f, new Vector3[] { tempPos }, endPos, Space.Self).Easing(FennoDor.Ease.Linear).
                 IgnoreTimeScale(true)
                 .OnComplete(args =>
                 {
-                    _callBackCount++;
-                    // The shared counter fires once every 30 landings; flights that overlap share
-                    // it, so one completion event can cover icons from two different bursts.
-                    if (_callBackCount % 30 == 0)
+                    callBackCount++;
+                    // The burst's counter fires once all 30 of its icons have landed.
+                    if (callBackCount % 30 == 0)
                     {
-                        _callBackCount = 0;
-                        _callBack?.Invoke();
+                        callBackCount = 0;
+                        callBack?.Invoke();
 
                         if(t == 1) //显示coin
                         {

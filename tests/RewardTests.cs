@@ -136,6 +136,20 @@ public class RewardTests
     }
 
     [Fact]
+    public void EachFlyBurstCallsBackItsOwnCallerOnceItsIconsLand()
+    {
+        var game = BoostTests.Played();
+        int calls = 0;
+        WindowManager.Instance.SendWindowMessage(WindowNames.CurrencyFlyWindow, 1, 2, Vector3.zero, (Action)(() => calls++), 10);
+        game.Run("wait 0.5");
+        // A second burst, with no callback, starts before the first has landed.
+        WindowManager.Instance.SendWindowMessage(WindowNames.CurrencyFlyWindow, 1, 2, Vector3.zero);
+        game.Run("wait 2");
+        Assert.Equal(1, calls);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
     public void AShareIsConfirmedAndTheButtonReturnsWhenTheNextRecordingEnds()
     {
         var game = BoostTests.Played();
