@@ -42,6 +42,7 @@ public class OfflineRewardsWindow : Window
     /// reward is not granted twice.
     /// </summary>
     private bool isWatchAd;
+    private Action<string, object[]> onWatchAdBtn;
 
     public OfflineRewardsWindow(GameObject obj, string windowName) : base(obj, windowName)
     {
@@ -59,6 +60,7 @@ public class OfflineRewardsWindow : Window
     {
         base.Destroy();
         _timer?.Cancel();
+        Singleton<EventDispatcher>.Instance.RemoveListener("watchadbtn", onWatchAdBtn);
     }
 
     public override void HandleMessage(int msgId, params object[] paras)
@@ -80,8 +82,8 @@ public class OfflineRewardsWindow : Window
         noAdButton = rootObj.transform.Find("AniBg/BottomArea/noAdButton").GetComponent<Button>();
         noAdButton.onClick.AddListener(() => { OnCloseButtonClick(); });
         // Any "watchadbtn" event closes this popup through the normal close path, which pays the
-        // non-ad reward when no ad was watched.
-        Singleton<EventDispatcher>.Instance.AddListener("watchadbtn", (string evtId, object[] paras) =>
+        // non-ad reward when no ad was watched; Destroy removes it.
+        Singleton<EventDispatcher>.Instance.AddListener("watchadbtn", onWatchAdBtn = (string evtId, object[] paras) =>
         {
             OnCloseButtonClick();
         });
@@ -290,8 +292,11 @@ public class OfflineRewardsWindow : Window
         ui_RewardTypeImg.SetNativeSize();
         ui_AdNotice.text = LanguageType.WATCH_AD_TO_GET.ToLanguageValue();
         ui_GetGiftText.text = LanguageType.GET_GIFT.ToLanguageValue();
-        // Runs after the switch, so it overwrites the "获取" text set for tutorial step 2.
-        ui_Get3Text.text = LanguageType.GET_x3_WITH_Video.ToLanguageValue();
+        // Runs after the switch; tutorial step 2, which has no ad, keeps its "获取" text.
+        if (_type != OffLineRewardType.NovicesReward || Singleton<GameData>.Instance.commonData.PromptSteps != 2)
+        {
+            ui_Get3Text.text = LanguageType.GET_x3_WITH_Video.ToLanguageValue();
+        }
         // The close button starts hidden for every type; it only reappears through the delayed
         // timer below.
         ui_CloseBtn.gameObject.SetActive(false);

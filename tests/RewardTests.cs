@@ -136,6 +136,19 @@ public class RewardTests
     }
 
     [Fact]
+    public void ADestroyedRewardWindowNoLongerAnswersTheOfflinePanel()
+    {
+        var game = AwayFor(BoostTests.Played(), 30);
+        game.Run(Close, "wait 3");
+        WindowManager.Instance.CloseWindow(WindowNames.OfflineRewardsWindow, true);
+        game.Run("wait 0.1");
+        EventDispatcher.Instance.DispatchEvent("watchadbtn");
+        game.Run("wait 3");
+        Assert.Equal(600, GameData.Instance.curCityData.CoinCount);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
     public void EachFlyBurstCallsBackItsOwnCallerOnceItsIconsLand()
     {
         var game = BoostTests.Played();
