@@ -25,13 +25,14 @@ public class SLLaughItem : MonoBehaviour
 
      /// <summary>
      /// Tweens and the timer are killed on disable so hidden items stop moving and don't fire
-     /// callbacks.
+     /// callbacks; the send flag that the killed rise would have cleared is cleared here.
      /// </summary>
      private void OnDisable()
     {
         _tweener?.Kill();
         _tweener1?.Kill();
         _t?.Cancel();
+        isSend = false;
     }
 
     private void OnDestroy()
@@ -39,6 +40,7 @@ public class SLLaughItem : MonoBehaviour
         _tweener?.Kill();
         _tweener1?.Kill();
         _t?.Cancel();
+        EventManager.instance.RemoveAllObserver(this);
     }
 
     private void OnEnable()
@@ -61,7 +63,7 @@ public class SLLaughItem : MonoBehaviour
             {
                 transform.localPosition = defaultPos + new Vector3(0, value * 1.5f, 0);
                 // Posts once per cycle at 60% of the rise, carrying its parent and delay. isSend
-                // is cleared when the rise ends.
+                // is cleared when the rise ends or the item is disabled.
                 if (value >= 0.6f && !isSend)
                 {
                     EventManager.instance.PostNotification(NotificationKey.OnGarbageBurnLaughAnimationEndedKey,

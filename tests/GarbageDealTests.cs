@@ -106,6 +106,26 @@ public class GarbageDealTests
     }
 
     [Fact]
+    public void ALaughPairHiddenMidRiseTakesTurnsAgainWhenShown()
+    {
+        var game = TestGame.Start();
+        // A burn light, hidden, with the laugh pair the burn lights give each light (delays 0 and 0.9).
+        var light = new GameObject("Light");
+        light.SetActive(false);
+        for (int i = 0; i < 2; i++) Object.Instantiate(SLGarbageDealControl.instance.mLightsControl.mBurnLights.mDefaultItem, light.transform).mDelay = i * 0.9f;
+        int posts = 0;
+        EventManager.instance.AddObserver(NotificationKey.OnGarbageBurnLaughAnimationEndedKey, this, o => posts += ((Dictionary<string, object>)o)["par"] == (object)light.transform ? 1 : 0);
+        // Shown, hidden after the first item's post but before its rise ends, and shown again.
+        light.SetActive(true);
+        game.Wait(1);
+        light.SetActive(false);
+        light.SetActive(true);
+        posts = 0;
+        game.Wait(3);
+        Assert.InRange(posts, 3, 4);
+    }
+
+    [Fact]
     public void AStartAfterAnUnprocessedCityRunsItsMiniGameFirst()
     {
         var first = TestGame.Start();
