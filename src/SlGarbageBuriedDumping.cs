@@ -75,10 +75,10 @@ public class SlGarbageBuriedDumping : SLGarbageBuriedBase
                     break;
             }
 
-            // Continues from the drive's end value. The first pass gives (0 + 1.2) / total, and
-            // each later item adds 0.1 / total.
+            // Continues from the drive's end value. The first item gives (0.1 + 1.2) / total, each
+            // later item adds 0.1 / total, and the last reaches 1.
             EventManager.instance.PostNotification(NotificationKey.OnGarbageDealStepKey,
-                ((GarbageCount - i) * 0.1f + 1.2f) / (GarbageCount * 0.1f + 1.2f));
+                ((GarbageCount - i + 1) * 0.1f + 1.2f) / (GarbageCount * 0.1f + 1.2f));
             yield return new WaitForSeconds(0.1f);
         }
     }
