@@ -113,7 +113,9 @@ public class SlotsWindow : FennoDor.Window.Window
     public override void Show(string layerName, params object[] datas)
     {
         base.Show(layerName, datas);
-        // An optional single datum is taken as the Action to run on hide.
+        // An optional single datum is taken as the Action to run on hide; without one no callback
+        // runs.
+        callBack = null;
         if (datas.Length == 1)
         {
             callBack = (Action)datas[0];
@@ -126,8 +128,9 @@ public class SlotsWindow : FennoDor.Window.Window
     public override void Update()
     {
         base.Update();
-        // While the machine is available, the diamond button follows the 100-diamond price.
-        if (ui_Slots.isAvalable)
+        // While the machine is available and the buttons are not locked (a spin, an ad or the close
+        // animation), the diamond button follows the 100-diamond price.
+        if (ui_Slots.isAvalable && ui_CloseBtn.interactable)
         {
             ui_UseDiamondBtn.interactable = Singleton<GameData>.Instance.commonData.DiamondCount >= 100;
         }
@@ -185,7 +188,7 @@ public class SlotsWindow : FennoDor.Window.Window
             return;
         }
         image.color = new Color(0, 0, 0, 0.8f);
-        DOTweenModuleUI.DOFade(image, 0, 0.3f);
+        TweenSettingsExtensions.SetUpdate(DOTweenModuleUI.DOFade(image, 0, 0.3f), true);
 
     }
 
