@@ -121,11 +121,11 @@ public class ShopItemView : MonoBehaviour
                 return;
             }
             
-            DateTime lastFreeTime = DateTime.Now;
+            DateTime lastFreeTime = DateTime.MinValue;
             try
             {
-                // If parsing fails, lastFreeTime stays at the current time, so the item acts as
-                // just claimed and counts down a full day.
+                // If parsing fails, lastFreeTime stays at the earliest time, so the free reward can
+                // be claimed.
                 lastFreeTime = DateTime.Parse(Singleton<GameData>.Instance.commonData.LastGetFreeDiamondTime);
             }
             catch (Exception e)
@@ -276,10 +276,10 @@ public class ShopItemView : MonoBehaviour
             mButtonText.text = countDownCount.FormatHHMMSS();
         }
         
-        // When the countdown hits zero the button looks active again, though interactable is only
-        // restored by a purchase-end notification or InitUI.
+        // When the countdown hits zero the button is active again.
         mButtonText.text = Singleton<BeanManager>.Instance.GetStringByLanguage(57);
         mBuyButton.ClearButtonGary();
+        mBuyButton.interactable = true;
     }
     
     /// <summary>
