@@ -57,10 +57,10 @@ public class SkinModels : MonoBehaviour
     
     private void DoRotate(float angle)
     {
-        // Killing the previous tween stops overlapping rotations; LocalAxisAdd keeps adding to the
-        // current angle.
+        // Completing the previous tween stops overlapping rotations without losing its turn;
+        // LocalAxisAdd keeps adding to the current angle.
         if (_animation != null)
-            _animation.Kill();
+            _animation.Kill(true);
         
         _animation = mCylinder.DOLocalRotate(new Vector3(0, 0, -angle), 0.1f, RotateMode.LocalAxisAdd).SetUpdate(true)
             .OnComplete((() =>
