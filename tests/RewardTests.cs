@@ -140,6 +140,7 @@ public class RewardTests
     {
         var game = AwayFor(BoostTests.Played(), 30);
         game.Run(Close, "wait 3");
+        // Destroyed (as GameCenter destroys a window), then OfflinePanel's button dispatches its event.
         WindowManager.Instance.CloseWindow(WindowNames.OfflineRewardsWindow, true);
         game.Run("wait 0.1");
         EventDispatcher.Instance.DispatchEvent("watchadbtn");
