@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using AlbeRex;
 using FennoDor.Window;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class GarbageDealTests
@@ -83,6 +84,45 @@ public class GarbageDealTests
         EventManager.instance.AddObserver(NotificationKey.OnGarbageDealStepEndKey, order, _ => order.Add("step end"));
         game.Wait(12);
         Assert.Equal(new[] { "all thrown", "step end" }, order);
+    }
+
+    [Fact]
+    public void TheHandHintStopsWhenHiddenAndRunsOneLoopWhenShownAgain()
+    {
+        var game = Deal(1);
+        var hand = ((GarbageDealWindow)WindowManager.Instance.GetWindow(WindowNames.GarbageDealWindow)).ui_Hand;
+        for (int i = 0; i < 200 && !hand.gameObject.activeSelf; i++) game.Wait(0.1f);
+        // Hidden by a tap while its last circle grows: that circle does not restart the hand.
+        game.Run("wait 1.6", "click GarbageDealWindow/FireBtnl", "wait 2");
+        Assert.Equal(Vector3.one, hand.mHand.transform.localScale);
+
+        // Hidden and shown again during the hand's 0.75 s shrink: one loop, so two circles are made.
+        hand.SetViewActive(true);
+        game.Wait(0.3f);
+        hand.SetViewActive(false);
+        hand.SetViewActive(true);
+        game.Wait(6);
+        Assert.Equal(4, hand.GetComponentsInChildren<Image>(true).Length);
+    }
+
+    [Fact]
+    public void ALaughPairHiddenMidRiseTakesTurnsAgainWhenShown()
+    {
+        var game = TestGame.Start();
+        // A burn light, hidden, with the laugh pair the burn lights give each light (delays 0 and 0.9).
+        var light = new GameObject("Light");
+        light.SetActive(false);
+        for (int i = 0; i < 2; i++) Object.Instantiate(SLGarbageDealControl.instance.mLightsControl.mBurnLights.mDefaultItem, light.transform).mDelay = i * 0.9f;
+        int posts = 0;
+        EventManager.instance.AddObserver(NotificationKey.OnGarbageBurnLaughAnimationEndedKey, this, o => posts += ((Dictionary<string, object>)o)["par"] == (object)light.transform ? 1 : 0);
+        // Shown, hidden after the first item's post but before its rise ends, and shown again.
+        light.SetActive(true);
+        game.Wait(1);
+        light.SetActive(false);
+        light.SetActive(true);
+        posts = 0;
+        game.Wait(3);
+        Assert.InRange(posts, 3, 4);
     }
 
     [Fact]

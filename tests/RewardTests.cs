@@ -149,6 +149,34 @@ public class RewardTests
     }
 
     [Fact]
+    public void ADestroyedRewardWindowNoLongerAnswersTheOfflinePanel()
+    {
+        var game = AwayFor(BoostTests.Played(), 30);
+        game.Run(Close, "wait 3");
+        // Destroyed (as GameCenter destroys a window), then OfflinePanel's button dispatches its event.
+        WindowManager.Instance.CloseWindow(WindowNames.OfflineRewardsWindow, true);
+        game.Run("wait 0.1");
+        EventDispatcher.Instance.DispatchEvent("watchadbtn");
+        game.Run("wait 3");
+        Assert.Equal(600, GameData.Instance.curCityData.CoinCount);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void EachFlyBurstCallsBackItsOwnCallerOnceItsIconsLand()
+    {
+        var game = BoostTests.Played();
+        int calls = 0;
+        WindowManager.Instance.SendWindowMessage(WindowNames.CurrencyFlyWindow, 1, 2, Vector3.zero, (Action)(() => calls++), 10);
+        game.Run("wait 0.5");
+        // A second burst, with no callback, starts before the first has landed.
+        WindowManager.Instance.SendWindowMessage(WindowNames.CurrencyFlyWindow, 1, 2, Vector3.zero);
+        game.Run("wait 2");
+        Assert.Equal(1, calls);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
     public void AShareIsConfirmedAndTheButtonReturnsWhenTheNextRecordingEnds()
     {
         var game = BoostTests.Played();
