@@ -213,7 +213,8 @@ public class CityBuildRewardManager : Singleton<CityBuildRewardManager>
             return;
         }
 
-        DateTime lastTime = DateTime.Now;
+        // An unreadable claim time counts as no claim, as in the shop.
+        DateTime lastTime = DateTime.MinValue;
         try
         {
             lastTime = DateTime.Parse(GameData.Instance.commonData.LastGetFreeDiamondTime);
