@@ -62,9 +62,8 @@ public class UpgradeTests
         Assert.Contains("BuffAskWindow/Panel/Text: 您的金币不够，可看视频直接升级", screen);
         Assert.Equal(1, City.EarningLv);
 
-        game.Run("click BuffAskWindow/Panel/adButton", "wait 0.1");
-        System.Threading.Thread.Sleep(50); // the level rises after a Task.Delay of 10 ms real time
-        game.Wait(0.1f);
+        // The level rises after a Task.Delay of 10 ms real time.
+        BoostTests.Watch(game, () => City.EarningLv == 2, "BuffAskWindow/Panel/adButton");
         Assert.Equal(2, City.EarningLv);
         Assert.Equal(0, City.CoinCount);
         Assert.False(FennoDor.Window.WindowManager.Instance.IsWindowOpen(WindowNames.BuffAskWindow));
