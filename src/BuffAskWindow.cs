@@ -106,7 +106,7 @@ public class BuffAskWindow : Window
                             // A successful video gives a free level with no cost and no max-level
                             // check.
                             GameData.Instance.curCityData.EarningLv++;
-                            WindowManager.Instance.SendWindowMessage(WindowNames.TipWindow, 1, "升级成功");
+                            WindowManager.Instance.SendWindowMessage(WindowNames.TipWindow, (int)MsgId.ShowTip, "升级成功");
                         });
                     }
                 }, 5);
@@ -122,7 +122,7 @@ public class BuffAskWindow : Window
                         {
                             await Task.Delay(TimeSpan.FromSeconds(0.01f));
                             GameData.Instance.curCityData.SpeedLv++;
-                            WindowManager.Instance.SendWindowMessage(WindowNames.TipWindow, 1, "升级成功");
+                            WindowManager.Instance.SendWindowMessage(WindowNames.TipWindow, (int)MsgId.ShowTip, "升级成功");
                         });
                     }
                 }, 5);
@@ -138,7 +138,7 @@ public class BuffAskWindow : Window
                         {
                             await Task.Delay(TimeSpan.FromSeconds(0.01f));
                             GameData.Instance.curCityData.CleanerLv++;
-                            WindowManager.Instance.SendWindowMessage(WindowNames.TipWindow, 1, "升级成功");
+                            WindowManager.Instance.SendWindowMessage(WindowNames.TipWindow, (int)MsgId.ShowTip, "升级成功");
                         });
                     }
                 }, 5);

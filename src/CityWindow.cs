@@ -96,7 +96,7 @@ public class CityWindow : Window
         EventDispatcher.Instance.DispatchEvent("City_BtnClick_GetRewards",CurrentDiamond);
         // Message 1 to CurrencyFlyWindow with type 2 (diamond), the start point in this window's
         // local space, no callback, and the amount.
-        WindowManager.Instance.SendWindowMessage(WindowNames.CurrencyFlyWindow, 1, 2, rootObj.transform.InverseTransformPoint(ui_DiamondAmount.transform.position), null, CurrentDiamond);
+        WindowManager.Instance.SendWindowMessage(WindowNames.CurrencyFlyWindow, (int)WindowMessageType.CurrencyFlyWindow.FLY_START, (int)CurrencyType.Diamond, rootObj.transform.InverseTransformPoint(ui_DiamondAmount.transform.position), null, CurrentDiamond);
         CityBuildRewardManager.Instance.OnWithoutCityWindowDiamondChange?.Invoke();
         WindowManager.Instance.CloseWindow(name);
 

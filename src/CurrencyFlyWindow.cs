@@ -36,7 +36,7 @@ public class CurrencyFlyWindow : Window
         base.HandleMessage(msgId, paras);
         switch (msgId)
         {
-            case 1:
+            case (int)WindowMessageType.CurrencyFlyWindow.FLY_START:
                 // Message 1 expects type (1 coin, 2 diamond), a local start position, then
                 // optionally a callback, an amount, and an end position; with no end position the
                 // counter on MainWindow is used.
@@ -53,9 +53,9 @@ public class CurrencyFlyWindow : Window
                     amount = (int)paras[3];
                 if (paras.Length >= 5)
                     endPos = (Vector3)paras[4];
-                else if (type == 1)
+                else if (type == (int)CurrencyType.Gold)
                     endPos = ((MainWindow)WindowManager.Instance.GetWindow(WindowNames.MainWindow)).GetCoinIconUIRootPos();
-                else if (type == 2)
+                else if (type == (int)CurrencyType.Diamond)
                     endPos = ((MainWindow)WindowManager.Instance.GetWindow(WindowNames.MainWindow)).GetDiamondIconUIRootPos();
 
                 showCurrencyFly(type, startPos, endPos, amount);
@@ -73,11 +73,11 @@ public class CurrencyFlyWindow : Window
 
             GameObject go = null;
 
-            if (t == 1) //显示coin
+            if (t == (int)CurrencyType.Gold) //显示coin
             {
                 go = GameObject.Instantiate(ui_CoinPrefab.gameObject);
             }
-            else if (t == 2) //显示diamond
+            else if (t == (int)CurrencyType.Diamond) //显示diamond
             {
                 go = GameObject.Instantiate(ui_DiamondPrefab.gameObject);
             }
@@ -108,13 +108,13 @@ public class CurrencyFlyWindow : Window
                         callBackCount = 0;
                         callBack?.Invoke();
 
-                        if(t == 1) //显示coin
+                        if(t == (int)CurrencyType.Gold) //显示coin
                         {
                             // args[0] and args[1] are the t and amount passed after OnComplete.
                             EventManager.instance.PostNotification(NotificationKey.OnGetCoinAnimationEnd, new System.Collections.Generic.Dictionary<string, object>{ { "type", args[0] },{ "amount", args[1]} } );
 
                         }
-                        else if (t == 2) //显示diamond
+                        else if (t == (int)CurrencyType.Diamond) //显示diamond
                         {
                             EventManager.instance.PostNotification(NotificationKey.OnGetDiamondAnimationEnd, new System.Collections.Generic.Dictionary<string, object>{ { "type", args[0] },{ "amount", args[1]} });
                         }

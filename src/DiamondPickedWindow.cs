@@ -72,7 +72,7 @@ public class DiamondPickedWindow : Window
 
 
             }
-            , 2,1
+            , (int)CurrencyType.Diamond, 1
             ));
 
     }

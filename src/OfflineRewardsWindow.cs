@@ -353,7 +353,7 @@ public class OfflineRewardsWindow : Window
     {
         if (rootObj!=null&&ui_RewardImg!=null)
         {
-            WindowManager.Instance.SendWindowMessage(WindowNames.CurrencyFlyWindow, 1,  1, this.rootObj.transform.InverseTransformPoint(this.ui_RewardImg.transform.position), null, _amount);
+            WindowManager.Instance.SendWindowMessage(WindowNames.CurrencyFlyWindow, (int)WindowMessageType.CurrencyFlyWindow.FLY_START, (int)CurrencyType.Gold, this.rootObj.transform.InverseTransformPoint(this.ui_RewardImg.transform.position), null, _amount);
 
         }
   
@@ -373,7 +373,7 @@ public class OfflineRewardsWindow : Window
             {
                 case OffLineRewardType.Offline:
                     Singleton<EventDispatcher>.Instance.DispatchEvent("Offline_BtnClick_Close", Singleton<GameData>.Instance.commonData.CurCityId);
-                    WindowManager.Instance.SendWindowMessage(WindowNames.CurrencyFlyWindow, 1,  1, this.rootObj.transform.InverseTransformPoint(this.ui_RewardImg.transform.position), null, _amount);
+                    WindowManager.Instance.SendWindowMessage(WindowNames.CurrencyFlyWindow, (int)WindowMessageType.CurrencyFlyWindow.FLY_START, (int)CurrencyType.Gold, this.rootObj.transform.InverseTransformPoint(this.ui_RewardImg.transform.position), null, _amount);
                     break;
                 case OffLineRewardType.LevelUp:
                     AdTool.ShowInterAd();
@@ -469,25 +469,25 @@ public class OfflineRewardsWindow : Window
                 // the tripled amount.
                 _amount *= 3;
                 Singleton<EventDispatcher>.Instance.DispatchEvent("Offline_AD_BtnClick_Double", Singleton<GameData>.Instance.commonData.CurCityId);
-                WindowManager.Instance.SendWindowMessage(WindowNames.CurrencyFlyWindow, 1,  1, this.rootObj.transform.InverseTransformPoint(this.ui_RewardImg.transform.position), null, _amount);
+                WindowManager.Instance.SendWindowMessage(WindowNames.CurrencyFlyWindow, (int)WindowMessageType.CurrencyFlyWindow.FLY_START, (int)CurrencyType.Gold, this.rootObj.transform.InverseTransformPoint(this.ui_RewardImg.transform.position), null, _amount);
                 SK.Instance.SKGet("offlineAd");
                 break;
             case OffLineRewardType.GiftDiamond:
                 Singleton<EventDispatcher>.Instance.DispatchEvent("Gift_BtnClick_GetGem", Singleton<GameData>.Instance.commonData.CurCityId);
-                // The second argument 2 selects diamonds here, where the coin cases pass 1.
-                WindowManager.Instance.SendWindowMessage(WindowNames.CurrencyFlyWindow, 1, 2, this.rootObj.transform.InverseTransformPoint(this.ui_RewardImg.transform.position), null, _amount);
+                // The currency argument selects diamonds here, where the coin cases pass gold.
+                WindowManager.Instance.SendWindowMessage(WindowNames.CurrencyFlyWindow, (int)WindowMessageType.CurrencyFlyWindow.FLY_START, (int)CurrencyType.Diamond, this.rootObj.transform.InverseTransformPoint(this.ui_RewardImg.transform.position), null, _amount);
                 SK.Instance.SKGet("diamondGiftAd");
 
                 break;
             case OffLineRewardType.GigtCoin:
                 Singleton<EventDispatcher>.Instance.DispatchEvent("Gift_BtnClick_GetGold", Singleton<GameData>.Instance.commonData.CurCityId);
-                WindowManager.Instance.SendWindowMessage(WindowNames.CurrencyFlyWindow, 1,  1, this.rootObj.transform.InverseTransformPoint(this.ui_RewardImg.transform.position), null, _amount);
+                WindowManager.Instance.SendWindowMessage(WindowNames.CurrencyFlyWindow, (int)WindowMessageType.CurrencyFlyWindow.FLY_START, (int)CurrencyType.Gold, this.rootObj.transform.InverseTransformPoint(this.ui_RewardImg.transform.position), null, _amount);
                 SK.Instance.SKGet("coinGiftAd");
                 break;
             case OffLineRewardType.LevelUp:
                 _amount *= 3;
                 Singleton<EventDispatcher>.Instance.DispatchEvent("Levelup_AD_BtnClick_Double", _amount);
-                WindowManager.Instance.SendWindowMessage(WindowNames.CurrencyFlyWindow, 1,  1, this.rootObj.transform.InverseTransformPoint(this.ui_RewardImg.transform.position), null, _amount);
+                WindowManager.Instance.SendWindowMessage(WindowNames.CurrencyFlyWindow, (int)WindowMessageType.CurrencyFlyWindow.FLY_START, (int)CurrencyType.Gold, this.rootObj.transform.InverseTransformPoint(this.ui_RewardImg.transform.position), null, _amount);
                 SK.Instance.SKGet("levelUpAd");
                 break;
             default:

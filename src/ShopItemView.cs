@@ -208,8 +208,8 @@ public class ShopItemView : MonoBehaviour
             {      
                 // The fly-in effect starts from this item's position expressed in the shop root's
                 // local space, so mParent must be set before a purchase ends.
-                FennoDor.Window.WindowManager.Instance.SendWindowMessage(WindowNames.CurrencyFlyWindow, 1,
-                    2, mParent.rootObj.transform.InverseTransformPoint(this.transform.position), null, (int)_data.value);
+                FennoDor.Window.WindowManager.Instance.SendWindowMessage(WindowNames.CurrencyFlyWindow, (int)WindowMessageType.CurrencyFlyWindow.FLY_START,
+                    (int)CurrencyType.Diamond, mParent.rootObj.transform.InverseTransformPoint(this.transform.position), null, (int)_data.value);
             
                 //记录刷新时间
                 Singleton<GameData>.Instance.commonData.LastGetFreeDiamondTime = DateTime.Now.ToString();
@@ -227,14 +227,14 @@ public class ShopItemView : MonoBehaviour
             
                 if (_data.IAPID.Contains("diamonds500"))
                 {
-                    FennoDor.Window.WindowManager.Instance.SendWindowMessage(WindowNames.CurrencyFlyWindow, 1,
-                        2, mParent.rootObj.transform.InverseTransformPoint(this.transform.position),null, (int)_data.value);
+                    FennoDor.Window.WindowManager.Instance.SendWindowMessage(WindowNames.CurrencyFlyWindow, (int)WindowMessageType.CurrencyFlyWindow.FLY_START,
+                        (int)CurrencyType.Diamond, mParent.rootObj.transform.InverseTransformPoint(this.transform.position),null, (int)_data.value);
                 }
             }
             else//单次购买/可重复的金币类型购买   
             {         
-                FennoDor.Window.WindowManager.Instance.SendWindowMessage(WindowNames.CurrencyFlyWindow, 1,
-                    2, mParent.rootObj.transform.InverseTransformPoint(this.transform.position),null, (int)_data.value);
+                FennoDor.Window.WindowManager.Instance.SendWindowMessage(WindowNames.CurrencyFlyWindow, (int)WindowMessageType.CurrencyFlyWindow.FLY_START,
+                    (int)CurrencyType.Diamond, mParent.rootObj.transform.InverseTransformPoint(this.transform.position),null, (int)_data.value);
             }
 
         }

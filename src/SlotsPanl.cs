@@ -52,7 +52,7 @@ public class SlotsPanl : MonoBehaviour
                 {
                     // Car skin rows have icon "0" and take their sprite from the car bean their
                     // value points at.
-                    if (originSpritevs[i].type == 5 || originSpritevs[i].type == 6)
+                    if (originSpritevs[i].type == (int)RewardItemType.CarSkin1 || originSpritevs[i].type == (int)RewardItemType.CarSkin2)
                     {
                         Sprites.Add(Resources.Load<Sprite>("UI/Slots/" + Singleton<BeanManager>.Instance.GetCarBean((int)originSpritevs[i].value).icon));
                         continue;

@@ -205,7 +205,7 @@ public class SlotsWindow : FennoDor.Window.Window
         }
         // Type 1 (coins) and type 2 (diamonds) show an amount; other types hide the reward
         // display.
-        if(mData.type == 2 || mData.type == 1)
+        if(mData.type == (int)RewardItemType.Diamond || mData.type == (int)RewardItemType.Gold)
         {
             ShowRewardValue(mData);
         }else
@@ -242,13 +242,13 @@ public class SlotsWindow : FennoDor.Window.Window
     {
         ui_RewardValue.gameObject.SetActive(true);
         ui_RewardTypeImg.gameObject.SetActive(true);
-        if (bean.type == 1)
+        if (bean.type == (int)RewardItemType.Gold)
         {
             ui_RewardTypeImg.sprite = Resources.Load<Sprite>("UI/Main/Img-xiaojinbi");
             // Coins are scaled by the current bonus. Example: value 50 with bonus 3 shows 150.
             ui_RewardValue.text = (bean.value * Singleton<BeanManager>.Instance.GetCurrentLimitRewardBean().bonus).FormatKM();
         }
-        if (bean.type == 2)
+        if (bean.type == (int)RewardItemType.Diamond)
         {
             ui_RewardTypeImg.sprite = Resources.Load<Sprite>("UI/Build/Img-xiaozuanshi");
             ui_RewardValue.text = (bean.value).FormatKM();
