@@ -12,7 +12,7 @@ public class SkinCollectWindow : Window
     public Text ui_CollectText;
     
     private Action<SlotsPanl.slotData> _CloseCallBack;
-    private SlotsPanl.slotData _dt;
+    private SlotsPanl.slotData _slotData;
     public SkinCollectWindow(GameObject obj, string windowName) : base(obj, windowName)
     {
         
@@ -38,7 +38,7 @@ public class SkinCollectWindow : Window
     {
         base.Hide();
         // The callback runs on every hide and receives the slot data from the last RefreshUI.
-        _CloseCallBack?.Invoke(_dt);
+        _CloseCallBack?.Invoke(_slotData);
          
     }
 
@@ -74,8 +74,8 @@ public class SkinCollectWindow : Window
         }
 
         var type = (RewardItemType)datas[0];
-        var name = datas[1].ToString();
-        _dt = (SlotsPanl.slotData)datas[2];
+        var spriteName = datas[1].ToString();
+        _slotData = (SlotsPanl.slotData)datas[2];
         _CloseCallBack = (Action<SlotsPanl.slotData>) datas[3];
 
         Sprite sprite = null;
@@ -85,14 +85,14 @@ public class SkinCollectWindow : Window
         switch (type)
         {
             case RewardItemType.ManSkin:
-                sprite = Resources.Load<Sprite>("UI/SkinCollection/" + name);
+                sprite = Resources.Load<Sprite>("UI/SkinCollection/" + spriteName);
                 break;
             case RewardItemType.CarSkin1:
-                sprite = Resources.Load<Sprite>("UI/Skin/" + name);
+                sprite = Resources.Load<Sprite>("UI/Skin/" + spriteName);
                 size = 2;
                 break;
             case RewardItemType.CarSkin2:
-                sprite = Resources.Load<Sprite>("UI/Skin/" + name);
+                sprite = Resources.Load<Sprite>("UI/Skin/" + spriteName);
                 size = 2;
                 break;
         }

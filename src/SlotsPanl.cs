@@ -43,24 +43,24 @@ public class SlotsPanl : MonoBehaviour
             return;
         }
         Sprites.Clear();
-        List<t_slotsBean> originSpritevs = Singleton<BeanManager>.Instance.GetSlotsBeans();
-        for (int i = 0; i < originSpritevs.Count; i++)
+        List<t_slotsBean> slotBeans = Singleton<BeanManager>.Instance.GetSlotsBeans();
+        for (int i = 0; i < slotBeans.Count; i++)
         {
-            if (!originSpritevs[i].icon.Equals("none"))
+            if (!slotBeans[i].icon.Equals("none"))
             {
-                if (originSpritevs[i].icon.Equals("0"))
+                if (slotBeans[i].icon.Equals("0"))
                 {
                     // Car skin rows have icon "0" and take their sprite from the car bean their
                     // value points at.
-                    if (originSpritevs[i].type == (int)RewardItemType.CarSkin1 || originSpritevs[i].type == (int)RewardItemType.CarSkin2)
+                    if (slotBeans[i].type == (int)RewardItemType.CarSkin1 || slotBeans[i].type == (int)RewardItemType.CarSkin2)
                     {
-                        Sprites.Add(Resources.Load<Sprite>("UI/Slots/" + Singleton<BeanManager>.Instance.GetCarBean((int)originSpritevs[i].value).icon));
+                        Sprites.Add(Resources.Load<Sprite>("UI/Slots/" + Singleton<BeanManager>.Instance.GetCarBean((int)slotBeans[i].value).icon));
                         continue;
                     }
                 }
                 // Rows with icon "none" are skipped, so sprite positions can drift from bean
                 // positions when such rows exist.
-                Sprites.Add(Resources.Load<Sprite>("UI/Slots/" + originSpritevs[i].icon));
+                Sprites.Add(Resources.Load<Sprite>("UI/Slots/" + slotBeans[i].icon));
             }
         }
         maxRes = Sprites.Count;
@@ -210,8 +210,8 @@ public class SlotsPanl : MonoBehaviour
         {
             // A gold prize is the current limit-reward bonus times the row's value: bonus 50 and
             // value 3 give 150 coins.
-            int value = Singleton<BeanManager>.Instance.GetCurrentLimitRewardBean().bonus;
-            int gold = value * (int)dt._type.value;
+            int bonus = Singleton<BeanManager>.Instance.GetCurrentLimitRewardBean().bonus;
+            int gold = bonus * (int)dt._type.value;
             WindowManager.Instance.SendWindowMessage(WindowNames.CurrencyFlyWindow, (int)WindowMessageType.CurrencyFlyWindow.FLY_START, (int)CurrencyType.Gold, mParent.rootObj.transform.InverseTransformPoint(mAnimationControl.transform.position),
                 (Action)OnFlyEnd, (int)gold, mParent.rootObj.transform.InverseTransformPoint(mParent.ui_CoinArea.position));
 
@@ -233,7 +233,7 @@ public class SlotsPanl : MonoBehaviour
     slotData FetchCurrentReward(slotData dt)
     {
         var beans = Singleton<BeanManager>.Instance.GetSlotsBeans();
-        Dictionary<int, int> dics = new Dictionary<int, int>();
+        Dictionary<int, int> cumulativeWeights = new Dictionary<int, int>();
         int totalWeight = 0;
         for (int i = 0; i < beans.Count; i++)
         {
@@ -244,11 +244,11 @@ public class SlotsPanl : MonoBehaviour
 
             totalWeight += weight;
             // The dictionary is keyed by t_id, so duplicate ids throw.
-            dics.Add(beans[i].t_id, totalWeight);
+            cumulativeWeights.Add(beans[i].t_id, totalWeight);
         }
         int randValue = UnityEngine.Random.Range(0, totalWeight);
 
-        foreach (var item in dics)
+        foreach (var item in cumulativeWeights)
         {
 
             if (item.Value > randValue)
@@ -289,19 +289,19 @@ public class SlotsPanl : MonoBehaviour
         // up again.
         if (Singleton<BeanManager>.Instance.GetLockedCleanerBeans().Count == 0)
         {
-            Sprite temp = null;
-            string c = Singleton<BeanManager>.Instance.GetSlotsSkinItem().icon;
+            Sprite skinSprite = null;
+            string skinIcon = Singleton<BeanManager>.Instance.GetSlotsSkinItem().icon;
             foreach (var item in Sprites)
             {
-                if (item.name.Equals(c))
+                if (item.name.Equals(skinIcon))
                 {
-                    temp = item;
+                    skinSprite = item;
                     break;
                 }
             }
-            if (temp != null)
+            if (skinSprite != null)
             {
-                Sprites.Remove(temp);
+                Sprites.Remove(skinSprite);
                 maxRes = Sprites.Count;
             }
         }
@@ -319,18 +319,18 @@ public class SlotsPanl : MonoBehaviour
         // Throws if this car was already unlocked; the car's symbol is then taken off the reels.
         Singleton<GameData>.Instance.commonData.CharacterUnlockInfo.Add(carItem.icon, "1");
 
-        Sprite temp = null;
+        Sprite carSprite = null;
         foreach (var item in Sprites)
         {
             if (item.name.Equals(carItem.icon))
             {
-                temp = item;
+                carSprite = item;
                 break;
             }
         }
-        if (temp != null)
+        if (carSprite != null)
         {
-            Sprites.Remove(temp);
+            Sprites.Remove(carSprite);
             maxRes = Sprites.Count;
         }
         WindowManager.Instance.SendWindowMessage(WindowNames.MainWindow, (int)WindowMessageType.MainWindow.HideModel,
@@ -338,10 +338,10 @@ public class SlotsPanl : MonoBehaviour
         ShowCollectedWinodw(dt, carItem.icon);
 
     }
-    void ShowCollectedWinodw(slotData dt, string name)
+    void ShowCollectedWinodw(slotData dt, string icon)
     {
 
-        WindowManager.Instance.ShowWindow(WindowNames.SkinCollectWindow, showInCenter: false, WindowLayer.Hud, null, (RewardItemType)dt._type.type, name, dt, (Action<slotData>)OnSkinCollectedWindowClose);
+        WindowManager.Instance.ShowWindow(WindowNames.SkinCollectWindow, showInCenter: false, WindowLayer.Hud, null, (RewardItemType)dt._type.type, icon, dt, (Action<slotData>)OnSkinCollectedWindowClose);
 
 
     }

@@ -51,12 +51,12 @@ public class SlotsRewardImg : MonoBehaviour
         DateTime now = DateTime.Now;
         // Reads back the string OnSlotsClose wrote with DateTime.Now.ToString().
         DateTime closeTime = DateTime.Parse(Singleton<GameData>.Instance.commonData.SlotsCloseInfo[mTimeKey].ToString());
-        TimeSpan cha = now - closeTime;
+        TimeSpan elapsed = now - closeTime;
         // Negative elapsed time (clock set back) and an hour or more both reroll. Example: closed
         // 600 s ago resumes at 3000 s, shown as 50:00.
-        if (cha.TotalSeconds > 0 && cha.TotalSeconds < TotalTime)
+        if (elapsed.TotalSeconds > 0 && elapsed.TotalSeconds < TotalTime)
         {
-            currentTime = TotalTime - (int)cha.TotalSeconds;
+            currentTime = TotalTime - (int)elapsed.TotalSeconds;
             FetchLastCloseInfo();
             StopCoroutine("StartCountDown");
             StartCoroutine("StartCountDown");
@@ -102,8 +102,7 @@ public class SlotsRewardImg : MonoBehaviour
             mRewardImg.sprite = Resources.Load<Sprite>("UI/Slots/coin10");
             return;
         }
-        // weight;
-        Dictionary<int, int> weight = new Dictionary<int, int>();
+        Dictionary<int, int> cumulativeWeights = new Dictionary<int, int>();
         int total = 0;
         for (int i = 0; i < beanList.Count; i++)
         {
@@ -113,15 +112,15 @@ public class SlotsRewardImg : MonoBehaviour
                 continue;
             }
             total += weightValue;
-            weight.Add(beanList[i].t_id, total);
+            cumulativeWeights.Add(beanList[i].t_id, total);
         }
-        // The upper bound is exclusive, so d ranges from 0 to total-1. If every weight is 0 the
+        // The upper bound is exclusive, so randValue ranges from 0 to total-1. If every weight is 0 the
         // map is empty and the code falls through to the coin icon.
-        int d = UnityEngine.Random.Range(0, total);
+        int randValue = UnityEngine.Random.Range(0, total);
         // Compare with Probability criterion in ps map
-        foreach (KeyValuePair<int, int> item in weight)
+        foreach (KeyValuePair<int, int> item in cumulativeWeights)
         {
-            if (item.Value > d)
+            if (item.Value > randValue)
             {
                 foreach (Data.Beans.t_cleanerBean bean in beanList)
                 {

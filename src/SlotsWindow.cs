@@ -94,10 +94,10 @@ public class SlotsWindow : FennoDor.Window.Window
         // play at time scale 0.
         Time.timeScale = 0;
         SetButtonInteractable();
-        RectTransform shineBagTransform = rootObj.transform.Find("AniBg") as RectTransform;
-        shineBagTransform.anchoredPosition = Vector2.zero;
+        RectTransform aniBg = rootObj.transform.Find("AniBg") as RectTransform;
+        aniBg.anchoredPosition = Vector2.zero;
         // From() slides the background in from one screen width to the left.
-        TweenSettingsExtensions.OnComplete(TweenSettingsExtensions.SetUpdate(DOTweenModuleUI.DOAnchorPosX(shineBagTransform, -Screen.width, 0.3f).From(), true), () =>
+        TweenSettingsExtensions.OnComplete(TweenSettingsExtensions.SetUpdate(DOTweenModuleUI.DOAnchorPosX(aniBg, -Screen.width, 0.3f).From(), true), () =>
         {
 
         });
