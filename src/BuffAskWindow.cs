@@ -178,41 +178,41 @@ public class BuffAskWindow : Window
     {
         base.Show(layerName, datas);
         // datas[0] must be the Action<bool> and datas[1] a boxed int, or the cast throws.
-        int intt = (int)datas[1];
+        int askType = (int)datas[1];
         callback = datas[0] as Action<bool>;
         // Before prompt step 12, boost dialogs close at once. Past step 11 they set isShow5 so a
         // follow-up upgrade offer can appear.
-        if (GameData.Instance.commonData.PromptSteps < 12 && intt < 5)
+        if (GameData.Instance.commonData.PromptSteps < 12 && askType < 5)
             WindowManager.Instance.CloseWindow(WindowNames.BuffAskWindow, false);
-        if (intt<5&&GameData.Instance.commonData.PromptSteps>11)
+        if (askType<5&&GameData.Instance.commonData.PromptSteps>11)
         {
             HintPanel.Instance.isShow5 = true;
         }
         ClearImg();
         // At prompt step 12 exactly, the boost is labelled free and the shade panel is shown.
-        if (intt < 5 && GameData.Instance.commonData.PromptSteps == 12)
+        if (askType < 5 && GameData.Instance.commonData.PromptSteps == 12)
         {
             string desc = "(" + "本次免费" + ")";
             HintBuff.Instance.ShadePanel.SetActive(true);
-            if (intt == 1)
+            if (askType == 1)
             {
                 discText.text = "恭喜您获得三个清洁工" + "\n" + desc;
                 discText.transform.localPosition = new Vector3(posChange.x, discText.transform.localPosition.y,0);
                 HintBuff.Instance.ClearImg.SetActive(true);
             }
-            else if (intt == 2)
+            else if (askType == 2)
             {
                 discText.text = "恭喜您获得一个超级清洁工" + "\n" + desc;
                 discText.transform.localPosition = new Vector3(posChange.x, discText.transform.localPosition.y, 0);
                 HintBuff.Instance.SuperImg.SetActive(true);
             }
-            else if (intt == 3)
+            else if (askType == 3)
             {
                 discText.text = "恭喜您获得速度翻倍三分钟" + "\n" + desc;
                 discText.transform.localPosition = new Vector3(posChange.x, discText.transform.localPosition.y, 0);
                 HintBuff.Instance.SpeedImg.SetActive(true);
             }
-            else if (intt == 4)
+            else if (askType == 4)
             {
                 discText.text = "获得双倍金币5分钟" + "\n" + desc;
                 discText.transform.localPosition = new Vector3(posChange.x, discText.transform.localPosition.y, 0);
@@ -225,25 +225,25 @@ public class BuffAskWindow : Window
         }
         else
         {
-            if (intt == 1)
+            if (askType == 1)
             {
                 discText.text = "恭喜您获得三个清洁工";
                 discText.transform.localPosition = new Vector3(posChange.x, discText.transform.localPosition.y, 0);
                 HintBuff.Instance.ClearImg.SetActive(true);
             }
-            else if (intt == 2)
+            else if (askType == 2)
             {
                 discText.text = "恭喜您获得一个超级清洁工";
                 discText.transform.localPosition = new Vector3(posChange.x, discText.transform.localPosition.y, 0);
                 HintBuff.Instance.SuperImg.SetActive(true);
             }
-            else if (intt == 3)
+            else if (askType == 3)
             {
                 discText.text = "恭喜您获得速度翻倍三分钟";
                 discText.transform.localPosition = new Vector3(posChange.x, discText.transform.localPosition.y, 0);
                 HintBuff.Instance.SpeedImg.SetActive(true);
             }
-            else if (intt == 4)
+            else if (askType == 4)
             {
                 // The double-coin length depends on ADCoinMultyClickTime: 0 gives 5 minutes and 1
                 // gives 15. Any other value leaves the previous text in place.
@@ -266,7 +266,7 @@ public class BuffAskWindow : Window
                         + 15 + " " + LanguageType.MINS.ToLanguageValue();
                 }
             }
-            else if(intt == 5)
+            else if(askType == 5)
             {
                 discText.transform.localPosition = new Vector3(0, discText.transform.localPosition.y, 0);
                 discText.text = "您的金币不够，可看视频直接升级";

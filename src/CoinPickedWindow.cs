@@ -38,9 +38,9 @@ public class CoinPickedWindow : Window
             case 10:
                 // Message 10 expects an int count and then a Transform; other ids are ignored.
                 int count = (int)paras[0];
-                Transform t = (Transform)paras[1];
+                Transform dropTrans = (Transform)paras[1];
                 
-                addFlyDatas(count, t);
+                addFlyDatas(count, dropTrans);
                 break;
         }
     }
@@ -53,18 +53,18 @@ public class CoinPickedWindow : Window
     
     void showGetCoinAnim(int count , Vector3 worldPos)
     {
-        Vector2 des = worldPos.ToUGUIPos(Camera.main, WindowManager.Instance.Canvas.GetComponent<Canvas>());
+        Vector2 startPos = worldPos.ToUGUIPos(Camera.main, WindowManager.Instance.Canvas.GetComponent<Canvas>());
         // The popup rises 150 UI units above the drop point over 1.2 seconds while fading out, and
         // is destroyed when the move ends.
-        var des2 = new Vector3(des.x, des.y + 150f, 0);
+        var endPos = new Vector3(startPos.x, startPos.y + 150f, 0);
         GameObject go = GameObject.Instantiate(ui_CoinPickedPrefab.gameObject);
         go.transform.SetParent(rootObj.transform);
-        go.transform.localPosition = des;
+        go.transform.localPosition = startPos;
         go.transform.localScale = Vector3.one;
         go.transform.Find("CountDes").GetComponent<Text>().text = count.FormatKM(1);
         go.SetActive(true);
 
-        go.RunTween(new MoveTo(1.2f, des2, Space.Self).
+        go.RunTween(new MoveTo(1.2f, endPos, Space.Self).
             OnComplete(args => { GameObject.Destroy(go); }));
         go.RunTween(new AlphaTo(1f, 0f, true));
     }

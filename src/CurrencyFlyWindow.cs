@@ -63,7 +63,7 @@ public class CurrencyFlyWindow : Window
         }
     }
 
-    void showCurrencyFly(int t, Vector3 startPos, Vector3 endPos, int amount = 0)
+    void showCurrencyFly(int type, Vector3 startPos, Vector3 endPos, int amount = 0)
     {
         // Each burst counts its own landings and keeps its own callback.
         int callBackCount = 0;
@@ -73,11 +73,11 @@ public class CurrencyFlyWindow : Window
 
             GameObject go = null;
 
-            if (t == (int)CurrencyType.Gold) //显示coin
+            if (type == (int)CurrencyType.Gold) //显示coin
             {
                 go = GameObject.Instantiate(ui_CoinPrefab.gameObject);
             }
-            else if (t == (int)CurrencyType.Diamond) //显示diamond
+            else if (type == (int)CurrencyType.Diamond) //显示diamond
             {
                 go = GameObject.Instantiate(ui_DiamondPrefab.gameObject);
             }
@@ -94,10 +94,10 @@ public class CurrencyFlyWindow : Window
             Vector3 iconPos = startPos + new Vector3(randomX, randomY, 0);
             go.transform.localPosition = iconPos;
             go.SetActive(true);
-            Vector3 tempPos = iconPos + new Vector3(RandomExt.GenerateValue(-350, 350), RandomExt.GenerateValue(100, 200), 0);
+            Vector3 controlPos = iconPos + new Vector3(RandomExt.GenerateValue(-350, 350), RandomExt.GenerateValue(100, 200), 0);
 
 
-            go.RunTween(new BezierTo(1f, new Vector3[] { tempPos }, endPos, Space.Self).Easing(FennoDor.Ease.Linear).
+            go.RunTween(new BezierTo(1f, new Vector3[] { controlPos }, endPos, Space.Self).Easing(FennoDor.Ease.Linear).
                 IgnoreTimeScale(true)
                 .OnComplete(args =>
                 {
@@ -108,19 +108,19 @@ public class CurrencyFlyWindow : Window
                         callBackCount = 0;
                         callBack?.Invoke();
 
-                        if(t == (int)CurrencyType.Gold) //显示coin
+                        if(type == (int)CurrencyType.Gold) //显示coin
                         {
-                            // args[0] and args[1] are the t and amount passed after OnComplete.
+                            // args[0] and args[1] are the type and amount passed after OnComplete.
                             EventManager.instance.PostNotification(NotificationKey.OnGetCoinAnimationEnd, new System.Collections.Generic.Dictionary<string, object>{ { "type", args[0] },{ "amount", args[1]} } );
 
                         }
-                        else if (t == (int)CurrencyType.Diamond) //显示diamond
+                        else if (type == (int)CurrencyType.Diamond) //显示diamond
                         {
                             EventManager.instance.PostNotification(NotificationKey.OnGetDiamondAnimationEnd, new System.Collections.Generic.Dictionary<string, object>{ { "type", args[0] },{ "amount", args[1]} });
                         }
                     }
                     GameObject.Destroy(go);
-                }, t, amount)
+                }, type, amount)
                 );
 
         }

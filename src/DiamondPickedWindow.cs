@@ -58,14 +58,14 @@ public class DiamondPickedWindow : Window
 
         // A random control point lifts the curve up to 300 units above the start, or 50 below it,
         // and up to 100 to either side.
-        Vector3 tempPos = this.startPos + new Vector3(RandomExt.GenerateValue(-100, 100), RandomExt.GenerateValue(-50, 300), 0);
+        Vector3 controlPos = this.startPos + new Vector3(RandomExt.GenerateValue(-100, 100), RandomExt.GenerateValue(-50, 300), 0);
 
         go.transform.SetParent((WindowManager.Instance.GetWindow(WindowNames.MainWindow) as MainWindow).ui_DiamondFlyArea);
         go.transform.localScale = Vector3.one;
         go.transform.localPosition = startPos;
         go.SetActive(true);
 
-        go.RunTween(new BezierTo(duration, new Vector3[] { tempPos }, targetPos, Space.Self).Easing(FennoDor.Ease.OutCubic).IgnoreTimeScale(true)
+        go.RunTween(new BezierTo(duration, new Vector3[] { controlPos }, targetPos, Space.Self).Easing(FennoDor.Ease.OutCubic).IgnoreTimeScale(true)
             .OnComplete(args => {
                 EventManager.instance.PostNotification(NotificationKey.OnGetDiamondAnimationEnd, new System.Collections.Generic.Dictionary<string, object>{ { "type", args[0] },{ "amount", args[1]} });
                 GameObject.Destroy(go); 

@@ -55,19 +55,19 @@ public class GMWindow : Window
 
     private void onConfirmBtnClicked()
     {
-        int cityId;
+        int number;
         // A non-numeric entry does nothing and leaves the panel open; type picks whether the
         // number is a city id or a garbage-deal type.
-        if (int.TryParse(ui_InputField.text,out cityId))
+        if (int.TryParse(ui_InputField.text,out number))
         {
             hackList.Clear();
             ui_Content.gameObject.SetActive(false);
             if (type == 1)
             {
-                SingletonMonoBehaviour<GameCenter>.Instance.JumpCity(cityId);
+                SingletonMonoBehaviour<GameCenter>.Instance.JumpCity(number);
             }else if (type ==2)
             {
-                SingletonMonoBehaviour<GameCenter>.Instance.JumpToGarbageDeal(cityId);
+                SingletonMonoBehaviour<GameCenter>.Instance.JumpToGarbageDeal(number);
             }
         }
     }

@@ -247,10 +247,10 @@ public class OfflineRewardsWindow : Window
                 if (Singleton<GameData>.Instance.commonData.PromptSteps==15)
                 {
                     CoinHint();
-                    int speedCoin=Singleton<GameData>.Instance.curCityData.SuperCoin;
+                    int superCoin=Singleton<GameData>.Instance.curCityData.SuperCoin;
                  
-                    ui_RewardText.text = "+" + speedCoin.FormatKM(1);
-                    ui_GuidanceText.text = "超级清洁工期间,你额外获得了" + speedCoin.FormatKM(1)+"金币";
+                    ui_RewardText.text = "+" + superCoin.FormatKM(1);
+                    ui_GuidanceText.text = "超级清洁工期间,你额外获得了" + superCoin.FormatKM(1)+"金币";
                     noAdButton.GetComponentInChildren<Text>().text = "确定";
                 }
                 if (Singleton<GameData>.Instance.commonData.PromptSteps==16)
@@ -268,21 +268,21 @@ public class OfflineRewardsWindow : Window
                 if (Singleton<GameData>.Instance.commonData.PromptSteps==17)
                 {
                     CoinHint();
-                    int speedCoin=Singleton<GameData>.Instance.curCityData.TempCoin;
+                    int tempCoin=Singleton<GameData>.Instance.curCityData.TempCoin;
                  
-                    ui_RewardText.text = "+" + speedCoin.FormatKM(1);
-                    ui_GuidanceText.text = "三个临时清洁工期间,你额外获得了" + speedCoin.FormatKM(1)+"金币";
+                    ui_RewardText.text = "+" + tempCoin.FormatKM(1);
+                    ui_GuidanceText.text = "三个临时清洁工期间,你额外获得了" + tempCoin.FormatKM(1)+"金币";
                     noAdButton.GetComponentInChildren<Text>().text = "确定";
                 }
                 if (Singleton<GameData>.Instance.commonData.PromptSteps==18)
                 {
                     CoinHint();
-                    int speedCoin=Singleton<GameData>.Instance.curCityData.DoubleCoin;
+                    int doubleCoin=Singleton<GameData>.Instance.curCityData.DoubleCoin;
                     // Same halving for DoubleCoin: with doubled coins only half of the total is
                     // the extra.
-                    speedCoin /= 2;
-                    ui_RewardText.text = "+" + speedCoin.FormatKM(1);
-                    ui_GuidanceText.text = "金币翻倍期间,你额外获得了" + speedCoin.FormatKM(1)+"金币";
+                    doubleCoin /= 2;
+                    ui_RewardText.text = "+" + doubleCoin.FormatKM(1);
+                    ui_GuidanceText.text = "金币翻倍期间,你额外获得了" + doubleCoin.FormatKM(1)+"金币";
                     noAdButton.GetComponentInChildren<Text>().text = "确定";
                 }
                 break;
@@ -349,7 +349,7 @@ public class OfflineRewardsWindow : Window
     /// Starts the coin fly animation for _amount from the reward image position, skipped once the
     /// root or image is gone.
     /// </summary>
-    void closeLevelUpWindow()
+    void flyRewardCoins()
     {
         if (rootObj!=null&&ui_RewardImg!=null)
         {
@@ -377,7 +377,7 @@ public class OfflineRewardsWindow : Window
                     break;
                 case OffLineRewardType.LevelUp:
                     AdTool.ShowInterAd();
-                    closeLevelUpWindow();
+                    flyRewardCoins();
                     Singleton<EventDispatcher>.Instance.DispatchEvent("Levelup_BtnClick_Close", _amount);
                     break;
                 case OffLineRewardType.GiftDiamond:
@@ -407,7 +407,7 @@ public class OfflineRewardsWindow : Window
                         
                         Singleton<GameData>.Instance.commonData.PromptSteps = 3;
                         HintPanel.Instance.ShowHint("EarningBtn");
-                        closeLevelUpWindow();
+                        flyRewardCoins();
 
                     }
                     else if (Singleton<GameData>.Instance.commonData.PromptSteps==4)

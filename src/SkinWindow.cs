@@ -325,21 +325,21 @@ public class SkinWindow : Window
     private void MainCameraAdjust()
     {
         // The ratio between the design aspect and the real aspect scales the camera: on a wider
-        // screen temp is below 1 and the clamps hold the minimum size and field of view.
+        // screen aspectScale is below 1 and the clamps hold the minimum size and field of view.
         float screenRatio = AlbeRex.SLEffictManager.defaultWidth * 1f / AlbeRex.SLEffictManager.defaultHeight;
-        float temp = screenRatio / (Screen.width * 1f / Screen.height);
+        float aspectScale = screenRatio / (Screen.width * 1f / Screen.height);
 
 
         if (ui_Camera.orthographic)
         {
-            // Example: temp 1.2 gives size 0.12 and near plane 0.25; temp 0.8 gives size 0.1 and
+            // Example: aspectScale 1.2 gives size 0.12 and near plane 0.25; aspectScale 0.8 gives size 0.1 and
             // near plane 0.3.
-            ui_Camera.orthographicSize = Mathf.Max(0.1f, temp * 0.1f);
-            ui_Camera.nearClipPlane = Mathf.Min(0.3f, 0.3f / temp);
+            ui_Camera.orthographicSize = Mathf.Max(0.1f, aspectScale * 0.1f);
+            ui_Camera.nearClipPlane = Mathf.Min(0.3f, 0.3f / aspectScale);
         }
         else
         {
-            ui_Camera.fieldOfView = Mathf.Max(30, temp * 30);
+            ui_Camera.fieldOfView = Mathf.Max(30, aspectScale * 30);
         }
     }
 }

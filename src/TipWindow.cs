@@ -60,7 +60,7 @@ public class TipWindow : FennoDor.Window.Window
     {
         if(tips.Count > 0)
         {
-            string str = tips[0];
+            string tip = tips[0];
             tips.RemoveAt(0);
             GameObject tipObj = GameObject.Instantiate(ui_TipPrefab.gameObject);
             tipObj.transform.parent = ui_TipPrefab.parent;
@@ -68,7 +68,7 @@ public class TipWindow : FennoDor.Window.Window
             // tweens ignore time scale.
             tipObj.transform.localPosition = new Vector3(0, -100, 0);
             tipObj.transform.localScale = Vector3.one;
-            tipObj.transform.Find("Image/Text").GetComponent<UnityEngine.UI.Text>().text = str;
+            tipObj.transform.Find("Image/Text").GetComponent<UnityEngine.UI.Text>().text = tip;
             tipObj.SetActive(true);
             tipObj.RunTween(new MoveTo(1.2f, new Vector3(0, 100, 0), Space.Self).OnComplete(a =>
             {
