@@ -47,8 +47,7 @@ public class CoinPickedWindow : Window
 
     void addFlyDatas(int count, Transform dropTrans)
     {
-        CoinPickedData cpd = new CoinPickedData(count, dropTrans);
-        flyDatas.Add(cpd);
+        flyDatas.Add(new CoinPickedData(count, dropTrans));
     }
     
     void showGetCoinAnim(int count , Vector3 worldPos)

@@ -23,8 +23,7 @@ public class DiamondPickedWindow : Window
 
         // The target is read once when the window is built, so it won't follow the counter if the
         // counter moves later.
-        Vector3 targetWorldPos = (WindowManager.Instance.GetWindow(WindowNames.MainWindow) as MainWindow).GetDiamondIconUIRootPos();
-        targetPos = targetWorldPos.ZeroZAxis();
+        targetPos = (WindowManager.Instance.GetWindow(WindowNames.MainWindow) as MainWindow).GetDiamondIconUIRootPos().ZeroZAxis();
     }
 
     public override void AddUIEventListener()

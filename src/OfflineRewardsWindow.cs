@@ -307,7 +307,7 @@ public class OfflineRewardsWindow : Window
         {
             ui_CloseBtn.transform.localScale = Vector3.one * 0.9f;
             ui_CloseBtn.gameObject.SetActive(false);
-            _timer = TimerTween.Delay(float.Parse(1.5f.ToString()), () =>
+            _timer = TimerTween.Delay(1.5f, () =>
             {
                 ui_CloseBtn.gameObject.SetActive(true);
                 ui_CloseBtn.enabled = true;

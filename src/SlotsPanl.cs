@@ -93,8 +93,7 @@ public class SlotsPanl : MonoBehaviour
     {
         if (mSlotsCache.Count > 0 && !isRounding() && !isWatingSlotsResult)
         {
-            slotData dt = mSlotsCache.Dequeue();
-            Slots(dt);
+            Slots(mSlotsCache.Dequeue());
         }
 
 
@@ -213,7 +212,7 @@ public class SlotsPanl : MonoBehaviour
             int bonus = Singleton<BeanManager>.Instance.GetCurrentLimitRewardBean().bonus;
             int gold = bonus * (int)dt._type.value;
             WindowManager.Instance.SendWindowMessage(WindowNames.CurrencyFlyWindow, (int)WindowMessageType.CurrencyFlyWindow.FLY_START, (int)CurrencyType.Gold, mParent.rootObj.transform.InverseTransformPoint(mAnimationControl.transform.position),
-                (Action)OnFlyEnd, (int)gold, mParent.rootObj.transform.InverseTransformPoint(mParent.ui_CoinArea.position));
+                (Action)OnFlyEnd, gold, mParent.rootObj.transform.InverseTransformPoint(mParent.ui_CoinArea.position));
 
         }
         EventManager.instance.PostNotification(NotificationKey.OnSlotsEndedKey, dt._type);
