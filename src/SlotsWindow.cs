@@ -195,19 +195,19 @@ public class SlotsWindow : FennoDor.Window.Window
     void SlotsEndCallBack(object obj)
     {
         // The event payload is the t_slotsBean that was landed on.
-        Data.Beans.t_slotsBean mData = (Data.Beans.t_slotsBean)obj;
+        Data.Beans.t_slotsBean landedBean = (Data.Beans.t_slotsBean)obj;
         if (isWatchAds)
         {
-            Singleton<EventDispatcher>.Instance.DispatchEvent("Slots_AD_BtnClick_FreeSpin", mData.type);
+            Singleton<EventDispatcher>.Instance.DispatchEvent("Slots_AD_BtnClick_FreeSpin", landedBean.type);
         }else
         {
-            Singleton<EventDispatcher>.Instance.DispatchEvent("Slots_BtnClick_Spin", mData.type);
+            Singleton<EventDispatcher>.Instance.DispatchEvent("Slots_BtnClick_Spin", landedBean.type);
         }
         // Type 1 (coins) and type 2 (diamonds) show an amount; other types hide the reward
         // display.
-        if(mData.type == (int)RewardItemType.Diamond || mData.type == (int)RewardItemType.Gold)
+        if(landedBean.type == (int)RewardItemType.Diamond || landedBean.type == (int)RewardItemType.Gold)
         {
-            ShowRewardValue(mData);
+            ShowRewardValue(landedBean);
         }else
         {
             ui_RewardTypeImg.gameObject.SetActive(false);
