@@ -69,12 +69,12 @@ public class BeanManager : Singleton<BeanManager>
     public t_garbageBean GetGarbageBean(string name)
     {
         t_garbageBean bean = null;
-        List<t_garbageBean> t_cityLevelBeans = GameDataManager.Instance.t_garbageContainer.getList();
-        for (int i = 0; i < t_cityLevelBeans.Count; i++)
+        List<t_garbageBean> t_garbageBeans = GameDataManager.Instance.t_garbageContainer.getList();
+        for (int i = 0; i < t_garbageBeans.Count; i++)
         {
-            if (t_cityLevelBeans[i].name == name)
+            if (t_garbageBeans[i].name == name)
             {
-                bean = t_cityLevelBeans[i];
+                bean = t_garbageBeans[i];
                 return bean;
             }
         }
@@ -121,7 +121,7 @@ public class BeanManager : Singleton<BeanManager>
     public List<t_slotsBean> GetSlotsBeans()
     {
         List<t_slotsBean> beanList = GameDataManager.Instance.t_slotsContainer.getList();
-        List<t_slotsBean> temp = new List<t_slotsBean>();
+        List<t_slotsBean> winnableBeans = new List<t_slotsBean>();
         if (Singleton<GameData>.Instance.commonData.CharacterUnlockInfo.Count==0)
         {
             return beanList;
@@ -144,10 +144,10 @@ public class BeanManager : Singleton<BeanManager>
             {
                 continue;
             }
-            temp.Add(bean);
+            winnableBeans.Add(bean);
         }
 
-        return temp;
+        return winnableBeans;
     }
 
     /// <summary>
@@ -156,15 +156,15 @@ public class BeanManager : Singleton<BeanManager>
     public List<t_cleanerBean> GetNormalCleanerBeans()
     {
         List<t_cleanerBean> beanList = GameDataManager.Instance.t_cleanerContainer.getList();
-        List<t_cleanerBean> temp = new List<t_cleanerBean>();
+        List<t_cleanerBean> normalBeans = new List<t_cleanerBean>();
         foreach (var bean in beanList)
         {
             if (bean.t_id < 200)
             {
-                temp.Add(bean);
+                normalBeans.Add(bean);
             }
         }
-        return temp;
+        return normalBeans;
     }
 
     /// <summary>
@@ -174,7 +174,7 @@ public class BeanManager : Singleton<BeanManager>
     public List<t_cleanerBean> GetLockedCleanerBeans()
     {
         var leftItemList = GetNormalCleanerBeans();
-        var temp = new List<t_cleanerBean>();
+        var lockedBeans = new List<t_cleanerBean>();
         leftItemList.RemoveAt(0);
         if (Singleton<GameData>.Instance.commonData.CharacterUnlockInfo.Count==0)
         {
@@ -185,11 +185,11 @@ public class BeanManager : Singleton<BeanManager>
         {
             if (!Singleton<GameData>.Instance.commonData.CharacterUnlockInfo.ContainsKey(bean.icon))
             {
-                temp.Add(bean);
+                lockedBeans.Add(bean);
             }
         }
 
-        return temp;
+        return lockedBeans;
     }
 
     /// <summary>
@@ -304,20 +304,20 @@ public class BeanManager : Singleton<BeanManager>
         // Stays at Int32.MaxValue only if no candidate exists, and that case already returned 0.
         int pieces = Int32.MaxValue;
         List<t_carBean> beans = GameDataManager.Instance.t_carContainer.getList();
-        List<t_carBean> tempList = new List<t_carBean>();
+        List<t_carBean> lockedCarBeans = new List<t_carBean>();
         foreach (var bean in beans)
         {
             if (!Singleton<GameData>.Instance.commonData.CharacterUnlockInfo.ContainsKey(bean.icon) && bean.fragments>0)
             {
-                tempList.Add(bean);
+                lockedCarBeans.Add(bean);
             }
         }
         List<t_cleanerBean> noUnLockBeans = GetLockedCleanerBeans();
-        if (tempList.Count==0 && noUnLockBeans.Count==0)
+        if (lockedCarBeans.Count==0 && noUnLockBeans.Count==0)
         {
             return 0;
         }
-        foreach (var carBean in tempList)
+        foreach (var carBean in lockedCarBeans)
         {
             if (carBean.fragments < pieces)
             {
