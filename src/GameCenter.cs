@@ -22,20 +22,21 @@ public class GameCenter : SingletonMonoBehaviour<GameCenter>
 
     public Transform cameraNormalTrans;
     public Transform cameraFinishTrans;
-    CameraFollow cf;
-    private bool flag;
+    CameraFollow cameraFollow;
+    private bool appActsRegistered;
     public bool IsGameFinished;
     public bool duringBuidFinishShow;
 
     public void StartGame()
     {
-        // flag makes the focus and exit save handlers register once, even if StartGame runs again.
-        if (!flag)
+        // appActsRegistered makes the focus and exit save handlers register once, even if
+        // StartGame runs again.
+        if (!appActsRegistered)
         {
-            AppManager.Instance.RegisterAppFocusAct(b =>
+            AppManager.Instance.RegisterAppFocusAct(focused =>
             {
                 Archive.Instance.Save();
-                if (b)
+                if (focused)
                 {
                     CityBuildRewardManager.Instance.CalculateOffLineGoldReward();
                 }
@@ -46,7 +47,7 @@ public class GameCenter : SingletonMonoBehaviour<GameCenter>
             });
               
              AppManager.Instance.RegisterAppExitAct(() => { Archive.Instance.Save(); });
-            flag = true;
+            appActsRegistered = true;
         }
         //根据eventManager机制通知
         Singleton<EventDispatcher>.Instance.AddListener("500", onCurCityCollectGarbageFinished);
@@ -130,7 +131,7 @@ public class GameCenter : SingletonMonoBehaviour<GameCenter>
         }
     }
 
-    private void CommonData_onCarIdChanged(int obj)
+    private void CommonData_onCarIdChanged(int carId)
     {
         Debug.Log("changed car,so we need change scene ");
         // Changing the car reloads the current city, so the new model gets built on the path.
@@ -293,16 +294,16 @@ public class GameCenter : SingletonMonoBehaviour<GameCenter>
     void loadCamera()
     {
         this.cameraNormalTrans = this.player.obj.transform.Find("cameraTarget");
-        this.cf = Launcher.Instance.gameObject.transform.Find("Camera").GetComponent<CameraFollow>();
-        this.cf.speed = 3.0f;
-        this.cf.target = this.cameraNormalTrans;
-        this.cf.Init();
-        this.cf.isEnable = true;
-        mainCamera = this.cf.GetComponent<Camera>();
+        this.cameraFollow = Launcher.Instance.gameObject.transform.Find("Camera").GetComponent<CameraFollow>();
+        this.cameraFollow.speed = 3.0f;
+        this.cameraFollow.target = this.cameraNormalTrans;
+        this.cameraFollow.Init();
+        this.cameraFollow.isEnable = true;
+        mainCamera = this.cameraFollow.GetComponent<Camera>();
         mainCamera.fieldOfView = 70;
         //camera 重设 以及显示
-        this.cf.gameObject.SetActive(false);
-        this.cf.gameObject.SetActive(true);
+        this.cameraFollow.gameObject.SetActive(false);
+        this.cameraFollow.gameObject.SetActive(true);
         //camera color
         var cityBean = Singleton<BeanManager>.Instance.GetCityBean(
             Singleton<GameData>.Instance.curCityData.CityId);
@@ -314,10 +315,10 @@ public class GameCenter : SingletonMonoBehaviour<GameCenter>
         UICamera = Launcher.Instance.gameObject.transform.Find("UICamera").GetComponent<UnityEngine.Camera>();
         //相机处理
         RenderSettings.fog = false;
-        PostProcessLayer pl = this.mainCamera.transform.GetComponent<PostProcessLayer>();
-        if (pl != null)
+        PostProcessLayer postProcessLayer = this.mainCamera.transform.GetComponent<PostProcessLayer>();
+        if (postProcessLayer != null)
         {
-            pl.enabled = false;
+            postProcessLayer.enabled = false;
         }
         // Scene names pick the ambient lighting: 004 and 005 get a dark trilight, 006 gets the
         // same plus fog and post processing, and the rest get flat grey.
@@ -331,8 +332,8 @@ public class GameCenter : SingletonMonoBehaviour<GameCenter>
         else if (this.cityScene.name.Contains("Scene_006"))
         {
             RenderSettings.fog = true;
-            // pl is dereferenced without the null check used above.
-            pl.enabled = true;
+            // postProcessLayer is dereferenced without the null check used above.
+            postProcessLayer.enabled = true;
             RenderSettings.ambientMode = UnityEngine.Rendering.AmbientMode.Trilight;
             RenderSettings.ambientSkyColor = new Color(0.047058824f, 0.117647059f, 0.247058824f);
             RenderSettings.ambientEquatorColor = new Color(0.03137255f, 0.047058824f, 0.227450982f);
@@ -356,10 +357,10 @@ public class GameCenter : SingletonMonoBehaviour<GameCenter>
                     Singleton<GameData>.Instance.curCityData.CityId)
                 .WayStartIndex;
         //创建 BezierPath 需要的数据依赖 
-        GameObject READPATH_OBJNAME = new GameObject("pathCreator");
+        GameObject pathObj = new GameObject("pathCreator");
 
         //创建 路径 navmesh
-        pathCreator = READPATH_OBJNAME.GetOrAddComponent<PathCreator>();
+        pathCreator = pathObj.GetOrAddComponent<PathCreator>();
         Transform pathRoot = this.cityScene.transform.Find("pathRoot");
         int len = pathRoot.childCount;
         // startIndex equal to len is accepted; then the first loop adds nothing and the second
@@ -370,24 +371,24 @@ public class GameCenter : SingletonMonoBehaviour<GameCenter>
             startIndex = 0;
         }
         // The waypoint order rotates: with len 5 and start 2 it is 2,3,4,0,1.
-        Transform[] ary = new Transform[len];
-        int ct = 0;
+        Transform[] waypoints = new Transform[len];
+        int filled = 0;
         for (int i = startIndex,j=0; i < len; i++,j++)
         {
-            ary[j] = pathRoot.GetChild(i);
-            ct++;
+            waypoints[j] = pathRoot.GetChild(i);
+            filled++;
         }
         for (int k = 0; k < startIndex; k++)
         {
-            ary[ct] = pathRoot.GetChild(k);
-            ct++;
+            waypoints[filled] = pathRoot.GetChild(k);
+            filled++;
         }
-        if (ary.Length != 0)
+        if (waypoints.Length != 0)
         {
             // The second argument closes the loop, so the car drives round it again and again.
-            var p = new BezierPath(ary, true);
-            p.GlobalNormalsAngle = 90;
-            this.pathCreator.bezierPath = p;
+            var bezierPath = new BezierPath(waypoints, true);
+            bezierPath.GlobalNormalsAngle = 90;
+            this.pathCreator.bezierPath = bezierPath;
             // The angle is set again after assignment.
             this.pathCreator.bezierPath.GlobalNormalsAngle = 90;
         }
@@ -395,9 +396,9 @@ public class GameCenter : SingletonMonoBehaviour<GameCenter>
     void loadCar()
     {
         //取得小车数据
-        var carData = Singleton<BeanManager>.Instance.GetCarBean(Singleton<GameData>.Instance.commonData.CarId);
+        var carBean = Singleton<BeanManager>.Instance.GetCarBean(Singleton<GameData>.Instance.commonData.CarId);
         //创建小车
-        this.player = new Player(ResHelper.Instance.LoadModel(carData.modelPath));
+        this.player = new Player(ResHelper.Instance.LoadModel(carBean.modelPath));
         //设置小车参数
         this.player.obj.GetOrAddComponent<FollowPath>().Init(this.pathCreator,  Singleton<GameData>.Instance.curCityData.DistanceTravelled);
     }
@@ -412,14 +413,14 @@ public class GameCenter : SingletonMonoBehaviour<GameCenter>
             PlayerPrefs.SetInt("SlLoadFirstScene", 1);
         }
         var curCityId = Singleton<GameData>.Instance.commonData.CurCityId;
-        var cityData = Singleton<BeanManager>.Instance.GetCityBean(curCityId);
+        var cityBean = Singleton<BeanManager>.Instance.GetCityBean(curCityId);
         // When there is no city bean, cityScene stays unset, and later steps that read it will
         // fail.
-        if (cityData == null)
+        if (cityBean == null)
         {
             return;
         }
-        string sceneName = cityData.modelPath;
+        string sceneName = cityBean.modelPath;
         //场景测试
         this.cityScene = ResHelper.Instance.LoadModel(sceneName);
         this.cityScene.transform.position = Vector3.zero;
@@ -495,34 +496,34 @@ public class GameCenter : SingletonMonoBehaviour<GameCenter>
     public void SwitchCameraToSide()
     {
         // Each camera mode sets its own follow speed: 3 normal, 1.2 side, 1.8 building finish.
-        cf.speed=1.2f;
+        cameraFollow.speed=1.2f;
         var trans = this.player.targetBuildingCollider.gameObject.transform.Find("cameraSideTarget");
-        cf.target = trans;
-        cf.isEnable = true;
+        cameraFollow.target = trans;
+        cameraFollow.isEnable = true;
     }
 
     public void SwitchCameraToBuildingFinish()
     {
-        cf.speed=1.8f;
+        cameraFollow.speed=1.8f;
         var trans = this.player.targetBuildingCollider.gameObject.transform.Find("cameraFinishTarget");
         if (trans == null)
         {
             Debug.LogError("error ,no cameraFinishTarget");
         }
-        cf.target = trans;
-        cf.isEnable = true;
+        cameraFollow.target = trans;
+        cameraFollow.isEnable = true;
     }
 
     public void SwitchCameraToNormal()
     {
-        this.cf.target = this.cameraNormalTrans;
-        this.cf.isEnable = true;
+        this.cameraFollow.target = this.cameraNormalTrans;
+        this.cameraFollow.isEnable = true;
     }
 
     public void SwitchCameraToFinish(Action onComplete)
     {
         //关闭跟随
-        cf.isEnable = false;
+        cameraFollow.isEnable = false;
         //当城市  走到 最后时 缩放镜头
         this.mainCamera.gameObject.RunTween(
             new RotateTo(5f, this.cameraFinishTrans.eulerAngles, Space.World)); 
