@@ -183,22 +183,22 @@ namespace FennoDor.cc
         /// </summary>
         private float closestRot(float from, float to)
         {
-            float num = 0f - (360f - to);
-            float num2 = 360f + to;
-            float num3 = Mathf.Abs(to - from);
-            float num4 = Mathf.Abs(num - from);
-            float num5 = Mathf.Abs(num2 - from);
-            if (num3 < num4 && num3 < num5)
+            float toMinus360 = 0f - (360f - to);
+            float toPlus360 = 360f + to;
+            float distTo = Mathf.Abs(to - from);
+            float distMinus = Mathf.Abs(toMinus360 - from);
+            float distPlus = Mathf.Abs(toPlus360 - from);
+            if (distTo < distMinus && distTo < distPlus)
             {
                 return to;
             }
-            else if (num4 < num5)
+            else if (distMinus < distPlus)
             {
-                return num;
+                return toMinus360;
             }
             else
             {
-                return num2;
+                return toPlus360;
             }
         }
     }
