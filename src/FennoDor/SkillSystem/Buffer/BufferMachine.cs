@@ -44,30 +44,25 @@ namespace FennoDor.SkillSystem.Buffer
             {
                 case BufferID.TemporaryStop:
                     {
-                        var model = new TemporaryStop(id);
-                        return model;
+                        return new TemporaryStop(id);
                     }
 
                 case BufferID.ADSpeedUp:
                     {
-                        var model = new ADSpeedUp(id);
-                        return model;
+                        return new ADSpeedUp(id);
                     }
 
                 case BufferID.MouseClickSpeedUp:
                     {
-                        var model = new MouseClickSpeedUp(id);
-                        return model;
+                        return new MouseClickSpeedUp(id);
                     }
                 case BufferID.SpeedLevelChange:
                     {
-                        var model = new SpeedLevelChange(id);
-                        return model;
+                        return new SpeedLevelChange(id);
                     }
                 case BufferID.CarDash:
                     {
-                        var model = new CarDash(id);
-                        return model;
+                        return new CarDash(id);
                     }
 
 
