@@ -10,8 +10,8 @@ namespace FennoDor.SDK
         {
         // The listener is held only in a local, so this manager keeps no reference to it after
         // Init returns.
-        AnalyticsListener mListener = new AnalyticsListener();
-        mListener.Init();
+        AnalyticsListener listener = new AnalyticsListener();
+        listener.Init();
         }
 
         public void LogEvent(string name)
