@@ -26,12 +26,9 @@ namespace AlbeRex
         protected override void Init()
         {
             base.Init();
-            float temp = defaultWidth / defaultHeight;
-            float tempScale = (float)Screen.width / (float)Screen.height;
-
             // Scale is screen size over 1080x1920, e.g. a 720x1280 screen gives 0.667 on both
             // axes.
-            scaleX = ((float)Screen.width / (float)defaultWidth);
+            scaleX = ((float)Screen.width / defaultWidth);
             ScaleY = ( (float)Screen.height / defaultHeight);
             Debug.Log(ScaleY);
 
@@ -122,17 +119,17 @@ namespace AlbeRex
         {
             GameObject _gameObject = UnityEngine.Object.Instantiate(StarkMini.ResLoader.LoadResource<GameObject>(resUrl + _name) );
 
-            SLEffictAutoDestory _autoFictgef = _gameObject.GetComponent<SLEffictAutoDestory>();
+            SLEffictAutoDestory autoDestory = _gameObject.GetComponent<SLEffictAutoDestory>();
             // The instance takes the prefab name so the stop and destroy handlers can find its
             // pool.
             _gameObject.name = _name;
-            if (_autoFictgef == null)
+            if (autoDestory == null)
             {
-                _autoFictgef = _gameObject.AddComponent<SLEffictAutoDestory>();
+                autoDestory = _gameObject.AddComponent<SLEffictAutoDestory>();
             }
             // Handlers are attached once per instance at creation; reuse does not add them again.
-            _autoFictgef.OnStopped += OnEffictStopCall;
-            _autoFictgef.OnDestory += OnItemDestory;
+            autoDestory.OnStopped += OnEffictStopCall;
+            autoDestory.OnDestory += OnItemDestory;
             //加入[使用中池子]
             if (mOnUseEffictsPool.ContainsKey(_name))
             {
@@ -141,19 +138,19 @@ namespace AlbeRex
                 {
                     _list = new List<SLEffictAutoDestory>();
                 }
-                if (!_list.Contains(_autoFictgef))
+                if (!_list.Contains(autoDestory))
                 {
-                    _list.Add(_autoFictgef);
+                    _list.Add(autoDestory);
                 }
                 mOnUseEffictsPool[_name] = _list;
             }
             else
             {
                 List<SLEffictAutoDestory> _list = new List<SLEffictAutoDestory>();
-                _list.Add(_autoFictgef);
+                _list.Add(autoDestory);
                 mOnUseEffictsPool.Add(_name, _list);
             }
-            return _autoFictgef;
+            return autoDestory;
         }
         /// <summary>
         /// 当特效停止时
