@@ -186,7 +186,6 @@ namespace AlbeRex
         }
         private AudioClip GetClip(string clipName)
         {
-            AudioClip ac = null;
             // Linear search; the first clip with a matching name wins, and null is returned when
             // none matches.
             foreach (var clip in mSoundGroup)
@@ -196,7 +195,7 @@ namespace AlbeRex
                     return clip;
                 }
             }
-            return ac;
+            return null;
         }
 
 
