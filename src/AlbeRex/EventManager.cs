@@ -17,16 +17,16 @@ namespace AlbeRex
          {
              // Writing the entry back at the end keeps the update whether EventsObject is a class
              // or a struct.
-             var even = Events.ContainsKey(_name) ? Events[_name] : new EventsObject();
-             even.defaultAction += _selector;
-             if(even.observers ==null)
+             var entry = Events.ContainsKey(_name) ? Events[_name] : new EventsObject();
+             entry.defaultAction += _selector;
+             if(entry.observers ==null)
              {
-                even.observers = new List<object>();
+                entry.observers = new List<object>();
              }
              // Observers and delegate entries are appended in step, and RemoveObserver relies on
              // matching indexes, so each _selector must be a single-method delegate.
-             even.observers.Add( _observer );
-             Events[_name] = even;
+             entry.observers.Add( _observer );
+             Events[_name] = entry;
          }
 
 
@@ -36,14 +36,14 @@ namespace AlbeRex
              {
                  return default(EventsObject);
              }
-             var even = Events[_name];
+             var entry = Events[_name];
              // Uses the first match, so an observer added twice under one name loses only its
              // earliest handler per call.
-             var index = even.observers.IndexOf(_observer);
-             var tg = even.defaultAction.GetInvocationList()[index];
-             even.observers.RemoveAt( index);
-             even.defaultAction -= tg as System.Action<object>;
-             return even;
+             var index = entry.observers.IndexOf(_observer);
+             var handler = entry.defaultAction.GetInvocationList()[index];
+             entry.observers.RemoveAt( index);
+             entry.defaultAction -= handler as System.Action<object>;
+             return entry;
          }
 
          public void RemoveAllObserver(object _observer)
@@ -55,10 +55,10 @@ namespace AlbeRex
              {
                  if (item.Value.observers.Contains(_observer)) //如果存在观察者，就整改下，否则就要原样存起
                  {
-                     var evT = RemoveObserver(item.Key, _observer);
+                     var updated = RemoveObserver(item.Key, _observer);
                      // An observer added more than once under this name loses each entry.
-                     while (evT.observers.Contains(_observer)) RemoveObserver(item.Key, _observer);
-                     dic.Add(item.Key, evT);
+                     while (updated.observers.Contains(_observer)) RemoveObserver(item.Key, _observer);
+                     dic.Add(item.Key, updated);
                  }
                  else
                  {
