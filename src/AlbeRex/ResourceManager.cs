@@ -14,9 +14,9 @@ namespace AlbeRex
 			public object userdata;
 			public System.Action<int, Object,object> callBack;
 
-			public void Invoke(Object go)
+			public void Invoke(Object asset)
 			{
-				callBack(id, go, userdata);
+				callBack(id, asset, userdata);
 			}
 		}
 
@@ -81,24 +81,24 @@ namespace AlbeRex
 				}
 
 
-			Object go;
+			Object asset;
 
 			if (ResResObjs.ContainsKey(resKey))
 			{
 			
-				go = ResResObjs[resKey];
+				asset = ResResObjs[resKey];
 			}
 			else
 			{
-				var lod = StarkMini.ResLoader.LoadAssetAsync<Object>(path);
-				yield return lod;
-				go = lod.Result;
+				var load = StarkMini.ResLoader.LoadAssetAsync<Object>(path);
+				yield return load;
+				asset = load.Result;
 				// A null result is cached too, so later loads of this key fail at the check below
 				// without retrying.
-				ResResObjs.Add(resKey, go);
+				ResResObjs.Add(resKey, asset);
 			}
 
-			if (go == null)
+			if (asset == null)
 			{
 				ResLoadGroupCall.Remove(resKey);
 				throw new System.Exception("加载资源失败，请检查路径" + path);
@@ -116,13 +116,13 @@ namespace AlbeRex
 					if (item.callBack == null) continue;
 					// Textures are passed as the shared cached asset, and anything else is
 					// instantiated once per waiting callback.
-					if (go is Texture)
+					if (asset is Texture)
 					{
 						// Invoke calls callBack directly; requests without one were skipped above.
-						item.Invoke(go);
+						item.Invoke(asset);
 					}
 					else
-						item.Invoke(Instantiate(go));
+						item.Invoke(Instantiate(asset));
 				}
 				ResLoadGroupCall.Remove(resKey);
 			}
