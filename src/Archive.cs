@@ -84,10 +84,10 @@ public class Archive : Singleton<Archive> {
         for(int i = 0; i < cd.GarbageCollected.Count; i++)
         {
             var garbage = cd.GarbageCollected[i];
-            var dict2 = new Dictionary<string, string>();
-            dict2["path"] = garbage.path;
-            dict2["belongName"] = garbage.belongName;
-            list.Add(dict2);
+            var garbageEntry = new Dictionary<string, string>();
+            garbageEntry["path"] = garbage.path;
+            garbageEntry["belongName"] = garbage.belongName;
+            list.Add(garbageEntry);
         }
         dict.Add("GarbageCollected", list);
         dict.Add("CurrentLevel", cd.CurrentLevel);
@@ -260,8 +260,8 @@ public class Archive : Singleton<Archive> {
                     var list = dict["GarbageCollected"] as List<object>;
                     for (var i = 0; i < list.Count; i++)
                     {
-                        var dict2 = list[i] as Dictionary<string, object>;
-                        cd.GarbageCollected.Add(new GarbageData( (string)dict2["path"], (string) dict2["belongName"]));
+                        var garbageEntry = list[i] as Dictionary<string, object>;
+                        cd.GarbageCollected.Add(new GarbageData( (string)garbageEntry["path"], (string) garbageEntry["belongName"]));
                     }
                 }
                 if (dict.ContainsKey("CurrentLevel"))

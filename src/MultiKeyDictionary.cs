@@ -15,9 +15,9 @@ public class MultiKeyDictionary<T1, T2, T3> : Dictionary<T1, Dictionary<T2, T3>>
         {
             if (!ContainsKey(key))
                 this.Add(key, new Dictionary<T2, T3>());
-            Dictionary<T2, T3> ts;
-            TryGetValue(key, out ts);
-            return ts;
+            Dictionary<T2, T3> inner;
+            TryGetValue(key, out inner);
+            return inner;
         }
     }
 
@@ -26,10 +26,10 @@ public class MultiKeyDictionary<T1, T2, T3> : Dictionary<T1, Dictionary<T2, T3>>
     /// </summary>
     public bool ContainsKey(T1 key1, T2 key2)
     {
-        Dictionary<T2, T3> ts;
-        TryGetValue(key1, out ts);
-        if (ts == null)
+        Dictionary<T2, T3> inner;
+        TryGetValue(key1, out inner);
+        if (inner == null)
             return false;
-        return ts.ContainsKey(key2);
+        return inner.ContainsKey(key2);
     }
 }

@@ -30,10 +30,10 @@ public class URL {
         // Every UTF-8 byte is percent-encoded, letters included, as two lower-case hex digits. For
         // example "a b" becomes "%61%20%62", and byte 10 becomes "%0a" through PadLeft.
         StringBuilder retUrl = new StringBuilder();
-        byte[] btNumber = Encoding.UTF8.GetBytes(str);
+        byte[] bytes = Encoding.UTF8.GetBytes(str);
 
-        for (int i = 0; i < btNumber.Length; i++) {
-            retUrl.Append("%" + Convert.ToString(btNumber[i], 16).PadLeft(2, '0'));
+        for (int i = 0; i < bytes.Length; i++) {
+            retUrl.Append("%" + Convert.ToString(bytes[i], 16).PadLeft(2, '0'));
         }
         return Convert.ToString(retUrl);
     }
