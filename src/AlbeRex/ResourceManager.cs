@@ -47,7 +47,7 @@ namespace AlbeRex
             System.Action<int, Object,object> callBack = null)
 		{
 
-			StartCoroutine(LoadPrefabAsnyromRes(path, rtype, childEnumType,userdata, callBack));
+			StartCoroutine(LoadPrefabAsyncFromRes(path, rtype, childEnumType,userdata, callBack));
 		}
 
 		/// <summary>
@@ -55,7 +55,7 @@ namespace AlbeRex
 		/// </summary>
 		/// <param name="path"></param>
 		/// <returns></returns>
-		public IEnumerator LoadPrefabAsnyromRes(string path, ResType rtype,int childEnumType = 0,object userdata = null, System.Action<int,Object,object> callBack=null)
+		public IEnumerator LoadPrefabAsyncFromRes(string path, ResType rtype,int childEnumType = 0,object userdata = null, System.Action<int,Object,object> callBack=null)
         {
             Debug.Log("ssss>>" + path);
             // Example: rtype 2 with childEnumType 5 gives 2005; a childEnumType of 1000 or more
