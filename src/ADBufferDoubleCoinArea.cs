@@ -294,17 +294,17 @@ public class ADBufferDoubleCoinArea : Area
         // After 0 or 1 ads the offer returns in 30 seconds.
         if (GameData.Instance.commonData.ADCoinMultyClickTime == 0)
         {
-            duration = float.Parse(30.ToString());
+            duration = 30f;
         }
         else if (GameData.Instance.commonData.ADCoinMultyClickTime == 1)
         {
-            duration = float.Parse(30.ToString());
+            duration = 30f;
         }
         else
         {                    
             // After the second ad the wait is 30 seconds plus the time left, e.g. 900 seconds left
             // gives 930.
-            duration = float.Parse(30.ToString()) +
+            duration = 30f +
                        GameData.Instance.commonData.ADCoinMultyLeftTime;
         }
       

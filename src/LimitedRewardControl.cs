@@ -10,7 +10,7 @@ public class LimitedRewardControl : MonoBehaviour
     public LimitedRewardArea mGold;
     public LimitedRewardArea mDiamond;
     int _CurrentShow;//当前正在显示那个金币还是钻石
-    int _currentTime = int.Parse(60.ToString());//当前倒计时
+    int _currentTime = 60;//当前倒计时
     bool isOnCountDown;
     void Start()
     {
@@ -60,7 +60,7 @@ public class LimitedRewardControl : MonoBehaviour
 
     void OnAnimationEnd()
     {
-        _currentTime = int.Parse(60.ToString());
+        _currentTime = 60;
         StartCoroutine("StartCoundDown");
     }
 }

@@ -496,7 +496,7 @@ public class SlotsArea : Area
         {
             // Waits 90 seconds after the "chu" animation completes before starting the animation
             // again.
-            delayTimer1 = FennoDor.TimerTween.TimerTween.Delay(float.Parse(90.ToString()), StartAnimation);
+            delayTimer1 = FennoDor.TimerTween.TimerTween.Delay(90f, StartAnimation);
             delayTimer1.Start();
         };
     }
