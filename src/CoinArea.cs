@@ -26,7 +26,7 @@ public class CoinArea : Area
     public override void AddUIEventListener()
     {
         base.AddUIEventListener();
-        EventManager.instance.AddObserver(NotificationKey.OnGetCoinAnimationEnd, this, OnDiamondFlyEnd);
+        EventManager.instance.AddObserver(NotificationKey.OnGetCoinAnimationEnd, this, OnCoinFlyEnd);
     }
 
     public override void Destroy()
@@ -94,7 +94,7 @@ public class CoinArea : Area
         base.Update();
     }
 
-    private void OnDiamondFlyEnd(object obj)
+    private void OnCoinFlyEnd(object obj)
     {
         _tweener?.Kill();
         ui_CoinImage.transform.localScale = defaultScale;

@@ -46,8 +46,8 @@ public class LimitedRewardArea : MonoBehaviour
         {
             case RewardItemType.Gold:
                 // Gold pays the current limit-reward bonus times 1.
-                int gCoinConver = (int)(Singleton<BeanManager>.Instance.GetCurrentLimitRewardBean().bonus * 1f);
-                SingletonMonoBehaviour<Window.WindowManager>.Instance.ShowWindow(WindowNames.OfflineRewardsWindow, false, Window.WindowLayer.Hud, null, OffLineRewardType.GigtCoin, gCoinConver, new System.Action<bool>(OnAnimationCompleted));
+                int coinReward = (int)(Singleton<BeanManager>.Instance.GetCurrentLimitRewardBean().bonus * 1f);
+                SingletonMonoBehaviour<Window.WindowManager>.Instance.ShowWindow(WindowNames.OfflineRewardsWindow, false, Window.WindowLayer.Hud, null, OffLineRewardType.GigtCoin, coinReward, new System.Action<bool>(OnAnimationCompleted));
                 break;
             case RewardItemType.Diamond:
                 SingletonMonoBehaviour<Window.WindowManager>.Instance.ShowWindow(WindowNames.OfflineRewardsWindow, false, Window.WindowLayer.Hud, null, OffLineRewardType.GiftDiamond, 5, new System.Action<bool>(OnAnimationCompleted));
