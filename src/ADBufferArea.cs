@@ -160,15 +160,15 @@ public class ADBufferArea : Area
     /// Pops the offer on screen with a pulsing icon and a progress ring, then opens the ad prompt
     /// at once.
     /// </summary>
-    private void showCountDown(int tValue)
+    private void showCountDown(int bufferId)
     {
         isShow = true;
         rootObj.transform.localPosition = initPos;
           
-        bufferType = tValue;
-        var obj = Singleton<BeanManager>.Instance.GetAdBufferBean(tValue);
-        ui_Icon.sprite = Resources.Load(obj.iconPath, typeof(Sprite)) as Sprite;
-        if (tValue == 2)
+        bufferType = bufferId;
+        var bean = Singleton<BeanManager>.Instance.GetAdBufferBean(bufferId);
+        ui_Icon.sprite = Resources.Load(bean.iconPath, typeof(Sprite)) as Sprite;
+        if (bufferId == 2)
         {
             ui_ADDetailText.text = $"{LanguageType.SUPERMAN.ToLanguageValue()}\n{LanguageType.FOR.ToLanguageValue()} {3} {LanguageType.MINS.ToLanguageValue()}";
         }

@@ -149,15 +149,15 @@ public class ADSpeedArea : Area
         ui_SuperCoinImg.gameObject.SetActive(false);
     }
 
-    private void showCountDown(int tValue)
+    private void showCountDown(int bufferId)
     {
         isShow = true;
         rootObj.transform.localPosition = initPos;
 
-        bufferType = tValue;
-        var obj = Singleton<BeanManager>.Instance.GetAdBufferBean(tValue);
-        ui_Icon.sprite = Resources.Load(obj.iconPath, typeof(Sprite)) as Sprite;
-        if (tValue == 3)
+        bufferType = bufferId;
+        var bean = Singleton<BeanManager>.Instance.GetAdBufferBean(bufferId);
+        ui_Icon.sprite = Resources.Load(bean.iconPath, typeof(Sprite)) as Sprite;
+        if (bufferId == 3)
         {
             ui_ADDetailText.text = $"{LanguageType.SUPERMAN.ToLanguageValue()}\n{LanguageType.FOR.ToLanguageValue()} {3} {LanguageType.MINS.ToLanguageValue()}";
         }

@@ -137,18 +137,18 @@ public class ADTempArea : Area
     }
 
     /// <summary>
-    /// Starts an offer: the icon and text come from buffer tValue, and the progress fill drains
+    /// Starts an offer: the icon and text come from the bean of bufferId, and the progress fill drains
     /// from 1 to 0 over 10 seconds. When the fill runs out, the area slides away unless the offer
     /// was taken.
     /// </summary>
-    private void showCountDown(int tValue)
+    private void showCountDown(int bufferId)
     {
         isShow = true;
         rootObj.transform.localPosition = initPos;
-        bufferType = tValue;
-        t_adBufferBean bean = BeanManager.Instance.GetAdBufferBean(tValue);
+        bufferType = bufferId;
+        t_adBufferBean bean = BeanManager.Instance.GetAdBufferBean(bufferId);
         ui_Icon.sprite = Resources.Load(bean.iconPath, typeof(Sprite)) as Sprite;
-        if (tValue == 1)
+        if (bufferId == 1)
         {
             ui_ADDetailText.text = string.Format("{0}\n{1} {2} {3}", LanguageType.SUPERMAN.ToLanguageValue(),
                 LanguageType.FOR.ToLanguageValue(), 3, LanguageType.MINS.ToLanguageValue());
