@@ -27,7 +27,7 @@ public class HintPanel : MonoBehaviour
 
     private int ClickCount = 0;
 
-    private bool isHand = false;
+    private bool isHandScheduled = false;
 
     public bool isShow5 = false;
 
@@ -67,15 +67,15 @@ public class HintPanel : MonoBehaviour
                 // Drops a pending ShowHand so the hand cannot reappear after being hidden; ten
                 // presses then move the step to 14.
                 CancelInvoke();
-                Hint();
+                HideHand();
                 GameData.Instance.commonData.PromptSteps = 14;
                 isHandDone = true;
             }
             // Without this guard Invoke would queue another ShowHand on every frame.
-            if (isHand == false)
+            if (isHandScheduled == false)
             {
                 Invoke("ShowHand", 5f);
-                isHand = true;
+                isHandScheduled = true;
             }
         }
     }
@@ -91,7 +91,7 @@ public class HintPanel : MonoBehaviour
     /// <summary>
     /// 关闭手势
     /// </summary>
-    void Hint()
+    void HideHand()
     {
         hand.SetActive(false);
     }
