@@ -43,7 +43,7 @@ public class HintBuff : MonoBehaviour
 			else if (text.text.Equals("恭喜您获得速度翻倍三分钟\n(本次免费)"))
 			{
 				GameData.Instance.curCityData.ADSpeedingLeftTime += 180;
-				EventDispatcher.Instance.DispatchEvent("320");
+				EventDispatcher.Instance.DispatchEvent(EventConst.Speed_Ad_Start);
 				EventDispatcher.Instance.DispatchEvent(UIEventEnum.Main_AD_BtnClick_Speedup, GameData.Instance.curCityData.CurrentLevel + 1);
 				EventDispatcher.Instance.DispatchEvent(UIEventEnum.ClickSpeedBuffer);
             }

@@ -172,12 +172,12 @@ public class MainWindow : Window
             setUIVisible(true);
         }
 
-        if (msgId == 200)
+        if (msgId == MessageType.freeDiamond)
         {
             ui_ShopRedDot.gameObject.SetActive(true);
         }
 
-        if (msgId == 201)
+        if (msgId == MessageType.updateFreeDiamond)
         {
             ui_ShopRedDot.gameObject.SetActive(false);
         }
