@@ -105,8 +105,7 @@ public class EarningArea : Area
     {
         base.Init();
         cityId = Singleton<GameData>.Instance.curCityData.CityId;
-        var citybean= Singleton<BeanManager>.Instance.GetCityBean(cityId);
-        earnMaxLv = citybean.EarnMaxLv;
+        earnMaxLv = Singleton<BeanManager>.Instance.GetCityBean(cityId).EarnMaxLv;
         
         Singleton<EventDispatcher>.Instance.AddListener("earning", onEarning = (string evtId, object[] paras) =>
         {
@@ -183,7 +182,7 @@ public class EarningArea : Area
         // upgradePrice is only set here; until the first refresh it stays 0, so the first click
         // check always passes.
         upgradePrice = cityLvBean.earn;
-        ui_CostDesTxt.text = cityLvBean.earn.FormatKM().ToString();
+        ui_CostDesTxt.text = cityLvBean.earn.FormatKM();
         ui_CostDesTxt.fontSize = 46;
 
         // Replaces the price with the video prompt and a smaller font whenever coins are short.

@@ -323,7 +323,7 @@ public class MainWindow : Window
             ui_ClothRedDot.gameObject.SetActive(false);
             return;
         }
-        ui_ClothRedDot.gameObject.SetActive(count >= min ? true : false);
+        ui_ClothRedDot.gameObject.SetActive(count >= min);
     }
 
     private void OnShopButtonEvent()
@@ -715,8 +715,7 @@ public class UnlockSliderArea : Area
     /// </summary>
     private void refresh()
     {
-        var value = Singleton<GameData>.Instance.curCityData.GarbageCollected.Count / (float)totalGarbage;
-        ui_UnlockSlider.value = value;
+        ui_UnlockSlider.value = Singleton<GameData>.Instance.curCityData.GarbageCollected.Count / (float)totalGarbage;
     }
 
     /// <summary>
@@ -725,8 +724,7 @@ public class UnlockSliderArea : Area
     /// </summary>
     private void CurCityData_onGarbageCollected(int total)
     {
-        var value = total / (float)totalGarbage;
-        ui_UnlockSlider.value = value;
+        ui_UnlockSlider.value = total / (float)totalGarbage;
     }
 
     private void onGarbageDestroy(int evtId, object[] paras)
