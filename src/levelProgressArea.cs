@@ -131,12 +131,12 @@ public class LevelProgressArea : Area
         {
             // Progress so far is 1 - left/total, e.g. 30 left of 120 gives 0.75, reached in a
             // quick 0.5 s tween before the slow fill.
-            float Max = Singleton<BeanManager>.Instance.GetCurrentNextLevelBean().time;
-            if (time < Max)
+            float levelTime = Singleton<BeanManager>.Instance.GetCurrentNextLevelBean().time;
+            if (time < levelTime)
             {
-                _tweener = ui_LevelProgress.DOValue(1 - time / Max, 0.5f).SetEase(Ease.Linear).OnComplete(() =>
+                _tweener = ui_LevelProgress.DOValue(1 - time / levelTime, 0.5f).SetEase(Ease.Linear).OnComplete(() =>
                 {
-                    DoAnimationWithTime(time, 1 - time / Max);
+                    DoAnimationWithTime(time, 1 - time / levelTime);
                 });
             }
             else
