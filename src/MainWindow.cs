@@ -172,12 +172,12 @@ public class MainWindow : Window
             setUIVisible(true);
         }
 
-        if (msgId == 200)
+        if (msgId == MessageType.freeDiamond)
         {
             ui_ShopRedDot.gameObject.SetActive(true);
         }
 
-        if (msgId == 201)
+        if (msgId == MessageType.updateFreeDiamond)
         {
             ui_ShopRedDot.gameObject.SetActive(false);
         }
@@ -323,7 +323,7 @@ public class MainWindow : Window
             ui_ClothRedDot.gameObject.SetActive(false);
             return;
         }
-        ui_ClothRedDot.gameObject.SetActive(count >= min ? true : false);
+        ui_ClothRedDot.gameObject.SetActive(count >= min);
     }
 
     private void OnShopButtonEvent()
@@ -496,7 +496,7 @@ public class SlotsArea : Area
         {
             // Waits 90 seconds after the "chu" animation completes before starting the animation
             // again.
-            delayTimer1 = FennoDor.TimerTween.TimerTween.Delay(float.Parse(90.ToString()), StartAnimation);
+            delayTimer1 = FennoDor.TimerTween.TimerTween.Delay(90f, StartAnimation);
             delayTimer1.Start();
         };
     }
@@ -715,8 +715,7 @@ public class UnlockSliderArea : Area
     /// </summary>
     private void refresh()
     {
-        var value = Singleton<GameData>.Instance.curCityData.GarbageCollected.Count / (float)totalGarbage;
-        ui_UnlockSlider.value = value;
+        ui_UnlockSlider.value = Singleton<GameData>.Instance.curCityData.GarbageCollected.Count / (float)totalGarbage;
     }
 
     /// <summary>
@@ -725,8 +724,7 @@ public class UnlockSliderArea : Area
     /// </summary>
     private void CurCityData_onGarbageCollected(int total)
     {
-        var value = total / (float)totalGarbage;
-        ui_UnlockSlider.value = value;
+        ui_UnlockSlider.value = total / (float)totalGarbage;
     }
 
     private void onGarbageDestroy(int evtId, object[] paras)
