@@ -137,16 +137,16 @@ public class SLGarbageCompressCtl : MonoBehaviour
     /// </summary>
     /// <param name="obj"></param>
     private void OnUpAndDownAnimationEnded(object obj) {
-        var par = obj as string;
+        var eventName = obj as string;
         // Names arrive on the shared animation key. GarbageCompressDown chains into the up clip,
         // and CompressUp ends the step.
-        if ((obj as string).Equals("GarbageCompressDown"))
+        if (eventName.Equals("GarbageCompressDown"))
         {
             isCompressDownEnd = true;
             _currentStep = CompressStep.CompressUp;
             ani.Play("GarbageCompressUp");
         }
-        if (par.Equals("CompressUp"))
+        if (eventName.Equals("CompressUp"))
         {
             EventManager.instance.PostNotification(NotificationKey.OnGarbageDealStepEndKey, null);
             // The step end is posted before the camera moves and the garbage transfer begins.

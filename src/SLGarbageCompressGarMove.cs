@@ -45,14 +45,14 @@ public class SLGarbageCompressGarMove : SLGarbageBuriedBase
     /// </summary>
     private void OnAnimationEnded(object obj)
     {
-        var par = obj as string;
-        if ((obj as string).Equals("MoveEnd"))
+        var eventName = obj as string;
+        if (eventName.Equals("MoveEnd"))
         {
             //  转运垃圾到车上
             Ani.enabled = false;
             mCopPressParent.OnGarbageMoveEnd();
         }
-        if (par.Equals("FollowEnded"))
+        if (eventName.Equals("FollowEnded"))
         {
             Ani.enabled = false;
             EventManager.instance.PostNotification(NotificationKey.OnGarbageDealAllStepEndedKey, null);
