@@ -64,7 +64,7 @@ public class SLBuriedManItem : MonoBehaviour
     }
 
 
-    void OnBuriedAnimationEnded(SLGarbageBuriedItem garbage,Vector3 des,Vector3 manStart,bool isLast)
+    void OnBuriedAnimationEnded(SLGarbageBuriedItem garbage,Vector3 des,Vector3 manEnd,bool isLast)
      {
         // Random offset so thrown items don't stack. It is ±0.5 on x and z, and 0 to 0.5 upward.
         des += new Vector3(Random.Range(-0.5f, 0.5f), Random.Range(0f, 0.5f), Random.Range(-0.5f, 0.5f));
@@ -80,7 +80,7 @@ public class SLBuriedManItem : MonoBehaviour
         });
 
         // The walk back starts 0.2 s after the throw begins, while the garbage is still in flight.
-        StartCoroutine(ManWalk(manStart));
+        StartCoroutine(ManWalk(manEnd));
      }
 
     IEnumerator ManWalk(Vector3 end)
