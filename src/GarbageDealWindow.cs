@@ -228,8 +228,7 @@ public class GarbageDealWindow : Window
         // height can update after its text is set.
         TimerTween.Delay(0.1f, () =>
         {
-            var rec = ui_Tips.rectTransform;
-            ui_Tips.rectTransform.DOSizeDelta(new Vector2(rec.sizeDelta.x, (ui_SizeText.rectTransform).sizeDelta.y+100), 1f).SetEase(Ease.OutElastic);
+            ui_Tips.rectTransform.DOSizeDelta(new Vector2(ui_Tips.rectTransform.sizeDelta.x, ui_SizeText.rectTransform.sizeDelta.y+100), 1f).SetEase(Ease.OutElastic);
             // Types the tip over 3 s after a 1 s delay; the next button appears only after typing
             // finishes.
             ui_TipsText.DOText(Tips[(int) _currentType].ToLanguageValue(), 3f).SetEase(Ease.Linear).SetDelay(1).OnUpdate(() =>

@@ -100,7 +100,7 @@ public class SLBuriedManControl : MonoBehaviour
         gar.transform.SetParent(man.HeadPos);
         gar.transform.localPosition = Vector3.zero;
 
-        man.StartAnimationOnBuried(ManEndPos.localPosition, garDesPos.position, manEndPos, 10f, gar, OnBurnAnimationEnded, garbageCount == _burnTotalCount ? true : false);
+        man.StartAnimationOnBuried(ManEndPos.localPosition, garDesPos.position, manEndPos, 10f, gar, OnBurnAnimationEnded, garbageCount == _burnTotalCount);
     }
 
     int _burnCallBackCount = 0;
