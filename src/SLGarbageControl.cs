@@ -48,13 +48,13 @@ public class SLGarbageControl : MonoBehaviour
                         return;
                     }
                 }
-                SLGarbageBuriedItem i = Instantiate<SLGarbageBuriedItem>(_OnUse[idx][0], transform);
-                i.gameObject.SetActive(true);
-                i.transform.localScale = Vector3.one;
-                i.ResrtInfo();
+                SLGarbageBuriedItem copy = Instantiate<SLGarbageBuriedItem>(_OnUse[idx][0], transform);
+                copy.gameObject.SetActive(true);
+                copy.transform.localScale = Vector3.one;
+                copy.ResrtInfo();
                 _OnUse[idx] = _OnUse[idx] ?? new List<SLGarbageBuriedItem>();
-                _OnUse[idx].Add(i);
-                _callBack?.Invoke(i);
+                _OnUse[idx].Add(copy);
+                _callBack?.Invoke(copy);
                 
             }
             else
@@ -78,23 +78,23 @@ public class SLGarbageControl : MonoBehaviour
     /// </summary>
     private void OnItemLoaded(int idx, UnityEngine.Object obj, object userData)
     {
-        SLGarbageBuriedItem _item = (obj as GameObject).GetComponent<SLGarbageBuriedItem>();
+        SLGarbageBuriedItem item = (obj as GameObject).GetComponent<SLGarbageBuriedItem>();
         idx -= 3000;
-        if (_item != null)
+        if (item != null)
         {
             if (!_OnUse.ContainsKey(idx))
             {
-                _OnUse.Add(idx, new List<SLGarbageBuriedItem> { _item });
+                _OnUse.Add(idx, new List<SLGarbageBuriedItem> { item });
             }
             else
             {
                 _OnUse[idx] = _OnUse[idx] ?? new List<SLGarbageBuriedItem>();
-                _OnUse[idx].Add(_item);
+                _OnUse[idx].Add(item);
             }
         }
-        _item.transform.localScale = Vector3.one;
-        _item.ResrtInfo();
-        _callBack?.Invoke(_item);
+        item.transform.localScale = Vector3.one;
+        item.ResrtInfo();
+        _callBack?.Invoke(item);
     }
 
     public void HiddenAll()
@@ -114,17 +114,17 @@ public class SLGarbageControl : MonoBehaviour
     /// </summary>
     public List<SLGarbageBuriedItem> FetchOnUseItems()
     {
-        List<SLGarbageBuriedItem> _items = new List<SLGarbageBuriedItem>();
+        List<SLGarbageBuriedItem> items = new List<SLGarbageBuriedItem>();
         foreach (KeyValuePair<int, List<SLGarbageBuriedItem>> kv in _OnUse)
         {
             foreach (SLGarbageBuriedItem v in kv.Value)
             {
                 if (v.gameObject.activeSelf)
                 {
-                    _items.Add(v);
+                    items.Add(v);
                 }
             }
         }
-        return _items;
+        return items;
     }
 }
