@@ -11,9 +11,9 @@ public class SLLaughControl : MonoBehaviour
         // Only direct children that carry an SLLaughItem are collected; deeper descendants are
         // ignored.
         foreach (Transform l in transform) {
-            var index = l.GetComponent<SLLaughItem>();
-            if (index != null) {
-                laughs.Add(index);
+            var laugh = l.GetComponent<SLLaughItem>();
+            if (laugh != null) {
+                laughs.Add(laugh);
             }
         }
     }

@@ -12,9 +12,9 @@ public class SLLaughItem : MonoBehaviour
     private Vector3 defaultPos = Vector3.zero;
 
     private SpriteRenderer _renderer;
-    private Tweener _tweener;
-    private Tweener _tweener1;
-    private FennoDor.TimerTween.Timer _t;
+    private Tweener _fadeTweener;
+    private Tweener _riseTweener;
+    private FennoDor.TimerTween.Timer _timer;
     public float mDelay;
     private void Awake()
     {
@@ -29,17 +29,17 @@ public class SLLaughItem : MonoBehaviour
      /// </summary>
      private void OnDisable()
     {
-        _tweener?.Kill();
-        _tweener1?.Kill();
-        _t?.Cancel();
+        _fadeTweener?.Kill();
+        _riseTweener?.Kill();
+        _timer?.Cancel();
         isSend = false;
     }
 
     private void OnDestroy()
     {
-        _tweener?.Kill();
-        _tweener1?.Kill();
-        _t?.Cancel();
+        _fadeTweener?.Kill();
+        _riseTweener?.Kill();
+        _timer?.Cancel();
         EventManager.instance.RemoveAllObserver(this);
     }
 
@@ -57,9 +57,9 @@ public class SLLaughItem : MonoBehaviour
     {
         _renderer.color = new Color(1, 1, 1, 0);
         transform.localPosition = defaultPos;
-        _tweener = _renderer.DOFade(1, 0.3f).SetEase(Ease.Linear).OnComplete(() =>
+        _fadeTweener = _renderer.DOFade(1, 0.3f).SetEase(Ease.Linear).OnComplete(() =>
         {
-            _tweener1 = DOTween.To((value) =>
+            _riseTweener = DOTween.To((value) =>
             {
                 transform.localPosition = defaultPos + new Vector3(0, value * 1.5f, 0);
                 // Posts once per cycle at 60% of the rise, carrying its parent and delay. isSend
@@ -76,7 +76,7 @@ public class SLLaughItem : MonoBehaviour
                 isSend = false;
             });
             // A 0.7 s delay plus a 0.3 s fade ends together with the 1 s rise.
-            _tweener = _renderer.DOFade(0, 0.3f).SetEase(Ease.Linear).SetDelay(0.7f);
+            _fadeTweener = _renderer.DOFade(0, 0.3f).SetEase(Ease.Linear).SetDelay(0.7f);
         });
     }
 
