@@ -29,10 +29,10 @@ public class SlGarbageBuriedBridge : SLGarbageBuriedBase
     public override void RestInfo()
     {
         base.RestInfo();
-        foreach(MeshRenderer _i in items)
+        foreach(MeshRenderer item in items)
         {
             // Segments start fully dissolved (1) and are revealed by lowering the value.
-            _i.materials[0].SetFloat("_DissolveAmount", 1f);
+            item.materials[0].SetFloat("_DissolveAmount", 1f);
         }
         _currentIdx = 0;
         Car.localPosition = new Vector3(StartPos.localPosition.x,Car.localPosition.y,StartPos.localPosition.z);
@@ -67,17 +67,17 @@ public class SlGarbageBuriedBridge : SLGarbageBuriedBase
 
     private Vector3[] FetchPath()
     {
-        Vector3[] _paths = new Vector3[total-_currentIdx];
+        Vector3[] points = new Vector3[total-_currentIdx];
         for (int i = 1; i <= total; i++)
         {
             if (_currentIdx < i)
             {
                 Vector3 pos = paths[i-1].localPosition;
-                _paths[i-1] = new Vector3(pos.x, Car.localPosition.y, pos.z);
+                points[i-1] = new Vector3(pos.x, Car.localPosition.y, pos.z);
             }
                 
         }
-        return _paths;
+        return points;
     }
     private void OnAnimationEnded()
     {
@@ -98,10 +98,10 @@ public class SlGarbageBuriedBridge : SLGarbageBuriedBase
             // Progress across the segment is measured on the horizontal plane only. It is the
             // wheel's distance from the previous point divided by the segment length. For example,
             // 3 out of a length of 4 gives r = 0.75, so dissolve 0.25.
-            Vector3 huadongPos = paths[_currentIdx].position - paths[_currentIdx-1].position;
-            Vector3 outPos = Carwheel.position - paths[_currentIdx - 1].position;
-            float zong = Mathf.Sqrt(huadongPos.x * huadongPos.x + huadongPos.z * huadongPos.z);
-            r = Mathf.Sqrt(outPos.x * outPos.x + outPos.z * outPos.z) / zong;
+            Vector3 segment = paths[_currentIdx].position - paths[_currentIdx-1].position;
+            Vector3 wheelOffset = Carwheel.position - paths[_currentIdx - 1].position;
+            float segmentLength = Mathf.Sqrt(segment.x * segment.x + segment.z * segment.z);
+            r = Mathf.Sqrt(wheelOffset.x * wheelOffset.x + wheelOffset.z * wheelOffset.z) / segmentLength;
             items[(_currentIdx-1)/2].materials[0].SetFloat("_DissolveAmount", 1f - r);
         }
         // Progress reported over the whole path, from 0 to 1.

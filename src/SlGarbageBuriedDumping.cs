@@ -34,12 +34,12 @@ public class SlGarbageBuriedDumping : SLGarbageBuriedBase
             .OnUpdate(() =>
             {
                 var percent = 0f;
-                Vector3 dir = DestinationPos.position - StarPos.position;
-                Vector3 dir2 = car.transform.position - StarPos.position;
+                Vector3 route = DestinationPos.position - StarPos.position;
+                Vector3 travelled = car.transform.position - StarPos.position;
                 // Only the horizontal X and Z distance is measured, so height changes along the
                 // path don't affect progress.
-                float distance = Mathf.Sqrt(dir.x * dir.x + dir.z * dir.z);
-                percent = Mathf.Sqrt(dir2.x * dir2.x + dir2.z * dir2.z) / distance;
+                float distance = Mathf.Sqrt(route.x * route.x + route.z * route.z);
+                percent = Mathf.Sqrt(travelled.x * travelled.x + travelled.z * travelled.z) / distance;
                 // Driving takes 1.2 units of the scale and each item takes 0.1. For buried the
                 // total is 25 × 0.1 + 1.2 = 3.7, so arriving reports 1.2 / 3.7 ≈ 0.32.
                 EventManager.instance.PostNotification(NotificationKey.OnGarbageDealStepKey, (percent * 1.2f) / (GarbageCount * 0.1f + 1.2f));
