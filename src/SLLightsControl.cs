@@ -16,17 +16,17 @@ public class SLLightsControl : MonoBehaviour
             // A branch only sets its own night light, so a night light it doesn't mention keeps
             // its earlier state. HiddenAllLights turns them all off.
             case SLGarbageDealType.Burn:
-                DefaultLight.gameObject.SetActive(false);
+                DefaultLight.SetActive(false);
                 mBurnLights.gameObject.SetActive(true);
-                mBurnNightLight.gameObject.SetActive(Singleton<BeanManager>.Instance.GetCityBean(Singleton<GameData>.Instance.commonData.CurCityId).IsNight==1);
+                mBurnNightLight.SetActive(Singleton<BeanManager>.Instance.GetCityBean(Singleton<GameData>.Instance.commonData.CurCityId).IsNight==1);
                 break;
             case SLGarbageDealType.compress:
-                DefaultLight.gameObject.SetActive(true);
+                DefaultLight.SetActive(true);
                 mBurnLights.gameObject.SetActive(false);
-                mCompressNightLight.gameObject.SetActive(Singleton<BeanManager>.Instance.GetCityBean(Singleton<GameData>.Instance.commonData.CurCityId).IsNight == 1);
+                mCompressNightLight.SetActive(Singleton<BeanManager>.Instance.GetCityBean(Singleton<GameData>.Instance.commonData.CurCityId).IsNight == 1);
                 break;
             default:
-                DefaultLight.gameObject.SetActive(true);
+                DefaultLight.SetActive(true);
                 mBurnLights.gameObject.SetActive(false);
                break;
         }
@@ -41,8 +41,8 @@ public class SLLightsControl : MonoBehaviour
 
     public void HiddenAllLights() {
         mBurnLights.gameObject.SetActive(false);
-        DefaultLight.gameObject.SetActive(false);
-        mBurnNightLight.gameObject.SetActive(false);
-        mCompressNightLight.gameObject.SetActive(false);
+        DefaultLight.SetActive(false);
+        mBurnNightLight.SetActive(false);
+        mCompressNightLight.SetActive(false);
     }
 }
