@@ -42,7 +42,7 @@ public class CityBuildRewardManager : Singleton<CityBuildRewardManager>
             // since the last tick.
             GameData.Instance.commonData.withOutGetCityWindowDiamondRefreshTime = DateTime.Now.ToString();
             int increaseAmount = (int) (GameData.Instance.bufferData.GetBuildBufferDiamondOutput() * 5f /
-                         (float) 60);
+                         60);
             GameData.Instance.commonData.wihtOutGetCityWindowDiammondCount += increaseAmount;
             if (increaseAmount > 0)
             {
@@ -89,10 +89,10 @@ public class CityBuildRewardManager : Singleton<CityBuildRewardManager>
         {
             //每小时的钻石产出
             int diamondOutputPerHour = GameData.Instance.bufferData.GetBuildBufferDiamondOutput();
-            int minuteCoinOutput = (int) (diamondOutputPerHour * timeSpan.TotalHours);
+            int elapsedDiamondOutput = (int) (diamondOutputPerHour * timeSpan.TotalHours);
             
             // Capped at one hour's output: 3.5 hours at 20 per hour adds 20, not 70.
-            diamondCount += timeSpan.TotalHours > 1? diamondOutputPerHour:minuteCoinOutput;
+            diamondCount += timeSpan.TotalHours > 1? diamondOutputPerHour:elapsedDiamondOutput;
             
         }
 
@@ -208,8 +208,7 @@ public class CityBuildRewardManager : Singleton<CityBuildRewardManager>
         // No recorded claim means the free diamond is available at once.
         if (GameData.Instance.commonData.LastGetFreeDiamondTime == null)
         {
-            WindowManager.Instance.SendWindowMessage(WindowNames.MainWindow, MessageType.freeDiamond)
-                ;
+            WindowManager.Instance.SendWindowMessage(WindowNames.MainWindow, MessageType.freeDiamond);
             return;
         }
 
@@ -228,8 +227,7 @@ public class CityBuildRewardManager : Singleton<CityBuildRewardManager>
         TimeSpan timeSpan = lastTime.AddDays(1) - DateTime.Now;
         if (timeSpan.TotalSeconds <= 0)
         {
-            WindowManager.Instance.SendWindowMessage(WindowNames.MainWindow, MessageType.freeDiamond)
-                ;
+            WindowManager.Instance.SendWindowMessage(WindowNames.MainWindow, MessageType.freeDiamond);
             return;
         }
         
@@ -249,8 +247,7 @@ public class CityBuildRewardManager : Singleton<CityBuildRewardManager>
     /// </summary>
     private void OnFreeButtonGetEvent(object obj)
     {
-        WindowManager.Instance.SendWindowMessage(WindowNames.MainWindow, MessageType.updateFreeDiamond)
-            ;
+        WindowManager.Instance.SendWindowMessage(WindowNames.MainWindow, MessageType.updateFreeDiamond);
         TimeSpan timeSpan = DateTime.Now.AddDays(1) - DateTime.Now;
         
         int dueTime = Mathf.CeilToInt((float)timeSpan.TotalSeconds);
