@@ -35,8 +35,8 @@ public class CoinPickedManager : Singleton<CoinPickedManager>
     private void onGarbageDestroy(string evtId, object[] paras)
     {
         // paras[1] must be a boxed int.
-        int coin = (int)paras[1];
-        int worthCoin = Singleton<GameData>.Instance.GetGarbageWorthCoin(coin);
+        int weight = (int)paras[1];
+        int worthCoin = Singleton<GameData>.Instance.GetGarbageWorthCoin(weight);
         // The boost tallies record coins earned while each ad runs. They do not change worthCoin.
         if (Singleton<GameData>.Instance.commonData.ADCoinMultyLeftTime > 0)
         {
@@ -81,7 +81,7 @@ public class CoinPickedManager : Singleton<CoinPickedManager>
         // passes the check but spends nothing and also skips onUsed.
         if (Singleton<GameData>.Instance.curCityData.CoinCount < count)
         {
-            SingletonMonoBehaviour<WindowManager>.Instance.SendWindowMessage(WindowNames.TipWindow, 1, "You have no enough coin！！");
+            SingletonMonoBehaviour<WindowManager>.Instance.SendWindowMessage(WindowNames.TipWindow, (int)MsgId.ShowTip, "You have no enough coin！！");
             return;
         }
         if (count > 0)

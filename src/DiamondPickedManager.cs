@@ -107,7 +107,7 @@ public class DiamondPickedManager : SingletonMonoBehaviour<DiamondPickedManager>
         // spends nothing and skips onUsed.
         if (Singleton<GameData>.Instance.commonData.DiamondCount < count)
         {
-            SingletonMonoBehaviour<WindowManager>.Instance.SendWindowMessage(WindowNames.TipWindow, 1, "You have no enough diamond！！");
+            SingletonMonoBehaviour<WindowManager>.Instance.SendWindowMessage(WindowNames.TipWindow, (int)MsgId.ShowTip, "You have no enough diamond！！");
             return;
         }
         if (count > 0)
