@@ -187,11 +187,11 @@ public class Player : Entity
 
         // These ids must match the ones removed in Destroy, or the handlers stay registered on the
         // dispatcher.
-        Singleton<EventDispatcher>.Instance.AddListener("320", onADSpeedingUpTrigger);
-        Singleton<EventDispatcher>.Instance.AddListener("321", onADSpeedingUpEnd);
+        Singleton<EventDispatcher>.Instance.AddListener(EvtID.OnTriggerADSpeedingUp, onADSpeedingUpTrigger);
+        Singleton<EventDispatcher>.Instance.AddListener(EvtID.OnADSpeedingUpEnd, onADSpeedingUpEnd);
     }
 
-    private void CurCityData_onSpeedLvChanged(int obj)
+    private void CurCityData_onSpeedLvChanged(int newLv)
     {
         // The buffer is added only when absent, so repeated level-ups inside its 1.5 s do not
         // extend it.
@@ -206,8 +206,8 @@ public class Player : Entity
     {
         base.Destroy();
         Singleton<GameData>.Instance.curCityData.onSpeedLvChanged -= CurCityData_onSpeedLvChanged;
-        Singleton<EventDispatcher>.Instance.RemoveListener("320", onADSpeedingUpTrigger);
-        Singleton<EventDispatcher>.Instance.RemoveListener("321", onADSpeedingUpEnd);
+        Singleton<EventDispatcher>.Instance.RemoveListener(EvtID.OnTriggerADSpeedingUp, onADSpeedingUpTrigger);
+        Singleton<EventDispatcher>.Instance.RemoveListener(EvtID.OnADSpeedingUpEnd, onADSpeedingUpEnd);
     }
 
     private void onADSpeedingUpTrigger(string evtId, object[] paras)
@@ -306,8 +306,8 @@ public class Player : Entity
                 var cityBean = Singleton<BeanManager>.Instance.GetCityBean(Singleton<GameData>.Instance.commonData.CurCityId);
                 // The float cast keeps the ratio fractional: 30 of 120 collected gives
                 // "cityId:0.25". A garbageCount of 0 yields Infinity or NaN instead of throwing.
-                var p = Singleton<GameData>.Instance.curCityData.GarbageCollected.Count * 1.0f / cityBean.garbageCount;
-                Singleton<EventDispatcher>.Instance.DispatchEvent("Dash_Enter", $"{Singleton<GameData>.Instance.commonData.CurCityId}:{p:F}");
+                var collectedRatio = Singleton<GameData>.Instance.curCityData.GarbageCollected.Count * 1.0f / cityBean.garbageCount;
+                Singleton<EventDispatcher>.Instance.DispatchEvent("Dash_Enter", $"{Singleton<GameData>.Instance.commonData.CurCityId}:{collectedRatio:F}");
                 AddBuffer(BufferID.CarDash);
             }
         }
@@ -317,8 +317,8 @@ public class Player : Entity
             if (buffer != null)
             {
                 var cityBean = Singleton<BeanManager>.Instance.GetCityBean(Singleton<GameData>.Instance.commonData.CurCityId);
-                var p = Singleton<GameData>.Instance.curCityData.GarbageCollected.Count * 1.0f / cityBean.garbageCount;
-                Singleton<EventDispatcher>.Instance.DispatchEvent("Dash_Exit", $"{Singleton<GameData>.Instance.commonData.CurCityId}:{p:F}");
+                var collectedRatio = Singleton<GameData>.Instance.curCityData.GarbageCollected.Count * 1.0f / cityBean.garbageCount;
+                Singleton<EventDispatcher>.Instance.DispatchEvent("Dash_Exit", $"{Singleton<GameData>.Instance.commonData.CurCityId}:{collectedRatio:F}");
                 RemoveBuffer(BufferID.CarDash);
             }
         }
