@@ -5,7 +5,7 @@ public class MouseClickSpeedUp : Buffer, IBuffer
     /// <summary>
     /// Makes sure RemoveBuffer is called once even if Update keeps running after removal.
     /// </summary>
-    private bool flag = false;
+    private bool isRemoved = false;
     public MouseClickSpeedUp(BufferID id) : base(id)
     {
     }
@@ -23,10 +23,10 @@ public class MouseClickSpeedUp : Buffer, IBuffer
     {
         // Counts down totalTime and removes the buff on the first frame it goes below zero.
         totalTime -= dt;
-        if (!flag && totalTime <0)
+        if (!isRemoved && totalTime <0)
         {
             entity.RemoveBuffer(id);
-            flag = true;
+            isRemoved = true;
         }
     }
 }

@@ -5,7 +5,7 @@ public class SpeedLevelChange : Buffer, IBuffer
     /// <summary>
     /// Makes sure RemoveBuffer is called only once. Update may still run after removal.
     /// </summary>
-    private bool flag = false;
+    private bool isRemoved = false;
     public SpeedLevelChange(BufferID id) : base(id)
     {
     }
@@ -25,10 +25,10 @@ public class SpeedLevelChange : Buffer, IBuffer
         // The buff expires on the first frame totalTime goes below zero, not when it reaches
         // exactly zero.
         totalTime -= dt;
-        if (!flag && totalTime<0)
+        if (!isRemoved && totalTime<0)
         {
             entity.RemoveBuffer(id);
-            flag = true;
+            isRemoved = true;
         }
     }
 }
