@@ -28,10 +28,10 @@ public class GarbageManager : SingletonMonoBehaviour<GarbageManager>
             Transform playgroundData = garbageRoot.GetChild(i);
             foreach (Transform garbage in playgroundData)
             {
-                var name = garbage.name.Split('&');
-                string path = name[0];
-                string belongBuildingName = name[1];
-                int guid = int.Parse(name[2]);
+                var nameParts = garbage.name.Split('&');
+                string path = nameParts[0];
+                string belongBuildingName = nameParts[1];
+                int guid = int.Parse(nameParts[2]);
                 int weight = Singleton<BeanManager>.Instance.GetGarbageBean(path).weight;
 
                 // The key uses the grandparent, parent and own names, so collected pieces are
@@ -53,8 +53,8 @@ public class GarbageManager : SingletonMonoBehaviour<GarbageManager>
                         nav.enabled = false;
                     }
 
-                    var garbageClone = new Garbage(garbage.gameObject, weight, belongBuildingName, guid);
-                    hiddenGarbages[guid] = garbageClone;
+                    var newGarbage = new Garbage(garbage.gameObject, weight, belongBuildingName, guid);
+                    hiddenGarbages[guid] = newGarbage;
                 }
 
             }
@@ -256,7 +256,7 @@ public class GarbageManager : SingletonMonoBehaviour<GarbageManager>
         {
             return null;
         }
-        var result = (Garbage)null;
+        Garbage result = null;
         List<int> targetIdList = new List<int>(targetGarbages.Keys);
         if (targetIdList.Count > 0)
         {
@@ -284,11 +284,11 @@ public class GarbageManager : SingletonMonoBehaviour<GarbageManager>
     /// cleaners' power, a stronger one its own remaining power; a cleaner with power below 1 passes
     /// both checks.
     /// </summary>
-    private Garbage searchCandidateGarbage(Cleaner player)
+    private Garbage searchCandidateGarbage(Cleaner cleaner)
     {
         // Start value 99999 means a candidate farther than that is never picked.
-        var minPos = 99999f;
-        var resultGarbage = (Garbage)null;
+        var minDis = 99999f;
+        Garbage resultGarbage = null;
         List<int> candidateIdList = new List<int>(candidateGarbages.Keys);
         if (candidateIdList.Count > 0)
         {
@@ -296,7 +296,7 @@ public class GarbageManager : SingletonMonoBehaviour<GarbageManager>
             {
                 Garbage garbage = candidateGarbages[candidateIdList[i]];
 
-                if (player.power == 1)
+                if (cleaner.power == 1)
                 {
                     if (SingletonMonoBehaviour<CleanerManager>.Instance.GetIdleCleanersPower() < garbage.weight)
                     {
@@ -305,7 +305,7 @@ public class GarbageManager : SingletonMonoBehaviour<GarbageManager>
                 }
                 else
                 {
-                    if (player.power > 1 && player.GetLeftPower() < garbage.weight)
+                    if (cleaner.power > 1 && cleaner.GetLeftPower() < garbage.weight)
                     {
                         continue;
                     }
@@ -331,19 +331,19 @@ public class GarbageManager : SingletonMonoBehaviour<GarbageManager>
                     float dis;
                     // A cleaner still in its init state measures from the player's position, not
                     // its own.
-                    if (player.fsm.CurStateType == StateType.CleanerInit)
+                    if (cleaner.fsm.CurStateType == StateType.CleanerInit)
                     {
                         dis = Vector3.Distance(garbage.obj.transform.position, GameCenter.Instance.player.obj.transform.position);
                     }
                     else
                     {
-                        dis = Vector3.Distance(garbage.obj.transform.position, player.obj.transform.position);
+                        dis = Vector3.Distance(garbage.obj.transform.position, cleaner.obj.transform.position);
                     }
 
-                    if (dis < minPos)
+                    if (dis < minDis)
                     {
                         resultGarbage = garbage;
-                        minPos = dis;
+                        minDis = dis;
                     }
                 }
 
@@ -424,19 +424,19 @@ public class GarbageManager : SingletonMonoBehaviour<GarbageManager>
 
     public int GetCandidateAndTargetGarbageCount()
     {
-        int r1 = 0;
-        int r2 = 0;
+        int candidateCount = 0;
+        int targetCount = 0;
         if (candidateGarbages != null)
         {
-            r1 = candidateGarbages.Count;
+            candidateCount = candidateGarbages.Count;
         }
 
         if (targetGarbages != null)
         {
-            r2 = targetGarbages.Count;
+            targetCount = targetGarbages.Count;
         }
 
-        return r1 + r2;
+        return candidateCount + targetCount;
     }
 
 
