@@ -280,16 +280,16 @@ public class Garbage : Entity
     /// </summary>
     public float GetCleanersPower()
     {
-        int count = 0;
+        int totalPower = 0;
         if(null != this.cleanerList && cleanerList.Count > 0)
         {
             for (int i = 0; i < cleanerList.Count; i++)
             {
-                count += cleanerList[i].power;
+                totalPower += cleanerList[i].power;
             }
         }
 
-        return count;
+        return totalPower;
     }
     public int GetCleanerIndex(Cleaner cleaner)
     {
