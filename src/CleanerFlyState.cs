@@ -115,18 +115,18 @@ public class CleanerFlyState : FSMState
             this.fallTime = time + 0.3f;
             cleaner.rigidbody.freezeRotation = false;
 
-            bool one = RandomExt.GenerateValue(0, 100) < 50;
-            var tempPower = UnityEngine.Random.insideUnitSphere* 10;
-            if (one)
+            bool randomSpinY = RandomExt.GenerateValue(0, 100) < 50;
+            var torque = UnityEngine.Random.insideUnitSphere* 10;
+            if (randomSpinY)
             {
-                tempPower.y = UnityEngine.Random.Range(10, 30);
+                torque.y = UnityEngine.Random.Range(10, 30);
             }
             else
             {
-                tempPower.y = 10;
+                torque.y = 10;
             }
             
-            cleaner.rigidbody.AddRelativeTorque(tempPower, ForceMode.VelocityChange);
+            cleaner.rigidbody.AddRelativeTorque(torque, ForceMode.VelocityChange);
 
         }
     }
