@@ -19,10 +19,10 @@ public class CleanerManager : SingletonMonoBehaviour<CleanerManager>
     {
         // Spawn count is the city cleaner level plus any building bonus; for example, level 3 with
         // a bonus of 1 spawns 4 cleaners, 0.3 s apart.
-        int Count = Singleton<GameData>.Instance.curCityData.CleanerLv + BufferData.GetBuildBufferAddNormalCleaner();
+        int count = Singleton<GameData>.Instance.curCityData.CleanerLv + BufferData.GetBuildBufferAddNormalCleaner();
 
         // The timer is kept so that Clear can cancel spawns that are still pending.
-        produceNormalCleanerTimer = TimerTween.RepeatCount(0.3f, Count, () =>
+        produceNormalCleanerTimer = TimerTween.RepeatCount(0.3f, count, () =>
         {
             genCleaner(Singleton<GameData>.Instance.commonData.NormalCleanerId);
             return true;
@@ -107,7 +107,7 @@ public class CleanerManager : SingletonMonoBehaviour<CleanerManager>
     /// <summary>
     /// 清洁工等级升级的响应处理
     /// </summary>
-    private void onCleanerLvChanged(int obj)
+    private void onCleanerLvChanged(int newLv)
     {
         // Each level change adds exactly one normal cleaner, whatever the new level value is.
         genCleaner(Singleton<GameData>.Instance.commonData.NormalCleanerId);
@@ -117,11 +117,11 @@ public class CleanerManager : SingletonMonoBehaviour<CleanerManager>
     /// <summary>
     ///增加天赋建筑的响应处理
     /// </summary>
-    /// <param name="buildNames"></param>
-    private void OnBuildIngEnded(string buildNames)
+    /// <param name="buildingName"></param>
+    private void OnBuildIngEnded(string buildingName)
     {
         // Unknown building names are ignored. Only bufferType 3 adds a cleaner.
-        t_buildingBean bean = Singleton<BeanManager>.Instance.GetBuildingBean(buildNames);
+        t_buildingBean bean = Singleton<BeanManager>.Instance.GetBuildingBean(buildingName);
         if (bean == null)
         {
             return;
