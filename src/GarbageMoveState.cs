@@ -39,12 +39,12 @@ public class GarbageMoveState : FSMState
         // SetDestination.
         agent.enabled = true;        
         Vector3 dir = (garbage.obj.transform.position - GameCenter.Instance.player.obj.transform.position).normalized;
-        var right = GameCenter.Instance.player.obj.transform.forward;
+        var forward = GameCenter.Instance.player.obj.transform.forward;
 
         // The sign of the cross product's y tells which side of the player's forward the garbage
         // lies on, so it takes the slot on its own side.
-        var ans = Vector3.Cross(dir, right);
-        if (ans.y > 0)
+        var cross = Vector3.Cross(dir, forward);
+        if (cross.y > 0)
         {
             //left
             targetDropTran = GameCenter.Instance.player.AssignDropPosLeft();
