@@ -309,8 +309,8 @@ public class Cleaner : Entity
             this.fsm.PerformTransition(TransitionType.CleanerToMoveBackToCar);
             return;
         }
-        var tempGarbage = SingletonMonoBehaviour<GarbageManager>.Instance.AssiginGarbageToCleaner(this);
-        if (tempGarbage != null)
+        var nextGarbage = SingletonMonoBehaviour<GarbageManager>.Instance.AssiginGarbageToCleaner(this);
+        if (nextGarbage != null)
         {
             this.fsm.PerformTransition(TransitionType.CleanerToMoveForthToTarget);
         }

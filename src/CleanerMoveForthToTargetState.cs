@@ -34,8 +34,8 @@ public class CleanerMoveForthToTargetState : FennoDor.FSM.FSMState
         }
 
         int cleanerIdx = garbage.GetCleanerIndex(cleaner);
-        string targetPos = "workerPos/pos" + cleanerIdx;
-        cleaner.agent.SetDestination(garbage.obj.transform.Find(targetPos).position);
+        string slotPath = "workerPos/pos" + cleanerIdx;
+        cleaner.agent.SetDestination(garbage.obj.transform.Find(slotPath).position);
     }
 
     public override void DoBeforeLeaving()

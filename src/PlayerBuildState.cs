@@ -115,7 +115,7 @@ public class PlayerBuildState : FSMState
                                                             // cleared, so the delayed re-enable can still reach
                                                             // it. Disabling the trigger for 10 s stops the truck
                                                             // from re-entering the same building at once.
-                                                            GameObject tempColliderObj = player.targetBuildingCollider.gameObject;
+                                                            GameObject buildingColliderObj = player.targetBuildingCollider.gameObject;
                                                             player.targetBuildingCollider.gameObject.SetActive(false); // 关闭建筑的碰撞器
                                                             player.targetBuidingName = ""; // 清除被关闭碰撞器的 建筑名
                                                             player.targetBuildingCollider = null;
@@ -123,9 +123,9 @@ public class PlayerBuildState : FSMState
                                                             TimerTween.Delay(10f, () => {
                                                                 // Unity objects destroyed in the meantime compare
                                                                 // equal to null.
-                                                                if (tempColliderObj != null)
+                                                                if (buildingColliderObj != null)
                                                                 {
-                                                                    tempColliderObj.SetActive(true); // 延迟10秒后打开建筑碰撞器
+                                                                    buildingColliderObj.SetActive(true); // 延迟10秒后打开建筑碰撞器
                                                                 }
                                                             }).Start();
 
