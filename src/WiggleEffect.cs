@@ -26,7 +26,7 @@ public class WiggleEffect : MonoBehaviour
         // A stop request is honoured only once the angle is back at or below zero, so the object
         // comes to rest level instead of frozen mid-swing.
         if (isStop && curAngle <= 0) return;
-        curAngle += Time.fixedDeltaTime * smoothRotate * Mathf.Sign((float)dir);
+        curAngle += Time.fixedDeltaTime * smoothRotate * Mathf.Sign(dir);
 
         // The angle may overshoot maxAngle or 0 by one step before the direction flips; for
         // example, 40 deg/s at a 0.02 s step moves 0.8 degrees per tick.
