@@ -22,8 +22,8 @@ public class GarbageCandidateState : FennoDor.FSM.FSMState
 
     public override void InitTransitions()
     {
-        this.AddTransition(TransitionType.GarbageToHidden, (global::StateType.GarbageHidden));
-        this.AddTransition(TransitionType.GarbageToTarget, (global::StateType.GarbageTarget));
+        this.AddTransition(TransitionType.GarbageToHidden, global::StateType.GarbageHidden);
+        this.AddTransition(TransitionType.GarbageToTarget, global::StateType.GarbageTarget);
     }
 
     public override void Act(float dt, params object[] paras)

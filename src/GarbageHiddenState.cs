@@ -16,7 +16,7 @@ public class GarbageHiddenState : FennoDor.FSM.FSMState
 
     public override void InitTransitions()
     {
-        this.AddTransition(TransitionType.GarbageToCandidate, (global::StateType.GarbageCandidate));
+        this.AddTransition(TransitionType.GarbageToCandidate, global::StateType.GarbageCandidate);
     }
 
     public override void DoAfterEntering(params object[] paras)
