@@ -195,8 +195,7 @@ public class Player : Entity
     {
         // The buffer is added only when absent, so repeated level-ups inside its 1.5 s do not
         // extend it.
-        var buffer = GetBuffer(BufferID.SpeedLevelChange);
-        if (buffer == null)
+        if (GetBuffer(BufferID.SpeedLevelChange) == null)
         {
             (AddBuffer(BufferID.SpeedLevelChange) as FennoDor.SkillSystem.Buffer.Buffer).totalTime = 1.5f;
         }
@@ -313,8 +312,7 @@ public class Player : Entity
         }
         else
         {
-            var buffer = GetBuffer(BufferID.CarDash);
-            if (buffer != null)
+            if (GetBuffer(BufferID.CarDash) != null)
             {
                 var cityBean = Singleton<BeanManager>.Instance.GetCityBean(Singleton<GameData>.Instance.commonData.CurCityId);
                 var collectedRatio = Singleton<GameData>.Instance.curCityData.GarbageCollected.Count * 1.0f / cityBean.garbageCount;
