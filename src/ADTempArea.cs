@@ -77,7 +77,7 @@ public class ADTempArea : Area
                 float addTime = BeanManager.Instance.GetAdBufferBean(1).time + 30f;
                 SK.Instance.SKGet("cleanerBuff");
                 GameData.Instance.curCityData.ADTempCleanerLeftTime += addTime;
-                EventDispatcher.Instance.DispatchEvent("Main_AD_BtnClick_MoreWorkers", GameData.Instance.curCityData.CurrentLevel + 1);
+                EventDispatcher.Instance.DispatchEvent(UIEventEnum.Main_AD_BtnClick_MoreWorkers, GameData.Instance.curCityData.CurrentLevel + 1);
             });
         }, 1);
     }
@@ -89,7 +89,7 @@ public class ADTempArea : Area
         {
             countDownTimer.Cancel();
         }
-        EventDispatcher.Instance.RemoveListener("ClickTempBuffer", onClickTempBuffer);
+        EventDispatcher.Instance.RemoveListener(UIEventEnum.ClickTempBuffer, onClickTempBuffer);
     }
 
     public override void Hide()
@@ -102,7 +102,7 @@ public class ADTempArea : Area
         base.Init();
         // Another part of the UI can dismiss the offer through this event. Unlike the reward path,
         // this does not move the area back on screen.
-        EventDispatcher.Instance.AddListener("ClickTempBuffer", onClickTempBuffer = (string evtId, object[] paras) =>
+        EventDispatcher.Instance.AddListener(UIEventEnum.ClickTempBuffer, onClickTempBuffer = (string evtId, object[] paras) =>
         {
             if (countDownTimer != null)
             {

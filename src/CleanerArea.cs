@@ -56,7 +56,7 @@ public class CleanerArea : Area
                     {
                         await System.Threading.Tasks.Task.Delay(TimeSpan.FromSeconds(0.01f));
                         GameData.Instance.curCityData.CleanerLv++;
-                        WindowManager.Instance.SendWindowMessage(WindowNames.TipWindow, 1, "升级成功");
+                        WindowManager.Instance.SendWindowMessage(WindowNames.TipWindow, (int)MsgId.ShowTip, "升级成功");
                     });
                 }
             }, 5);

@@ -63,7 +63,7 @@ public class EarningArea : Area
                             // before touching game data and windows.
                             await Task.Delay(TimeSpan.FromSeconds(0.01f));
                             Singleton<GameData>.Instance.curCityData.EarningLv++;
-                            SingletonMonoBehaviour<Window.WindowManager>.Instance.SendWindowMessage(WindowNames.TipWindow,1,"升级成功");
+                            SingletonMonoBehaviour<Window.WindowManager>.Instance.SendWindowMessage(WindowNames.TipWindow, (int)MsgId.ShowTip, "升级成功");
                         });
                     }
                 }), 5

@@ -177,7 +177,7 @@ public class GameCenter : SingletonMonoBehaviour<GameCenter>
         {
             if (Singleton<GameData>.Instance.curCityData.ADSpeedingLeftTime > 1f)
             {
-                Singleton<EventDispatcher>.Instance.DispatchEvent("320");
+                Singleton<EventDispatcher>.Instance.DispatchEvent(EventConst.Speed_Ad_Start);
             }
         }).Start();
     }

@@ -226,7 +226,7 @@ public class MainWindow : Window
         shareTime = 0;
         AdTool.Share(() =>
         {
-            WindowManager.Instance.SendWindowMessage(WindowNames.TipWindow, 1, "分享成功");
+            WindowManager.Instance.SendWindowMessage(WindowNames.TipWindow, (int)MsgId.ShowTip, "分享成功");
         });
     }
 
@@ -557,7 +557,7 @@ public class SpeedArea : Area
                     {
                         await Task.Delay(TimeSpan.FromSeconds(0.01));
                         Singleton<GameData>.Instance.curCityData.SpeedLv ++;
-                        WindowManager.Instance.SendWindowMessage(WindowNames.TipWindow, 1, "升级成功");
+                        WindowManager.Instance.SendWindowMessage(WindowNames.TipWindow, (int)MsgId.ShowTip, "升级成功");
                     });
                 }
             }), 5);
