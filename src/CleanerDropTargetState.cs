@@ -11,14 +11,14 @@ public class CleanerDropTargetState: FSMState
     public CleanerDropTargetState(Cleaner cleaner)
     {
         this.cleaner = cleaner;
-        this.StateType = global::StateType.CleanerDropTarget;
+        this.StateType = StateType.CleanerDropTarget;
     }
 
     public override void InitTransitions()
     {
-        AddTransition(TransitionType.CleanerToMoveBackToCar, global::StateType.CleanerMoveBackToCar);
-        AddTransition(TransitionType.CleanerToMoveForthToTarget, global::StateType.CleanerMoveForthToTarget);
-        AddTransition(TransitionType.CleanerToPatrolFollowCar, global::StateType.CleanerPatrolFollowCar);
+        AddTransition(TransitionType.CleanerToMoveBackToCar, StateType.CleanerMoveBackToCar);
+        AddTransition(TransitionType.CleanerToMoveForthToTarget, StateType.CleanerMoveForthToTarget);
+        AddTransition(TransitionType.CleanerToPatrolFollowCar, StateType.CleanerPatrolFollowCar);
     }
 
     public override void Act(float dt, params object[] paras)

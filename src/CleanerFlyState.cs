@@ -20,13 +20,13 @@ public class CleanerFlyState : FSMState
     public CleanerFlyState(Cleaner cleaner)
     {
         this.cleaner = cleaner;
-        this.StateType = global::StateType.CleanerFly;
+        this.StateType = StateType.CleanerFly;
     }
 
     //添加状态转换
     public override void InitTransitions()
     {
-        AddTransition(TransitionType.CleanerToMoveForthToTarget, global::StateType.CleanerMoveForthToTarget);
+        AddTransition(TransitionType.CleanerToMoveForthToTarget, StateType.CleanerMoveForthToTarget);
     }
 
     public override void Reason(float dt, params object[] paras)

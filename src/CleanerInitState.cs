@@ -18,13 +18,13 @@ public class CleanerInitState : FSMState
     public CleanerInitState(Cleaner cleaner)
     {
         this.cleaner = cleaner;
-        this.StateType = global::StateType.CleanerInit;
+        this.StateType = StateType.CleanerInit;
     }
     
     //添加状态转换
     public override void InitTransitions()
     {
-       AddTransition(TransitionType.CleanerToFly, global::StateType.CleanerFly);
+       AddTransition(TransitionType.CleanerToFly, StateType.CleanerFly);
     }
     
     //计算

@@ -17,13 +17,13 @@ public class GarbageCandidateState : FennoDor.FSM.FSMState
     public GarbageCandidateState(Garbage garbage)
     {
         this.garbage = garbage;
-        this.StateType = global::StateType.GarbageCandidate;
+        this.StateType = StateType.GarbageCandidate;
     }
 
     public override void InitTransitions()
     {
-        this.AddTransition(TransitionType.GarbageToHidden, global::StateType.GarbageHidden);
-        this.AddTransition(TransitionType.GarbageToTarget, global::StateType.GarbageTarget);
+        this.AddTransition(TransitionType.GarbageToHidden, StateType.GarbageHidden);
+        this.AddTransition(TransitionType.GarbageToTarget, StateType.GarbageTarget);
     }
 
     public override void Act(float dt, params object[] paras)

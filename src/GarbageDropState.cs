@@ -12,7 +12,7 @@ public class GarbageDropState : FennoDor.FSM.FSMState
     {
         this.garbage = garbage;
 
-        this.StateType = global::StateType.GarbageDrop;
+        this.StateType = StateType.GarbageDrop;
     }
 
     public override void DoAfterEntering(params object[] paras)

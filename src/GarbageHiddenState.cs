@@ -11,12 +11,12 @@ public class GarbageHiddenState : FennoDor.FSM.FSMState
     {
         this.garbage = garbage;
 
-        this.StateType = global::StateType.GarbageHidden;
+        this.StateType = StateType.GarbageHidden;
     }
 
     public override void InitTransitions()
     {
-        this.AddTransition(TransitionType.GarbageToCandidate, global::StateType.GarbageCandidate);
+        this.AddTransition(TransitionType.GarbageToCandidate, StateType.GarbageCandidate);
     }
 
     public override void DoAfterEntering(params object[] paras)

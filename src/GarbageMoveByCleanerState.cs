@@ -10,7 +10,7 @@ public class GarbageMoveByCleanerState : FSMState
     public GarbageMoveByCleanerState(Garbage garbage)
     {
         this.garbage = garbage;
-        StateType = global::StateType.GarbageMoveByCleaner;
+        StateType = StateType.GarbageMoveByCleaner;
     }
 
     public override void InitTransitions()

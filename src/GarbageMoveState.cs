@@ -22,7 +22,7 @@ public class GarbageMoveState : FSMState
     public GarbageMoveState(Garbage garbage)
     {
         this.garbage = garbage;
-        StateType = global::StateType.GarbageMove;
+        StateType = StateType.GarbageMove;
     }
 
     public override void InitTransitions()

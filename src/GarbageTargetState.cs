@@ -11,7 +11,7 @@ public class GarbageTargetState : FSMState
     public GarbageTargetState(Garbage garbage)
     {
         this.garbage = garbage;
-        StateType = global::StateType.GarbageTarget;
+        StateType = StateType.GarbageTarget;
     }
 
     public override void InitTransitions()

@@ -21,12 +21,12 @@ public class PlayerBuildState : FSMState
     public PlayerBuildState(Player player)
     {
         this.player = player;
-        StateType = global::StateType.PlayerBuild;
+        StateType = StateType.PlayerBuild;
     }
 
     public override void InitTransitions()
     {
-        AddTransition(TransitionType.PlayerToMove, global::StateType.PlayerMove);
+        AddTransition(TransitionType.PlayerToMove, StateType.PlayerMove);
     }
 
     public override void DoBeforeLeaving()

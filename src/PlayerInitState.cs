@@ -14,13 +14,13 @@ public class PlayerInitState : FSMState
     public PlayerInitState(Player player)
     {
         this.player = player;
-        StateType = global::StateType.PlayerInit;
+        StateType = StateType.PlayerInit;
     }
 
     public override void InitTransitions()
     {
-        AddTransition(TransitionType.PlayerToMove, global::StateType.PlayerMove);
-        AddTransition(TransitionType.PlayerToBuild, global::StateType.PlayerBuild);
+        AddTransition(TransitionType.PlayerToMove, StateType.PlayerMove);
+        AddTransition(TransitionType.PlayerToBuild, StateType.PlayerBuild);
     }
 
     public override void Reason(float dt, params object[] paras)

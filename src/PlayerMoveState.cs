@@ -14,13 +14,13 @@ public class PlayerMoveState : FSMState
     public PlayerMoveState(Player player)
     {
         this.player = player;
-        StateType = global::StateType.PlayerMove;
+        StateType = StateType.PlayerMove;
     }
 
     public override void InitTransitions()
     {
-        AddTransition(TransitionType.PlayerToStop, global::StateType.PlayerStop);
-        AddTransition(TransitionType.PlayerToBuild, global::StateType.PlayerBuild);
+        AddTransition(TransitionType.PlayerToStop, StateType.PlayerStop);
+        AddTransition(TransitionType.PlayerToBuild, StateType.PlayerBuild);
     }
 
     public override void Reason(float dt, params object[] paras)

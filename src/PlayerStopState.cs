@@ -12,12 +12,12 @@ public class PlayerStopState : FSMState
     public PlayerStopState(Player player)
     {
         this.player = player;
-        StateType = global::StateType.PlayerStop;
+        StateType = StateType.PlayerStop;
     }
 
     public override void InitTransitions()
     {
-        AddTransition(TransitionType.PlayerToMove, global::StateType.PlayerMove);
+        AddTransition(TransitionType.PlayerToMove, StateType.PlayerMove);
     }
 
     public override void DoBeforeLeaving()
